@@ -1,0 +1,41 @@
+using aspNetDns;
+using aspNetDns.Records;
+
+
+using System;
+
+
+
+namespace aspNetDns
+{
+	//Delegate
+	/// <summary>
+	/// delegate to hold GetTextRecords
+	/// </summary>
+  public delegate void TextRecordDelegate(TextRecordCollection records);
+}
+
+/// <summary>
+/// Stores one TXT lookup so that Resolve can run it later and pass the collection to the callback.
+/// </summary>
+class TextRecordQuery
+{
+  private TextRecordDelegate m_Delegate;
+  private string[] m_servers;
+  private int m_timeout;
+  private string m_Host;
+
+  public void Resolve()
+  {
+    // The callback runs on the thread that calls Resolve.
+    m_Delegate(TextRecord.GetTextRecords(m_Host, m_servers, m_timeout));
+  }
+
+  public TextRecordQuery(string name, int timeout, string[] dnsIPAddresses, TextRecordDelegate textDelegate)
+  {
+    this.m_Host = name;
+    this.m_timeout = timeout;
+    this.m_servers = dnsIPAddresses;
+    this.m_Delegate = textDelegate;
+  }
+}

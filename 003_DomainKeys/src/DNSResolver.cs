@@ -1,0 +1,30 @@
+using System.Collections;
+
+
+namespace DomainKeys
+{
+	public class DnsResolver
+	{
+        public DnsResolver()
+        {
+        }
+
+		public static ArrayList GetTxtRecord(string domain)
+		{
+			ArrayList result=new ArrayList();
+			try
+			{
+                aspNetDns.DnsQuery dns=new aspNetDns.DnsQuery();
+                dns.HostName=domain;
+                aspNetDns.Records.TextRecord[] aSOAs = (aspNetDns.Records.TextRecord[])dns.GetDnsRecords(aspNetDns.DnsQueryType.DNS_TYPE_TEXT);
+                if (aSOAs.Length>0)
+                {
+                    foreach(aspNetDns.Records.TextRecord record in aSOAs)
+                        result.Add(record.AnswerString);
+                }
+			}
+			catch{}
+			return(result);
+		}
+	}
+}
