@@ -108,7 +108,6 @@ internal class DnsQueryExecutor : IDisposable {
                     case DnsQueryType.MR:
                     case DnsQueryType.PTR:
                     case DnsQueryType.X25:
-                    case DnsQueryType.ISDN:
                     case DnsQueryType.NSAP:
                     case DnsQueryType.NSAPPTR:
                         str = DnsWireFormat.ReadDomainName(recBytes, ref index, offset);
@@ -127,7 +126,12 @@ internal class DnsQueryExecutor : IDisposable {
                         break;
 
                     case DnsQueryType.HINFO:
-                        str = DnsWireFormat.ReadDomainName(recBytes, ref index, offset);
+                    case DnsQueryType.ISDN:
+                        str = DnsResponseReader.ReadCharacterStrings(recBytes, index, offset);
+                        break;
+
+                    case DnsQueryType.NULL:
+                        str = BitConverter.ToString(recBytes, index, num);
                         break;
 
                     case DnsQueryType.MINFO:

@@ -52,6 +52,23 @@ internal class DnsResponseReader
         return DnsWireFormat.ReadDomainName(data, ref position, dataLength) + StringDecoder.Decode("ᒕ") + DnsWireFormat.ReadDomainName(data, ref position, dataLength);
     }
 
+    /// <summary>
+    /// Character-strings (a length byte, then the text) up to the end of the data, joined by one
+    /// separator.
+    /// </summary>
+    internal static string ReadCharacterStrings(byte[] data, int position, int dataLength)
+    {
+        string result = null;
+        while (position < dataLength)
+        {
+            int length = System.Math.Min(data[position++], dataLength - position);
+            string text = System.Text.Encoding.ASCII.GetString(data, position, length);
+            result = result == null ? text : result + StringDecoder.Decode("ᒕ") + text;
+            position += length;
+        }
+        return result ?? string.Empty;
+    }
+
     internal static string ReadPriorityString(byte[] data, int position, int dataLength)
     {
         int priority = DnsWireFormat.ReadUInt16(data, ref position);

@@ -26,8 +26,6 @@ internal class RecordDispatcher
                     break;
                 case 4:
                     break;
-                case 5:
-                    break;
                 case 10:
                     break;
                 case 12:
@@ -56,6 +54,10 @@ internal class RecordDispatcher
                 case 2:
                     composite.RecordList.Add(new aspNetDns.Records.NameServerRecord(recordData, resource));
                     composite.NSRecords.Add(new aspNetDns.Records.NameServerRecord(recordData, resource));
+                    return;
+                case 5:
+                    composite.RecordList.Add(new aspNetDns.Records.CanonicalNameRecord(recordData, resource));
+                    composite.CNAMERecords.Add(new aspNetDns.Records.CanonicalNameRecord(recordData, resource));
                     return;
                 case 1:
                     composite.RecordList.Add(new aspNetDns.Records.AddressRecord(recordData, resource));

@@ -13,14 +13,6 @@ using System;
 
 
 
-namespace aspNetDns
-{
-	//Delegate
-	/// <summary>
-	/// delegate to hold GetAAAARecords
-	/// </summary>
-  public delegate void AAAARecordDelegate(AAAARecordCollection records);
-}
 
 /// <summary>
 /// Holds the arguments for one AAAA lookup so it can run later, for example on another thread,

@@ -6,14 +6,6 @@ using System;
 
 
 
-namespace aspNetDns
-{
-	//Delegate
-	/// <summary>
-	/// delegate to hold GetAFSDBRecords
-	/// </summary>
-  public delegate void AFSDBRecordDelegate(AFSDBRecordCollection records);
-}
 
 /// <summary>
 /// Stores one AFSDB lookup so that Resolve can run it later and pass the collection to the

@@ -6,14 +6,6 @@ using System;
 
 
 
-namespace aspNetDns
-{
-	//Delegate
-	/// <summary>
-	/// delegate to hold GetALLRecord
-	/// </summary>
-  public delegate void ALLRecordDelegate(ALLRecord records);
-}
 
 /// <summary>
 /// Stores one ALL lookup. Unlike DnsQuery, the callback receives the ALLRecord itself rather than a

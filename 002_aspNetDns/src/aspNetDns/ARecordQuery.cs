@@ -6,11 +6,6 @@ using System;
 
 
 
-namespace aspNetDns
-{
-	//Delegate
-  public delegate void ARecordDelegate(AddressRecordCollection records);
-}
 
 /// <summary>
 /// Stores one A-record lookup so that Resolve can run it later and hand the collection to the

@@ -6,14 +6,6 @@ using System;
 
 
 
-namespace aspNetDns
-{
-	//Delegate
-	/// <summary>
-	/// delegate to hold GetCanonicalNameRecords
-	/// </summary>
-  public delegate void CanonicalNameRecordDelegate(CanonicalNameRecordCollection records);
-}
 
 /// <summary>
 /// Stores one CNAME lookup so that Resolve can run it later and give the collection to the

@@ -73,7 +73,7 @@ namespace aspNetDns
     {
       // Unlike the other constructors, this one assigns the field directly. The string is turned
       // into an array by DnsQueryExecutor.StringToArray.
-      m_DnsServers = DnsQueryExecutor.StringToArray(dnsIPAddresses);
+      m_DnsServers = DnsQueryExecutor.SplitServerList(dnsIPAddresses);
     }
 
     /// <summary>
@@ -270,7 +270,7 @@ namespace aspNetDns
     public ResourceRecord[] GetDnsRecords(DnsQueryType recordType, string hostName, string dnsIPAddresses)
     {
       // The server string is converted on every call; the instance's servers are ignored.
-      return GetDnsRecords(recordType, hostName, DnsQueryExecutor.StringToArray(dnsIPAddresses), this.m_TimeOut);
+      return GetDnsRecords(recordType, hostName, DnsQueryExecutor.SplitServerList(dnsIPAddresses), this.m_TimeOut);
     }
 
     /// <summary>
@@ -297,7 +297,7 @@ namespace aspNetDns
     {
       // Same as above, but with an explicit timeout; zero or negative still falls back to
       // DEFAULT_TIMEOUT.
-      return GetDnsRecords(recordType, hostName, DnsQueryExecutor.StringToArray(dnsIPAddresses), timeOut);
+      return GetDnsRecords(recordType, hostName, DnsQueryExecutor.SplitServerList(dnsIPAddresses), timeOut);
     }
 
     /// <summary>

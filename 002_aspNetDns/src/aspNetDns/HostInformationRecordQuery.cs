@@ -6,14 +6,6 @@ using System;
 
 
 
-namespace aspNetDns
-{
-	//Delegate
-	/// <summary>
-	/// delegate to hold GetHostInformationRecords
-	/// </summary>
-  public delegate void HostInformationRecordDelegate(HostInformationRecordCollection records);
-}
 
 /// <summary>
 /// Stores one HINFO lookup so that Resolve can run it later and pass the collection to the

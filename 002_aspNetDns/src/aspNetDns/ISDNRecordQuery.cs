@@ -6,14 +6,6 @@ using System;
 
 
 
-namespace aspNetDns
-{
-	//Delegate
-	/// <summary>
-	/// delegate to hold GetISDNRecords
-	/// </summary>
-  public delegate void ISDNRecordDelegate(ISDNRecordCollection records);
-}
 
 /// <summary>
 /// Stores one ISDN lookup so that Resolve can run it later and hand the collection to the callback.

@@ -6,14 +6,6 @@ using System;
 
 
 
-namespace aspNetDns
-{
-	//Delegate
-	/// <summary>
-	/// delegate to hold GetMailBRecord
-	/// </summary>
-  public delegate void MailBRecordDelegate(MailBRecord records);
-}
 
 /// <summary>
 /// Stores one MAILB lookup. The callback receives the MailBRecord itself rather than a flattened

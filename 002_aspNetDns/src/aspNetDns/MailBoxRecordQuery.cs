@@ -6,14 +6,6 @@ using System;
 
 
 
-namespace aspNetDns
-{
-	//Delegate
-	/// <summary>
-	/// delegate to hold GetMailBoxRecords
-	/// </summary>
-  public delegate void MailBoxRecordDelegate(MailBoxRecordCollection records);
-}
 
 /// <summary>
 /// Stores one MB lookup so that Resolve can run it later and pass the collection to the callback.

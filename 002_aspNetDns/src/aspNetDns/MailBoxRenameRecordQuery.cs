@@ -6,14 +6,6 @@ using System;
 
 
 
-namespace aspNetDns
-{
-	//Delegate
-	/// <summary>
-	/// delegate to hold GetMailBoxRenameRecords
-	/// </summary>
-  public delegate void MailBoxRenameRecordDelegate(MailBoxRenameRecordCollection records);
-}
 
 /// <summary>
 /// Stores one MR lookup so that Resolve can run it later and hand the collection to the callback.

@@ -6,14 +6,6 @@ using System;
 
 
 
-namespace aspNetDns
-{
-	//Delegate
-	/// <summary>
-	/// delegate to hold GetMailDestinationRecords
-	/// </summary>
-  public delegate void MailDestinationRecordDelegate(MailDestinationRecordCollection records);
-}
 
 /// <summary>
 /// Stores one MD lookup so that Resolve can run it later and pass the collection to the callback.

@@ -6,14 +6,6 @@ using System;
 
 
 
-namespace aspNetDns
-{
-	//Delegate
-	/// <summary>
-	/// delegate to hold GetMailExchangeRecords
-	/// </summary>
-  public delegate void MailExchangeRecordDelegate(MailExchangeRecordCollection records);
-}
 
 /// <summary>
 /// Stores one MX lookup so that Resolve can run it later and pass the collection to the callback.

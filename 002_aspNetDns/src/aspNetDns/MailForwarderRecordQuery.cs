@@ -6,14 +6,6 @@ using System;
 
 
 
-namespace aspNetDns
-{
-	//Delegate
-	/// <summary>
-	/// delegate to hold GetMailForwarderRecords
-	/// </summary>
-  public delegate void MailForwarderRecordDelegate(MailForwarderRecordCollection records);
-}
 
 /// <summary>
 /// Stores one MF lookup so that Resolve can run it later and hand the collection to the callback.

@@ -6,14 +6,6 @@ using System;
 
 
 
-namespace aspNetDns
-{
-	//Delegate
-	/// <summary>
-	/// delegate to hold GetMailGroupRecords
-	/// </summary>
-  public delegate void MailGroupRecordDelegate(MailGroupRecordCollection records);
-}
 
 /// <summary>
 /// Stores one MG lookup so that Resolve can run it later and pass the collection to the callback.

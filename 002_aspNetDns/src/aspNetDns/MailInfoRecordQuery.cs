@@ -6,14 +6,6 @@ using System;
 
 
 
-namespace aspNetDns
-{
-	//Delegate
-	/// <summary>
-	/// delegate to hold GetMailInfoRecords
-	/// </summary>
-  public delegate void MailInfoRecordDelegate(MailInfoRecordCollection records);
-}
 
 /// <summary>
 /// Stores one MINFO lookup so that Resolve can run it later and pass the collection to the

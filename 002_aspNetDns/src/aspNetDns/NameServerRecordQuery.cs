@@ -6,14 +6,6 @@ using System;
 
 
 
-namespace aspNetDns
-{
-	//Delegate
-	/// <summary>
-	/// delegate to hold GetNameServerRecords
-	/// </summary>
-  public delegate void NameServerRecordDelegate(NameServerRecordCollection records);
-}
 
 /// <summary>
 /// Stores one NS lookup so that Resolve can run it later and pass the collection to the callback.

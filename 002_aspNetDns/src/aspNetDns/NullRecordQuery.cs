@@ -6,14 +6,6 @@ using System;
 
 
 
-namespace aspNetDns
-{
-	//Delegate
-	/// <summary>
-	/// delegate to hold GetNullRecords
-	/// </summary>
-  public delegate void NullRecordDelegate(NullRecordCollection records);
-}
 
 /// <summary>
 /// Stores one NULL-type lookup so that Resolve can run it later and pass the collection to the

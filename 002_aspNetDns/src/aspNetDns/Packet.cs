@@ -29,8 +29,7 @@ namespace aspNetDns {
 			if (this._writeLogEntryEvent != null) {
 				// Should we call the callback directly or marshal the call.
 				if (this._synchronizedInvoke != null) {
-					// Marshalled calls pass only the entry text, not the sender and event args.
-					this._synchronizedInvoke.BeginInvoke(this._writeLogEntryEvent, new object[] {e.LogEntry});
+					this._synchronizedInvoke.BeginInvoke(this._writeLogEntryEvent, new object[] {this, e});
 				} else {
 					this._writeLogEntryEvent(this, e);
 				}

@@ -6,14 +6,6 @@ using System;
 
 
 
-namespace aspNetDns
-{
-	//Delegate
-	/// <summary>
-	/// delegate to hold GetPointerRecords
-	/// </summary>
-  public delegate void PointerRecordDelegate(PointerRecordCollection records);
-}
 
 /// <summary>
 /// Stores one PTR lookup so that Resolve can run it later and hand the collection to the callback.

@@ -6,14 +6,6 @@ using System;
 
 
 
-namespace aspNetDns
-{
-	//Delegate
-	/// <summary>
-	/// delegate to hold GetRPRecords
-	/// </summary>
-  public delegate void RPRecordDelegate(RPRecordCollection records);
-}
 
 /// <summary>
 /// Stores one RP lookup so that Resolve can run it later and pass the collection to the callback.

@@ -6,14 +6,6 @@ using System;
 
 
 
-namespace aspNetDns
-{
-	//Delegate
-	/// <summary>
-	/// delegate to hold GetRTRecords
-	/// </summary>
-  public delegate void RTRecordDelegate(RTRecordCollection records);
-}
 
 /// <summary>
 /// Stores one RT lookup so that Resolve can run it later and pass the collection to the callback.

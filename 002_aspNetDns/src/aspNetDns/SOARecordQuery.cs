@@ -6,14 +6,6 @@ using System;
 
 
 
-namespace aspNetDns
-{
-	//Delegate
-	/// <summary>
-	/// delegate to hold GetSOARecords
-	/// </summary>
-  public delegate void SOARecordDelegate(SOARecordCollection records);
-}
 
 /// <summary>
 /// Stores one SOA lookup so that Resolve can run it later and pass the collection to the callback.

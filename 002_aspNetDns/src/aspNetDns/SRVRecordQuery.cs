@@ -6,14 +6,6 @@ using System;
 
 
 
-namespace aspNetDns
-{
-	//Delegate
-	/// <summary>
-	/// delegate to hold GetSRVRecords
-	/// </summary>
-  public delegate void SRVRecordDelegate(SRVRecordCollection records);
-}
 
 /// <summary>
 /// Stores one SRV lookup so that Resolve can run it later and hand the collection to the callback.

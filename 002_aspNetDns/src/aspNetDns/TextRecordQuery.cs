@@ -6,14 +6,6 @@ using System;
 
 
 
-namespace aspNetDns
-{
-	//Delegate
-	/// <summary>
-	/// delegate to hold GetTextRecords
-	/// </summary>
-  public delegate void TextRecordDelegate(TextRecordCollection records);
-}
 
 /// <summary>
 /// Stores one TXT lookup so that Resolve can run it later and pass the collection to the callback.

@@ -6,14 +6,6 @@ using System;
 
 
 
-namespace aspNetDns
-{
-	//Delegate
-	/// <summary>
-	/// delegate to hold GetWellKnownServicesRecords
-	/// </summary>
-  public delegate void WKSRecordDelegate(WellKnownServicesRecordCollection records);
-}
 
 /// <summary>
 /// Stores one WKS lookup so that Resolve can run it later and give the collection to the

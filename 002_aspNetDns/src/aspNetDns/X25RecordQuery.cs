@@ -6,14 +6,6 @@ using System;
 
 
 
-namespace aspNetDns
-{
-	//Delegate
-	/// <summary>
-	/// delegate to hold GetX25Records
-	/// </summary>
-  public delegate void X25RecordDelegate(X25RecordCollection records);
-}
 
 /// <summary>
 /// Stores one X25 lookup so that Resolve can run it later and pass the collection to the callback.

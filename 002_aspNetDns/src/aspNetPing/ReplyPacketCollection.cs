@@ -334,7 +334,7 @@ namespace aspNetPing
         /// </summary>
         public int PacketType()
         {
-            return PacketType(IcmpType._Reply);
+            return PacketType(IcmpType.EchoReply);
         }
 
         /// <summary>

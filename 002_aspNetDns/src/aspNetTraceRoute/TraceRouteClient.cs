@@ -354,7 +354,7 @@ namespace aspNetTraceRoute
 			EndPoint referenceEndPoint = (EndPoint)endPoint;
 
 			// loop through the hops doing one at a time
-			for(int hop = 1; hop < hops; hop++ )
+			for(int hop = 1; hop <= hops; hop++ )
 			{
 				this.WriteLog("TraceRouteClient: doing a hop on hop number: " + hop.ToString());
 
@@ -418,7 +418,16 @@ namespace aspNetTraceRoute
 						{
 							string address = reply.Host;
 							this.WriteLog("TraceRouteClient: doing reverse Dns: " + address);
-							string hostName = Dns.GetHostByAddress( address ).HostName;
+							string hostName = String.Empty;
+							// a failed reverse lookup leaves HostName empty; the reply itself still counts
+							try
+							{
+								hostName = Dns.GetHostByAddress( address ).HostName;
+							}
+							catch( SocketException dnsError )
+							{
+								this.WriteLog("TraceRouteClient: reverse Dns lookup failed: " + dnsError.Message);
+							}
 							this.WriteLog("TraceRouteClient: result of reverse Dns lookup: " + hostName);
 
 							// populate the HostName field
@@ -428,7 +437,7 @@ namespace aspNetTraceRoute
 						// Only an echo reply from the target ends the trace. Replies from routers
 						// along the way are other ICMP types, so they leave responded false and
 						// the trace moves on to the next TTL.
-						if( (byte)reply.Type == (byte)IcmpTypeCode.EchoReply )
+						if( (byte)reply.Type == (byte)IcmpType.EchoReply )
 						{
 							responded = true;
 						}

@@ -38,8 +38,7 @@ namespace aspNetWhois {
 		/// </summary>
 		public int Port {
 			get {return this._port;}
-			// The setter ignores the value given and always stores 43.
-			set {this._port = 43;}
+			set {this._port = value;}
 		}
 
 		/// <summary>
@@ -90,10 +89,7 @@ namespace aspNetWhois {
 			if (this.QueryEvent != null) {
 				// Should we call the callback directly or marshal the call.
 				if (this._synchronizedInvoke != null) {
-					// When marshalled, the delegate is invoked with domain, server and results as
-					// three arguments, which does not match the two-parameter QueryEventHandler
-					// signature.
-					this._synchronizedInvoke.BeginInvoke(this.QueryEvent, new object[] {e.DomainName, e.Server, e.Results});
+					this._synchronizedInvoke.BeginInvoke(this.QueryEvent, new object[] {this, e});
 				} else {
 					this.QueryEvent(this, e);
 				}

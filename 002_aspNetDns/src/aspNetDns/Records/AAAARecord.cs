@@ -122,7 +122,7 @@ namespace aspNetDns.Records
             // A comma-separated server string is split into the array form, and the lookup then
             // follows the same path as the array overloads.
             return GetAAAARecords(name, 
-                                    DnsQueryExecutor.ParseServerList(dnsIPAddresses), 
+                                    DnsQueryExecutor.SplitServerList(dnsIPAddresses), 
                                     timeout);
         }
         /// <summary>
@@ -149,7 +149,7 @@ namespace aspNetDns.Records
                                                     string[] dnsIPAddresses,
                                                        int timeout)
         {
-            ResourceRecord[] rr = DnsQueryExecutor.Execute(name,
+            ResourceRecord[] rr = DnsQueryExecutor.LookupRecords(name,
                                                 DnsQueryType.AAAA,
                                                 timeout,
                                                 dnsIPAddresses);

@@ -161,7 +161,7 @@ namespace aspNetDns.Records
             // The comma-separated server list is split once here, and then the lookup follows the
             // array overloads.
             return GetAFSDBRecords(name, 
-                                    DnsQueryExecutor.ParseServerList(dnsIPAddresses), 
+                                    DnsQueryExecutor.SplitServerList(dnsIPAddresses), 
                                     timeout);
         }
         /// <summary>
@@ -185,7 +185,7 @@ namespace aspNetDns.Records
         /// <returns>An array of AFSDBRecord objects.</returns>
         public static AFSDBRecord[] GetAFSDBRecords(string name, string[] dnsIPAddresses, int timeout)
         {
-            ResourceRecord[] rr = DnsQueryExecutor.Execute(name,
+            ResourceRecord[] rr = DnsQueryExecutor.LookupRecords(name,
                                                 DnsQueryType.AFSDB,
                                                 timeout,
                                                 dnsIPAddresses);

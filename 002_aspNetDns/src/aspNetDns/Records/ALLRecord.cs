@@ -48,7 +48,7 @@ namespace aspNetDns.Records {
 		public static ALLRecord GetALLRecord(string name, string dnsIPAddresses, int timeout) {
 			// The comma or space separated server string is split into an array by BreakString
 			// before querying.
-			return GetALLRecord( name, DnsQueryExecutor.BreakString( dnsIPAddresses ), timeout);
+			return GetALLRecord( name, DnsQueryExecutor.SplitServerList( dnsIPAddresses ), timeout);
 		}
 		
 		/// <summary>
@@ -64,7 +64,7 @@ namespace aspNetDns.Records {
 		/// </summary>
 		/// <returns>ALLRecord</returns>
 		public static ALLRecord GetALLRecord(string name, string[] dnsIPAddresses ,int timeout) {
-			ResourceRecord[] rr = DnsQueryExecutor.QueryDns(name, DnsQueryType.ALL, timeout, dnsIPAddresses);
+			ResourceRecord[] rr = DnsQueryExecutor.LookupRecords(name, DnsQueryType.ALL, timeout, dnsIPAddresses);
 			// When the query returns null, every typed list on the result is null rather than
 			// empty.
 			CompositeRecord cr = new CompositeRecord(null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null);

@@ -145,7 +145,7 @@ namespace aspNetDns.Records
             // The comma-separated server list is split once here, and then the lookup follows the
             // array overloads.
             return GetAddressRecords(name, 
-                                        DnsQueryExecutor.ParseServerList(dnsIPAddresses), 
+                                        DnsQueryExecutor.SplitServerList(dnsIPAddresses), 
                                         timeout);
         }
         /// <summary>
@@ -172,7 +172,7 @@ namespace aspNetDns.Records
                                                            string[] dnsIPAddresses,
                                                            int timeout)
         {
-            ResourceRecord[] rr = DnsQueryExecutor.Execute(name,
+            ResourceRecord[] rr = DnsQueryExecutor.LookupRecords(name,
                                                 DnsQueryType.A,
                                                 timeout,
                                                 dnsIPAddresses);

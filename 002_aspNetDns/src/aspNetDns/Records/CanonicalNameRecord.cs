@@ -68,7 +68,7 @@ namespace aspNetDns.Records {
 		/// <returns>array of CanonicalNameRecords</returns>
 		public static CanonicalNameRecord[] GetCanonicalNameRecords(string name, string dnsIPAddresses, int timeout) {
 			// The server string is split into an array by BreakString.
-			return GetCanonicalNameRecords( name, DnsQueryExecutor.BreakString( dnsIPAddresses ), timeout);
+			return GetCanonicalNameRecords( name, DnsQueryExecutor.SplitServerList( dnsIPAddresses ), timeout);
 		}
 		
 		/// <summary>
@@ -85,7 +85,7 @@ namespace aspNetDns.Records {
 		/// </summary>
 		/// <returns>array of CanonicalNameRecords</returns>
 		public static  CanonicalNameRecord[] GetCanonicalNameRecords(string name, string[] dnsIPAddresses ,int timeout) {
-			ResourceRecord[] rr = DnsQueryExecutor.QueryDns(name, DnsQueryType.CNAME, timeout, dnsIPAddresses);
+			ResourceRecord[] rr = DnsQueryExecutor.LookupRecords(name, DnsQueryType.CNAME, timeout, dnsIPAddresses);
 			if ( rr == null ) {
 				// A null query result gives an empty array, never null.
 				return new CanonicalNameRecord[0];

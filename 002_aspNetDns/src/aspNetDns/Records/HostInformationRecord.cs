@@ -40,7 +40,7 @@ namespace aspNetDns.Records {
 		///</summary>
 		internal HostInformationRecord( string answerString, ResourceRecord rr ) : base( rr.Name, rr.Data, rr.AnswerString, rr.TTL, rr.ResponseClass, DnsQueryType.HINFO) {
 			string temp = answerString;
-			int nEndCPU = temp.IndexOf(@"") ;
+			int nEndCPU = temp.IndexOf(StringDecoder.Decode("ᒕ")) ;
 
 			if (nEndCPU > -1) 
 			{
@@ -93,7 +93,7 @@ namespace aspNetDns.Records {
 		/// <returns>array of HostInfoRecords</returns>
 		public static HostInformationRecord[] GetHostInformationRecords(string name, string dnsIPAddresses, int timeout) {
 			// The server string is split into an array by BreakString.
-			return GetHostInformationRecords( name, DnsQueryExecutor.BreakString( dnsIPAddresses ), timeout);
+			return GetHostInformationRecords( name, DnsQueryExecutor.SplitServerList( dnsIPAddresses ), timeout);
 		}
 		
 		/// <summary>
@@ -109,7 +109,7 @@ namespace aspNetDns.Records {
 		/// </summary>
 		/// <returns>array of HostInfoRecords</returns>
 		public static HostInformationRecord[] GetHostInformationRecords(string name, string[] dnsIPAddresses ,int timeout) {
-			ResourceRecord[] rr = DnsQueryExecutor.QueryDns(name, DnsQueryType.HINFO, timeout, dnsIPAddresses);
+			ResourceRecord[] rr = DnsQueryExecutor.LookupRecords(name, DnsQueryType.HINFO, timeout, dnsIPAddresses);
 			if ( rr == null ) {
 				// A null query result gives an empty array rather than null.
 				return new HostInformationRecord[0];

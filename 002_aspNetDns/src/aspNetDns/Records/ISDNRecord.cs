@@ -45,7 +45,7 @@ namespace aspNetDns.Records {
 			subAddress = null;
 			isdnNumber = null;
 			string temp = answerString;
-			int currentPos = temp.IndexOf(@"") ;
+			int currentPos = temp.IndexOf(StringDecoder.Decode("ᒕ")) ;
 
 			// A separator at position 0 is handled the same as a missing one, so the whole text
 			// becomes the number and the sub address stays null.
@@ -53,7 +53,7 @@ namespace aspNetDns.Records {
 				this.isdnNumber = temp.Substring(0, currentPos);
 				temp = temp.Remove(0, currentPos+1);
 
-				currentPos = temp.IndexOf(@"");
+				currentPos = temp.IndexOf(StringDecoder.Decode("ᒕ"));
 
 				// The same rule applies to the remainder: without a later separator, everything
 				// left becomes the sub address.
@@ -102,7 +102,7 @@ namespace aspNetDns.Records {
 		/// <returns>array of ISDNRecords</returns>
 		public static ISDNRecord[] GetISDNRecords(string name, string dnsIPAddresses, int timeout) {
 			// The server string is split into an array by BreakString.
-			return GetISDNRecords( name, DnsQueryExecutor.BreakString( dnsIPAddresses ), timeout);
+			return GetISDNRecords( name, DnsQueryExecutor.SplitServerList( dnsIPAddresses ), timeout);
 		}
 		
 		/// <summary>
@@ -118,7 +118,7 @@ namespace aspNetDns.Records {
 		/// </summary>
 		/// <returns>array of ISDNRecords</returns>
 		public static ISDNRecord[] GetISDNRecords(string name, string[] dnsIPAddresses ,int timeout) {
-			ResourceRecord[] rr = DnsQueryExecutor.QueryDns(name, DnsQueryType.ISDN, timeout, dnsIPAddresses);
+			ResourceRecord[] rr = DnsQueryExecutor.LookupRecords(name, DnsQueryType.ISDN, timeout, dnsIPAddresses);
 			if ( rr == null ) {
 				// A null query result gives an empty array, never null.
 				return new ISDNRecord[0];

@@ -116,7 +116,7 @@ namespace aspNetDns.Records
 		{								
 			// The comma-delimited list is split into an array here. Every string overload ends in
 			// the array overload, so the query logic lives in one place.
-			return GetMailBRecord( name, DnsQueryExecutor.SplitDnsServers( dnsIPAddresses ), timeout );
+			return GetMailBRecord( name, DnsQueryExecutor.SplitServerList( dnsIPAddresses ), timeout );
 		}
 
 
@@ -157,7 +157,7 @@ namespace aspNetDns.Records
 			// A MAILB query can return records of many types, which is why the result is a
 			// composite record rather than an array of one record type.
 			ResourceRecord[] rrs = 
-				DnsQueryExecutor.DoDnsQuery( 
+				DnsQueryExecutor.LookupRecords( 
 				name, 
 				DnsQueryType.MAILB, 
 				timeout, 

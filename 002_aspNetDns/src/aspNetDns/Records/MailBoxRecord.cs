@@ -67,7 +67,7 @@ namespace aspNetDns.Records {
 		/// <returns>array of MailBoxRecords</returns>
 		public static MailBoxRecord[] GetMailBoxRecords(string name, string dnsIPAddresses, int timeout) {
 			// The server string is split into an array by BreakString.
-			return GetMailBoxRecords( name, DnsQueryExecutor.BreakString( dnsIPAddresses ), timeout);
+			return GetMailBoxRecords( name, DnsQueryExecutor.SplitServerList( dnsIPAddresses ), timeout);
 		}
 		
 		/// <summary>
@@ -83,7 +83,7 @@ namespace aspNetDns.Records {
 		/// </summary>
 		/// <returns>array of MailBoxRecords</returns>
 		public static MailBoxRecord[] GetMailBoxRecords(string name, string[] dnsIPAddresses ,int timeout) {
-			ResourceRecord[] rr = DnsQueryExecutor.QueryDns(name, DnsQueryType.MB, timeout, dnsIPAddresses);
+			ResourceRecord[] rr = DnsQueryExecutor.LookupRecords(name, DnsQueryType.MB, timeout, dnsIPAddresses);
 			if ( rr == null ) {
 				// A null query result gives an empty array rather than null.
 				return new MailBoxRecord[0];

@@ -59,7 +59,7 @@ namespace aspNetDns.Records {
 		/// <returns>array of MailBoxRenameRecords</returns>
 		public static MailBoxRenameRecord[] GetMailBoxRenameRecords(string name, string dnsIPAddresses, int timeout) {
 			// The server string is split into an array by BreakString.
-			return GetMailBoxRenameRecords( name, DnsQueryExecutor.BreakString( dnsIPAddresses ), timeout);
+			return GetMailBoxRenameRecords( name, DnsQueryExecutor.SplitServerList( dnsIPAddresses ), timeout);
 		}
 		
 		/// <summary>
@@ -74,7 +74,7 @@ namespace aspNetDns.Records {
 		/// </summary>
 		/// <returns>array of MailBoxRenameRecords</returns>
 		public static MailBoxRenameRecord[] GetMailBoxRenameRecords(string name, string[] dnsIPAddresses ,int timeout) {
-			ResourceRecord[] rr = DnsQueryExecutor.QueryDns(name, DnsQueryType.MR, timeout, dnsIPAddresses);
+			ResourceRecord[] rr = DnsQueryExecutor.LookupRecords(name, DnsQueryType.MR, timeout, dnsIPAddresses);
 			if ( rr == null ) {
 				// A null query result gives an empty array, never null.
 				return new MailBoxRenameRecord[0];

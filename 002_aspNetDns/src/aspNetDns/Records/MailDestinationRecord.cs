@@ -156,7 +156,7 @@ namespace aspNetDns.Records
 		{						
 			// A comma-delimited string is split here. From this point the string and array paths
 			// behave the same.
-			return GetMailDestinationRecords( name, DnsQueryExecutor.SplitDnsServers( dnsIPAddresses ), timeout );
+			return GetMailDestinationRecords( name, DnsQueryExecutor.SplitServerList( dnsIPAddresses ), timeout );
 		}
 
 
@@ -199,7 +199,7 @@ namespace aspNetDns.Records
 		{					
 			// The query type is fixed to MD, so only mail destination answers are requested.
 			ResourceRecord[] rrs = 
-				DnsQueryExecutor.DoDnsQuery( 
+				DnsQueryExecutor.LookupRecords( 
 				name, 
 				DnsQueryType.MD, 
 				timeout, 

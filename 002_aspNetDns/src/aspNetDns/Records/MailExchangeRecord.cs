@@ -210,7 +210,7 @@ namespace aspNetDns.Records
 			int timeout )
 		{						
 			// The comma-delimited string is split into an array here.
-			return GetMailExchangeRecords( name, DnsQueryExecutor.SplitDnsServers( dnsIPAddresses ), timeout );
+			return GetMailExchangeRecords( name, DnsQueryExecutor.SplitServerList( dnsIPAddresses ), timeout );
 		}
 
 
@@ -253,7 +253,7 @@ namespace aspNetDns.Records
 		{					
 			// Asks only for MX answers.
 			ResourceRecord[] rrs = 
-				DnsQueryExecutor.DoDnsQuery( 
+				DnsQueryExecutor.LookupRecords( 
 				name, 
 				DnsQueryType.MX, 
 				timeout, 

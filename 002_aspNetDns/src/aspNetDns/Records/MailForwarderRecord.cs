@@ -153,7 +153,7 @@ namespace aspNetDns.Records
 			int timeout )
 		{						
 			// The comma-delimited string is split into an array here.
-			return GetMailForwarderRecords( name, DnsQueryExecutor.SplitDnsServers( dnsIPAddresses ), timeout );
+			return GetMailForwarderRecords( name, DnsQueryExecutor.SplitServerList( dnsIPAddresses ), timeout );
 		}
 
 
@@ -196,7 +196,7 @@ namespace aspNetDns.Records
 		{					
 			// Asks only for MF answers.
 			ResourceRecord[] rrs = 
-				DnsQueryExecutor.DoDnsQuery( 
+				DnsQueryExecutor.LookupRecords( 
 				name, 
 				DnsQueryType.MF, 
 				timeout, 

@@ -153,7 +153,7 @@ namespace aspNetDns.Records
 			int timeout )
 		{						
 			// The comma-delimited string is split into an array here.
-			return GetMailGroupRecords( name, DnsQueryExecutor.SplitDnsServers( dnsIPAddresses ), timeout );
+			return GetMailGroupRecords( name, DnsQueryExecutor.SplitServerList( dnsIPAddresses ), timeout );
 		}
 
 
@@ -196,7 +196,7 @@ namespace aspNetDns.Records
 		{					
 			// Asks only for MG answers.
 			ResourceRecord[] rrs = 
-				DnsQueryExecutor.DoDnsQuery( 
+				DnsQueryExecutor.LookupRecords( 
 				name, 
 				DnsQueryType.MG, 
 				timeout, 

@@ -206,7 +206,7 @@ namespace aspNetDns.Records
 			int timeout )
 		{						
 			// The comma-delimited string is split into an array here.
-			return GetMailInfoRecords( name, DnsQueryExecutor.SplitDnsServers( dnsIPAddresses ), timeout );
+			return GetMailInfoRecords( name, DnsQueryExecutor.SplitServerList( dnsIPAddresses ), timeout );
 		}
 
 
@@ -249,7 +249,7 @@ namespace aspNetDns.Records
 		{					
 			// Asks only for MINFO answers.
 			ResourceRecord[] rrs = 
-				DnsQueryExecutor.DoDnsQuery( 
+				DnsQueryExecutor.LookupRecords( 
 				name, 
 				DnsQueryType.MINFO, 
 				timeout, 

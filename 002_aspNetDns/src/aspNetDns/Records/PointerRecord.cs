@@ -151,7 +151,7 @@ namespace aspNetDns.Records
 			int timeout )
 		{						
 			// The comma-delimited string is split into an array here.
-			return GetPointerRecords( name, DnsQueryExecutor.SplitDnsServers( dnsIPAddresses ), timeout );
+			return GetPointerRecords( name, DnsQueryExecutor.SplitServerList( dnsIPAddresses ), timeout );
 		}
 
 
@@ -195,7 +195,7 @@ namespace aspNetDns.Records
 			// Asks only for PTR answers. The name is passed through exactly as given, with no
 			// reverse-address form built here.
 			ResourceRecord[] rrs = 
-				DnsQueryExecutor.DoDnsQuery( 
+				DnsQueryExecutor.LookupRecords( 
 				name, 
 				DnsQueryType.PTR, 
 				timeout, 

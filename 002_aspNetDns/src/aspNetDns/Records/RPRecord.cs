@@ -4,7 +4,7 @@ using System.Threading;
 namespace aspNetDns.Records
 {
 	/// <summary>
-	/// Holds a responsible-person record whose answer string is split at the first colon into a
+	/// Holds a responsible-person record whose answer string is split at the first separator into a
 	/// mailbox name and a text part.
 	/// </summary>
 	[Serializable]
@@ -62,7 +62,7 @@ namespace aspNetDns.Records
 
 
 		/// <summary>
-		/// Expects "mailbox:text"; without a colon both fields stay empty rather than throwing.
+		/// Expects "mailbox:text"; without a separator both fields stay empty rather than throwing.
 		/// </summary>
 		internal RPRecord(string answerString, ResourceRecord rr):base ( rr.Name, rr.Data, rr.AnswerString, rr.TTL, rr.ResponseClass , DnsQueryType.RP)
 		{
@@ -73,12 +73,12 @@ namespace aspNetDns.Records
 
 			int colonIndex=0;
 
-			colonIndex = local.IndexOf(":");
+			colonIndex = local.IndexOf(StringDecoder.Decode("ᒕ"));
 			if(colonIndex>-1)
 			{
 				mailBoxName = local.Substring(0, colonIndex);
 				#region code for removing the first token
-				// Only the first colon splits, so any later colons remain inside the text part.
+				// Only the first separator splits, so any later separators remain inside the text part.
 				local = local.Remove(0, colonIndex +1);
 				#endregion code for removing the first token
 
@@ -114,7 +114,7 @@ namespace aspNetDns.Records
 
 		public static RPRecord[] GetRPRecords(string name,string dnsIPAddresses ,int timeout )
 		{
-			return GetRPRecords(name , DnsQueryExecutor.ToServerArray(dnsIPAddresses) , timeout);
+			return GetRPRecords(name , DnsQueryExecutor.SplitServerList(dnsIPAddresses) , timeout);
 		}
 
 
@@ -129,7 +129,7 @@ namespace aspNetDns.Records
 		/// </summary>
 		public static RPRecord[] GetRPRecords(string name,string[] dnsIPAddresses ,int timeout )
 		{
-			ResourceRecord[] rrs	=	DnsQueryExecutor.Resolve(name,DnsQueryType.RP,timeout,dnsIPAddresses);
+			ResourceRecord[] rrs	=	DnsQueryExecutor.LookupRecords(name,DnsQueryType.RP,timeout,dnsIPAddresses);
 			if(rrs==null)
 			{
 				return new RPRecord[] {};

@@ -57,7 +57,7 @@ namespace aspNetDns.Records
 
 
 		/// <summary>
-		/// Without a colon the preference stays 0 and the host stays empty.
+		/// Without a separator the preference stays 0 and the host stays empty.
 		/// </summary>
 		internal RTRecord(string answerString, ResourceRecord rr):base ( rr.Name, rr.Data, rr.AnswerString, rr.TTL, rr.ResponseClass , DnsQueryType.RT)
 		{
@@ -67,14 +67,14 @@ namespace aspNetDns.Records
 			int colonIndex	= 0;
 			string local	= answerString;
 
-			colonIndex = local.IndexOf(":");
+			colonIndex = local.IndexOf(StringDecoder.Decode("ᒕ"));
 			if(colonIndex>-1)
 			{
 				// No try block here, so a non-numeric preference throws a FormatException out of
 				// the constructor and aborts the whole lookup.
 				preference = Convert.ToInt32 (local.Substring(0, colonIndex));
 				#region code for removing the first token 
-				// Everything after the first colon becomes the route host, for example
+				// Everything after the first separator becomes the route host, for example
 				// "10:relay.example" gives preference 10 and host "relay.example".
 				local = local.Remove(0, colonIndex +1);
 				#endregion code for removing the first token 
@@ -110,7 +110,7 @@ namespace aspNetDns.Records
 
 		public static RTRecord[] GetRTRecords(string name,string dnsIPAddresses ,int timeout )
 		{
-			return GetRTRecords(name , DnsQueryExecutor.ToServerArray(dnsIPAddresses) , timeout);
+			return GetRTRecords(name , DnsQueryExecutor.SplitServerList(dnsIPAddresses) , timeout);
 		}
 
 
@@ -125,7 +125,7 @@ namespace aspNetDns.Records
 		/// </summary>
 		public static RTRecord[] GetRTRecords(string name,string[] dnsIPAddresses ,int timeout )
 		{
-			ResourceRecord[] rrs	=	DnsQueryExecutor.Resolve(name,DnsQueryType.RT,timeout,dnsIPAddresses);
+			ResourceRecord[] rrs	=	DnsQueryExecutor.LookupRecords(name,DnsQueryType.RT,timeout,dnsIPAddresses);
 			if(rrs==null)
 			{
 				return new RTRecord[] {};

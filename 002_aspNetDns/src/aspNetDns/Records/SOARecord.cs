@@ -5,7 +5,7 @@ using System.Threading;
 namespace aspNetDns.Records
 {
 	/// <summary>
-	/// Holds a start-of-authority record parsed from seven colon-separated fields in a fixed order.
+	/// Holds a start-of-authority record parsed from seven separator-joined fields in a fixed order.
 	/// </summary>
 	[Serializable]
 	[CLSCompliant(true)]
@@ -103,7 +103,7 @@ namespace aspNetDns.Records
 
 
 		/// <summary>
-		/// Expects "server:mailbox:serial:refresh:retry:expire:minimum". Each numeric field falls
+		/// Expects server, mailbox, serial, refresh, retry, expire, minimum. Each numeric field falls
 		/// back to 0 when it does not parse, for example "ns:host:5:x:1:2:3" gives refresh 0.
 		/// </summary>
 		internal SOARecord(string answerString, ResourceRecord rr):base ( rr.Name, rr.Data, rr.AnswerString, rr.TTL, rr.ResponseClass , DnsQueryType.SOA)
@@ -119,18 +119,18 @@ namespace aspNetDns.Records
 			string local				= answerString;
 			int colonIndex				= 0;
 
-			colonIndex = local.IndexOf(":");
+			colonIndex = local.IndexOf(StringDecoder.Decode("ᒕ"));
 			if(colonIndex>-1)
 			{
 				primaryNameServer = local.Substring(0, colonIndex);
 			}
 			#region code for removing the first token 
-			// When no colon is found, colonIndex is -1 and Remove(0, 0) removes nothing, so the
+			// When no separator is found, colonIndex is -1 and Remove(0, 0) removes nothing, so the
 			// same text is tried again as the next field.
 			local = local.Remove(0, colonIndex +1);
 			#endregion code for removing the first token 
 
-			colonIndex = local.IndexOf(":");
+			colonIndex = local.IndexOf(StringDecoder.Decode("ᒕ"));
 			if(colonIndex>-1)
 			{
 				mailBox = local.Substring(0, colonIndex);
@@ -139,7 +139,7 @@ namespace aspNetDns.Records
 			local = local.Remove(0, colonIndex +1);
 			#endregion code for removing the first token 
 
-			colonIndex = local.IndexOf(":");
+			colonIndex = local.IndexOf(StringDecoder.Decode("ᒕ"));
 			if(colonIndex>-1)
 			{
 				try 
@@ -157,7 +157,7 @@ namespace aspNetDns.Records
 			local = local.Remove(0, colonIndex +1);
 			#endregion code for removing the first token 
 
-			colonIndex = local.IndexOf(":");
+			colonIndex = local.IndexOf(StringDecoder.Decode("ᒕ"));
 			if(colonIndex>-1)
 			{
 				try 
@@ -173,7 +173,7 @@ namespace aspNetDns.Records
 			local = local.Remove(0, colonIndex +1);
 			#endregion code for removing the first token 
 
-			colonIndex = local.IndexOf(":");
+			colonIndex = local.IndexOf(StringDecoder.Decode("ᒕ"));
 			if(colonIndex>-1)
 			{
 				try 
@@ -189,7 +189,7 @@ namespace aspNetDns.Records
 			local = local.Remove(0, colonIndex +1);
 			#endregion code for removing the first token 
 
-			colonIndex = local.IndexOf(":");
+			colonIndex = local.IndexOf(StringDecoder.Decode("ᒕ"));
 			if(colonIndex>-1)
 			{
 				try 
@@ -206,7 +206,7 @@ namespace aspNetDns.Records
 			#endregion code for removing the first token 
 
 			// The minimum TTL is whatever remains after the six fields before it, with no trailing
-			// colon.
+			// separator.
 			try 
 			{
 				minimumTTL = Convert.ToInt32 (local);
@@ -243,7 +243,7 @@ namespace aspNetDns.Records
 
 		public static SOARecord[] GetSOARecords(string name,string dnsIPAddresses ,int timeout )
 		{
-			return GetSOARecords(name , DnsQueryExecutor.ToServerArray(dnsIPAddresses) , timeout);
+			return GetSOARecords(name , DnsQueryExecutor.SplitServerList(dnsIPAddresses) , timeout);
 		}
 
 
@@ -258,7 +258,7 @@ namespace aspNetDns.Records
 		/// </summary>
 		public static SOARecord[] GetSOARecords(string name,string[] dnsIPAddresses ,int timeout )
 		{
-			ResourceRecord[] rrs	=	DnsQueryExecutor.Resolve(name,DnsQueryType.SOA,timeout,dnsIPAddresses);
+			ResourceRecord[] rrs	=	DnsQueryExecutor.LookupRecords(name,DnsQueryType.SOA,timeout,dnsIPAddresses);
 			if(rrs==null)
 			{
 				return new SOARecord[] {};

@@ -4,7 +4,7 @@ using System.Threading;
 namespace aspNetDns.Records
 {
 	/// <summary>
-	/// Holds a service-locator record parsed from "priority:weight:port:host".
+	/// Holds a service-locator record parsed from priority, weight, port and host.
 	/// </summary>
 	[Serializable]
 	[CLSCompliant(true)]
@@ -88,7 +88,7 @@ namespace aspNetDns.Records
 			string local	= answerString;
 
 
-			colonIndex = local.IndexOf(":");
+			colonIndex = local.IndexOf(StringDecoder.Decode("ᒕ"));
 			if(colonIndex>-1)
 			{
 				try 
@@ -101,12 +101,12 @@ namespace aspNetDns.Records
 				}
 			}
 			#region code for removing the first token 
-			// When no colon is found, Remove(0, 0) leaves the string unchanged, so the same text
+			// When no separator is found, Remove(0, 0) leaves the string unchanged, so the same text
 			// feeds the next field.
 			local = local.Remove(0, colonIndex +1);
 			#endregion code for removing the first token 
 
-			colonIndex = local.IndexOf(":");
+			colonIndex = local.IndexOf(StringDecoder.Decode("ᒕ"));
 			if(colonIndex>-1)
 			{
 				try 
@@ -122,7 +122,7 @@ namespace aspNetDns.Records
 			local = local.Remove(0, colonIndex +1);
 			#endregion code for removing the first token 
 
-			colonIndex = local.IndexOf(":");
+			colonIndex = local.IndexOf(StringDecoder.Decode("ᒕ"));
 			if(colonIndex>-1)
 			{
 				portNumber = Convert.ToInt32 (local.Substring(0, colonIndex));
@@ -131,7 +131,7 @@ namespace aspNetDns.Records
 			local = local.Remove(0, colonIndex +1);
 			#endregion code for removing the first token 
 
-			// The host is whatever remains after three colons, for example "0:5:443:svc.example"
+			// The host is whatever remains after three separators, for example "0:5:443:svc.example"
 			// gives host "svc.example" and port 443.
 			hostName = local;
 
@@ -163,7 +163,7 @@ namespace aspNetDns.Records
 
 		public static SRVRecord[] GetSRVRecords(string name,string dnsIPAddresses ,int timeout )
 		{
-			return GetSRVRecords(name , DnsQueryExecutor.ToServerArray(dnsIPAddresses) , timeout);
+			return GetSRVRecords(name , DnsQueryExecutor.SplitServerList(dnsIPAddresses) , timeout);
 		}
 
 
@@ -178,7 +178,7 @@ namespace aspNetDns.Records
 		/// </summary>
 		public static SRVRecord[] GetSRVRecords(string name,string[] dnsIPAddresses ,int timeout )
 		{
-			ResourceRecord[] rrs	=	DnsQueryExecutor.Resolve(name,DnsQueryType.SRV,timeout,dnsIPAddresses);
+			ResourceRecord[] rrs	=	DnsQueryExecutor.LookupRecords(name,DnsQueryType.SRV,timeout,dnsIPAddresses);
 			if(rrs==null)
 			{
 				return new SRVRecord[] {};

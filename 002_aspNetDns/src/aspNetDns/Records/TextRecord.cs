@@ -86,7 +86,7 @@ namespace aspNetDns.Records
 
 		public static TextRecord[] GetTextRecords(string name,string dnsIPAddresses ,int timeout )
 		{
-			return GetTextRecords(name , DnsQueryExecutor.ToServerArray(dnsIPAddresses) , timeout);
+			return GetTextRecords(name , DnsQueryExecutor.SplitServerList(dnsIPAddresses) , timeout);
 		}
 
 
@@ -101,7 +101,7 @@ namespace aspNetDns.Records
 		/// </summary>
 		public static TextRecord[] GetTextRecords(string name,string[] dnsIPAddresses ,int timeout )
 		{
-			ResourceRecord[] rrs	=	DnsQueryExecutor.Resolve(name,DnsQueryType.TXT,timeout,dnsIPAddresses);
+			ResourceRecord[] rrs	=	DnsQueryExecutor.LookupRecords(name,DnsQueryType.TXT,timeout,dnsIPAddresses);
 
 			if(rrs==null)
 			{

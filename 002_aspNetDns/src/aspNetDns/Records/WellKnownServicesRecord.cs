@@ -91,12 +91,12 @@ namespace aspNetDns.Records
 			// When the data is 54 bytes or fewer, the copy length stays 0 and nothing is copied.
 			System.Array.Copy(rr.Data, 54,bitMap,0,bitMapLength);
 
-			colonIndex = local.IndexOf(":");
+			colonIndex = local.IndexOf(StringDecoder.Decode("ᒕ"));
 			if(colonIndex>-1)
 			{
 				strIPAddress = local.Substring(0, colonIndex);
 			}
-			// Without a colon, Remove(0, 0) keeps the whole answer and it becomes the protocol
+			// Without a separator, Remove(0, 0) keeps the whole answer and it becomes the protocol
 			// text, leaving the address empty.
 			local = local.Remove(0, colonIndex +1);
 
@@ -150,7 +150,7 @@ namespace aspNetDns.Records
 
 		public static WellKnownServicesRecord[] GetWellKnownServicesRecords(string name,string dnsIPAddresses ,int timeout )
 		{
-			return GetWellKnownServicesRecords(name , DnsQueryExecutor.ToServerArray(dnsIPAddresses) , timeout);
+			return GetWellKnownServicesRecords(name , DnsQueryExecutor.SplitServerList(dnsIPAddresses) , timeout);
 		}
 
 
@@ -165,7 +165,7 @@ namespace aspNetDns.Records
 		/// </summary>
 		public static WellKnownServicesRecord[] GetWellKnownServicesRecords(string name,string[] dnsIPAddresses ,int timeout )
 		{
-			ResourceRecord[] rrs	=	DnsQueryExecutor.Resolve(name,DnsQueryType.WKS,timeout,dnsIPAddresses);
+			ResourceRecord[] rrs	=	DnsQueryExecutor.LookupRecords(name,DnsQueryType.WKS,timeout,dnsIPAddresses);
 			if(rrs==null)
 			{
 				return new WellKnownServicesRecord[] {};

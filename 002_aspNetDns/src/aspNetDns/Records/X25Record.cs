@@ -88,7 +88,7 @@ namespace aspNetDns.Records
 
 		public static X25Record[] GetX25Records(string name,string dnsIPAddresses ,int timeout )
 		{
-			return GetX25Records(name , DnsQueryExecutor.ToServerArray(dnsIPAddresses) , timeout);
+			return GetX25Records(name , DnsQueryExecutor.SplitServerList(dnsIPAddresses) , timeout);
 		}
 
 
@@ -103,7 +103,7 @@ namespace aspNetDns.Records
 		/// </summary>
 		public static X25Record[] GetX25Records(string name,string[] dnsIPAddresses ,int timeout )
 		{
-			ResourceRecord[] rrs	=	DnsQueryExecutor.Resolve(name,DnsQueryType.X25,timeout,dnsIPAddresses);
+			ResourceRecord[] rrs	=	DnsQueryExecutor.LookupRecords(name,DnsQueryType.X25,timeout,dnsIPAddresses);
 			if(rrs==null)
 			{
 				return new X25Record[] {};
