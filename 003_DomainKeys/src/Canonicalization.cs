@@ -40,9 +40,9 @@ namespace DomainKeys
 			string replyToHeaderValue=getHeader(evaluateHeader,Constants.replyToHeader);
 
 			//using Sender: if it exist  else Reply-to: if it exists else take from:
-			if (senderHeaderValue!=null & replyToHeaderValue!=null & fromHeaderValue!=null) return (extractDomain(senderHeaderValue));
-			else if (senderHeaderValue==null & replyToHeaderValue!=null & fromHeaderValue!=null) return (extractDomain(replyToHeaderValue));
-			else if (senderHeaderValue==null & replyToHeaderValue==null & fromHeaderValue!=null) return (extractDomain(fromHeaderValue));
+			if (senderHeaderValue!=null) return (extractDomain(senderHeaderValue));
+			else if (replyToHeaderValue!=null) return (extractDomain(replyToHeaderValue));
+			else if (fromHeaderValue!=null) return (extractDomain(fromHeaderValue));
 			else return(null);
         
 		}

@@ -50,6 +50,11 @@ namespace DomainKeys
 		public const string default_email_encoding="iso-8859-1";
 		public const string canonicalization_algorithm_default_if_not_specified="simple";
 
+		//Policy reports (r= tag): SMTP server of this site and the reports' sender
+		public const string smtp_host="127.0.0.1";
+		public const int smtp_port=25;
+		public const string report_sender_address="domainkeys@mail.example";
+
 
 		
 	}

@@ -16,7 +16,7 @@ namespace DomainKeys
 			{
                 aspNetDns.DnsQuery dns=new aspNetDns.DnsQuery();
                 dns.HostName=domain;
-                aspNetDns.Records.TextRecord[] aSOAs = (aspNetDns.Records.TextRecord[])dns.GetDnsRecords(aspNetDns.DnsQueryType.DNS_TYPE_TEXT);
+                aspNetDns.Records.TextRecord[] aSOAs = (aspNetDns.Records.TextRecord[])dns.GetDnsRecords(aspNetDns.DnsQueryType.TXT);
                 if (aSOAs.Length>0)
                 {
                     foreach(aspNetDns.Records.TextRecord record in aSOAs)

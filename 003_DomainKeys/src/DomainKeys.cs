@@ -11,8 +11,8 @@ namespace DomainKeys
 	public enum TestMode
 	{
 		None=0,
-		Test=1,
-		Release=2
+		Testing=1,
+		Production=2
 	}
 
 	/// <summary>

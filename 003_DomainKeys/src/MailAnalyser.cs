@@ -2,7 +2,6 @@ using System;
 
 namespace DomainKeys
 {
-	public enum TestMode{None,Testing,Production};
 
 	public class MailAnalyser
 	{
@@ -184,6 +183,15 @@ namespace DomainKeys
 			
 		private void sendmailReport(string dest,string mail)
 		{
+			try
+			{
+				System.Net.Mail.SmtpClient smtp=new System.Net.Mail.SmtpClient(Constants.smtp_host,Constants.smtp_port);
+				smtp.Send(Constants.report_sender_address,dest,"DomainKeys report: "+checkStatusStr,mail);
+			}
+			catch(Exception e)
+			{
+				Logger.LogEvent(Logger.LogLevel.WARNING,Logger.DomainKeysLogFile,"Error sending report to "+dest+": "+e.Message);
+			}
 		}
 	}
 }

@@ -103,7 +103,7 @@ namespace DomainKeys
 
 
 			SHA1Managed sha=new SHA1Managed();
-			byte [] hash=sha.ComputeHash(System.Text.Encoding.ASCII.GetBytes(mail));
+			byte [] hash=sha.ComputeHash(System.Text.Encoding.GetEncoding(Constants.default_email_encoding).GetBytes(mail));
 
 			RSACryptoServiceProvider rsacrypt=new RSACryptoServiceProvider();
 			// Passing true exports the private key, which is needed to create the signature.
