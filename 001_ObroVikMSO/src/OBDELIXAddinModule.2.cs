@@ -20,11 +20,11 @@ namespace ObroVik.MSO {
 
 		void Extensibility.IDTExtensibility2.OnBeginShutdown(ref System.Array custom)
 		{
-			if (k != null)
+			if (AddinBeginShutdownReceiver != null)
 			{
 				try
 				{
-					k(this, new EventArgs());
+					AddinBeginShutdownReceiver(this, new EventArgs());
 				}
 				catch (Exception exception)	
 				{
@@ -449,7 +449,7 @@ namespace ObroVik.MSO {
 				// _CommandBars are stored as null.
 				if (this.icmdBars != null)
 				{
-					Marshal.ReleaseComObject(icmdBars);
+					Globals.ReleaseComObject(icmdBars);
 				}
 				icmdBars = value as _CommandBars;
 			} 
@@ -728,7 +728,7 @@ namespace ObroVik.MSO {
 												if (wordTemplate != null)
 												{
 													wordTemplate.GetType().InvokeMember("Saved", BindingFlags.SetProperty, null, wordTemplate, new object[] {true});
-													System.Runtime.InteropServices.Marshal.ReleaseComObject(wordTemplate);
+													Globals.ReleaseComObject(wordTemplate);
 												}
 											}
 											catch
@@ -1003,7 +1003,14 @@ namespace ObroVik.MSO {
 
 					if (index >= 0)
 					{
-						this.cmdByIndex.Remove(index);
+						// Keys stay 0..Count-1: the bars after the removed one move down a key.
+						this.cmdByIndex.RemoveAt(index);
+						for (int i = index; i < this.cmdByIndex.Count; i++)
+						{
+							object bar = this.cmdByIndex.GetByIndex(i);
+							this.cmdByIndex.RemoveAt(i);
+							this.cmdByIndex.Add(i, bar);
+						}
 					}
 
 					this.GetContainer().Remove(cmdBar);
@@ -1017,9 +1024,7 @@ namespace ObroVik.MSO {
 			{
 				if (this.ConnectMode != OBDELIXConnectMode.obdelix_cm_External)
 				{
-					// Removal uses ControlTag, while AddToContainer keys the same entries by
-					// _ControlTag.
-					this.crlByTag.Remove(control.ControlTag);
+					this.crlByTag.Remove(control._ControlTag);
 
 					this.GetContainer().Remove(control);
 				}
@@ -1180,7 +1185,7 @@ namespace ObroVik.MSO {
 							
 					// The CurrentProject wrapper fetched at the start of each tick is released on
 					// each tick so references do not build up.
-					System.Runtime.InteropServices.Marshal.ReleaseComObject(currentProject);
+					Globals.ReleaseComObject(currentProject);
 				}
 
 				this.timerLocked = false;

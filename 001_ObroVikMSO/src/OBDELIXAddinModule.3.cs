@@ -11,7 +11,6 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Diagnostics;
 using Microsoft.Win32;
-using ObroVik.Ver3;
 using ObroVik.MSO;
 
 namespace ObroVik.MSO {
@@ -42,7 +41,7 @@ public partial class OBDELIXAddinModule : System.Configuration.Install.Installer
 							appClosed = false;
 							// The running instance is only probed, so its reference is released at
 							// once rather than held across the dialog.
-							Marshal.ReleaseComObject(runningApp);
+							Globals.ReleaseComObject(runningApp);
 							if (MessageBox.Show("You have " + Consts.obdelixOfficeAppNames[IndexOfApp((OBDELIXOfficeHostApp)app)] + " runing at the moment. Please close the application.",
 								AddinName, MessageBoxButtons.RetryCancel, MessageBoxIcon.Warning) == DialogResult.Cancel) {
 								// The flag is set before throwing so OnAfterInstall can tell a
@@ -469,7 +468,7 @@ public partial class OBDELIXAddinModule : System.Configuration.Install.Installer
 				// The reference is released but the field is not cleared; after Dispose it must
 				// not be used through RemoveConnection.
 				if (null != m_oConnectionPoint) {
-					Marshal.ReleaseComObject(m_oConnectionPoint);
+					Globals.ReleaseComObject(m_oConnectionPoint);
 				}
       }
 
@@ -527,7 +526,7 @@ public partial class OBDELIXAddinModule : System.Configuration.Install.Installer
 					try {
 						m_oConnectionPoint.Unadvise(m_Cookie);
 					} catch {}
-					Marshal.ReleaseComObject(m_oConnectionPoint);
+					Globals.ReleaseComObject(m_oConnectionPoint);
 					m_oConnectionPoint = null;
 					// Clearing the cookie allows ConnectTo to be called again later.
 					m_Cookie = 0;
@@ -543,21 +542,21 @@ public partial class OBDELIXAddinModule : System.Configuration.Install.Installer
 				events.DoDocumentBeforeClose(doc, ref cancel);
 			// Each COM argument is released after subscribers return, so handlers must not keep
 			// the object past the call.
-			Marshal.ReleaseComObject(doc);
+			Globals.ReleaseComObject(doc);
     }
 
     void IWordApplicationEvents2.DocumentBeforePrint(object doc, ref bool cancel)
     {
 			if (null != events)
 				events.DoDocumentBeforePrint(doc, ref cancel);
-			Marshal.ReleaseComObject(doc);
+			Globals.ReleaseComObject(doc);
 		}
 
     void IWordApplicationEvents2.DocumentBeforeSave(object doc, ref bool saveAsUI, ref bool cancel)
     {
 			if (null != events)
 				events.DoDocumentBeforeSave(doc, ref saveAsUI, ref cancel);
-			Marshal.ReleaseComObject(doc);
+			Globals.ReleaseComObject(doc);
 		}
 
     void IWordApplicationEvents2.DocumentChange()
@@ -569,7 +568,7 @@ public partial class OBDELIXAddinModule : System.Configuration.Install.Installer
 		internal void DoDocumentOpen(object doc) {
 			if (null != events)
 				events.DoDocumentOpen(doc);
-			Marshal.ReleaseComObject(doc);
+			Globals.ReleaseComObject(doc);
 		}
 
     void IWordApplicationEvents2.DocumentOpen(object doc) {
@@ -579,7 +578,7 @@ public partial class OBDELIXAddinModule : System.Configuration.Install.Installer
 		internal void DoNewDocument(object doc)	{
 			if (null != events)
 				events.DoNewDocument(doc);
-			Marshal.ReleaseComObject(doc);
+			Globals.ReleaseComObject(doc);
 		}
 
     void IWordApplicationEvents2.NewDocument(object doc) {
@@ -656,29 +655,29 @@ public partial class OBDELIXAddinModule : System.Configuration.Install.Installer
     {
 			if (null != events)
 				events.DoWindowBeforeDoubleClick(sel, ref cancel);
-			Marshal.ReleaseComObject(sel);
+			Globals.ReleaseComObject(sel);
 		}
 
     void IWordApplicationEvents2.WindowBeforeRightClick(object sel, ref bool cancel)
     {
 			if (null != events)
 				events.DoWindowBeforeRightClick(sel, ref cancel);
-			Marshal.ReleaseComObject(sel);
+			Globals.ReleaseComObject(sel);
 		}
 
     void IWordApplicationEvents2.WindowDeactivate(object doc, object wn)
     {
 			if (null != events)
 				events.DoWindowDeactivate(doc, wn);
-			Marshal.ReleaseComObject(doc);
-			Marshal.ReleaseComObject(wn);
+			Globals.ReleaseComObject(doc);
+			Globals.ReleaseComObject(wn);
     }
 
     void IWordApplicationEvents2.WindowSelectionChange(object sel)
     {
 			if (null != events)
 				events.DoWindowSelectionChange(sel);
-			Marshal.ReleaseComObject(sel);
+			Globals.ReleaseComObject(sel);
     }
 		#endregion
 
@@ -726,7 +725,7 @@ public partial class OBDELIXAddinModule : System.Configuration.Install.Installer
 				disposed = true;
 				owner = null;
 				if (null != m_oConnectionPoint) {
-					Marshal.ReleaseComObject(m_oConnectionPoint);
+					Globals.ReleaseComObject(m_oConnectionPoint);
 				}
 			}
 
@@ -780,7 +779,7 @@ public partial class OBDELIXAddinModule : System.Configuration.Install.Installer
 						m_oConnectionPoint.Unadvise(m_Cookie);
 					}
 					catch {}
-					Marshal.ReleaseComObject(m_oConnectionPoint);
+					Globals.ReleaseComObject(m_oConnectionPoint);
 					m_oConnectionPoint = null;
 					m_Cookie = 0;
 				}
@@ -842,7 +841,7 @@ public partial class OBDELIXAddinModule : System.Configuration.Install.Installer
 				disposed = true;
 				owner = null;
 				if (null != m_oConnectionPoint) {
-					Marshal.ReleaseComObject(m_oConnectionPoint);
+					Globals.ReleaseComObject(m_oConnectionPoint);
 				}
 			}
 			GC.SuppressFinalize(this);
@@ -880,7 +879,7 @@ public partial class OBDELIXAddinModule : System.Configuration.Install.Installer
 						m_oConnectionPoint.Unadvise(m_Cookie);
 					}
 					catch {}
-					Marshal.ReleaseComObject(m_oConnectionPoint);
+					Globals.ReleaseComObject(m_oConnectionPoint);
 					m_oConnectionPoint = null;
 					m_Cookie = 0;
 				}
@@ -894,7 +893,7 @@ public partial class OBDELIXAddinModule : System.Configuration.Install.Installer
     {
 			if (null != events)
 				events.DoItemSend(item, ref cancel);
-			Marshal.ReleaseComObject(item);
+			Globals.ReleaseComObject(item);
 		}
 
     void IOutlookApplicationEvents.NewMail()
@@ -907,7 +906,7 @@ public partial class OBDELIXAddinModule : System.Configuration.Install.Installer
     {
 			if (null != events)
 				events.DoReminder(item);
-			Marshal.ReleaseComObject(item);
+			Globals.ReleaseComObject(item);
     }
 
     void IOutlookApplicationEvents.OptionsPagesAdd(object pages) {
@@ -927,7 +926,7 @@ public partial class OBDELIXAddinModule : System.Configuration.Install.Installer
 				}
 				if (null != events)
 					events.DoOptionPagesAdd(pages);
-				Marshal.ReleaseComObject(pages);
+				Globals.ReleaseComObject(pages);
 			}
     }
 
@@ -990,10 +989,10 @@ public partial class OBDELIXAddinModule : System.Configuration.Install.Installer
 				// _explorers is released along with the connection point when the sink is
 				// disposed.
 				if (null != _explorers) {
-					Marshal.ReleaseComObject(_explorers);
+					Globals.ReleaseComObject(_explorers);
 				}
 				if (null != m_oConnectionPoint) {
-					Marshal.ReleaseComObject(m_oConnectionPoint);
+					Globals.ReleaseComObject(m_oConnectionPoint);
 				}
 			}
 			GC.SuppressFinalize(this);

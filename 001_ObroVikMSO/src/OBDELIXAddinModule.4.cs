@@ -62,7 +62,7 @@ namespace ObroVik.MSO
 				{
 					try { m_oConnectionPoint.Unadvise(this.m_Cookie); }
 					catch { }
-					Marshal.ReleaseComObject(m_oConnectionPoint);
+					Globals.ReleaseComObject(m_oConnectionPoint);
 					this.m_oConnectionPoint = null;
 					this.m_Cookie = 0;
 				}
@@ -124,11 +124,11 @@ namespace ObroVik.MSO
 					if(this.events != null) this.events.DoNamespaceOptionPagesAdd(pages, folder);
 					// The folder is released after the handlers return. A null folder skips both
 					// the handlers and this release.
-					Marshal.ReleaseComObject(folder);
+					Globals.ReleaseComObject(folder);
 				}
 				// A null page collection returns at the start without calling handlers or
 				// releasing anything.
-				Marshal.ReleaseComObject(pages);
+				Globals.ReleaseComObject(pages);
 			}
 		}
 
@@ -171,7 +171,7 @@ namespace ObroVik.MSO
 					// RemoveConnection sets this field to null after releasing it, so there is no
 					// second release after a normal disconnect.
 					if(m_oConnectionPoint != null)
-                        Marshal.ReleaseComObject(m_oConnectionPoint);
+                        Globals.ReleaseComObject(m_oConnectionPoint);
 				}				
 				GC.SuppressFinalize(this);
 			}
@@ -217,7 +217,7 @@ namespace ObroVik.MSO
 				{
 					try { m_oConnectionPoint.Unadvise(this.m_Cookie); }
 					catch { }
-					Marshal.ReleaseComObject(m_oConnectionPoint);
+					Globals.ReleaseComObject(m_oConnectionPoint);
 					this.m_oConnectionPoint = null;
 					this.m_Cookie = 0;
 				}
@@ -229,7 +229,7 @@ namespace ObroVik.MSO
 			internal void DoNewWorkbook(object workbook)
 			{
 				if(this.events != null) this.events.DoNewWorkbook(workbook);
-				Marshal.ReleaseComObject(workbook);
+				Globals.ReleaseComObject(workbook);
 			}
 			#region IExcelApplicationEvents Members
 			void IExcelApplicationEvents.NewWorkbook(object workbook)
@@ -239,51 +239,51 @@ namespace ObroVik.MSO
 			void IExcelApplicationEvents.SheetSelectionChange(object sheet, object range)
 			{
 				if(this.events != null) this.events.DoSheetSelectionChange(sheet, range);
-				Marshal.ReleaseComObject(sheet);
-				Marshal.ReleaseComObject(range);
+				Globals.ReleaseComObject(sheet);
+				Globals.ReleaseComObject(range);
 			}
 
 			void IExcelApplicationEvents.SheetBeforeDoubleClick(object sheet, object range, ref bool cancel)
 			{
 				if(this.events != null) this.events.DoSheetBeforeDoubleClick(sheet, range, ref cancel);
-				Marshal.ReleaseComObject(sheet);
-				Marshal.ReleaseComObject(range);
+				Globals.ReleaseComObject(sheet);
+				Globals.ReleaseComObject(range);
 			}
 
 			void IExcelApplicationEvents.SheetBeforeRightClick(object sheet, object range, ref bool cancel)
 			{
 				if(this.events != null) this.events.DoSheetBeforeRightClick(sheet, range, ref cancel);
-				Marshal.ReleaseComObject(sheet);
-				Marshal.ReleaseComObject(range);
+				Globals.ReleaseComObject(sheet);
+				Globals.ReleaseComObject(range);
 			}
 
 			void IExcelApplicationEvents.SheetActivate(object sheet)
 			{
 				if(this.events != null) this.events.DoSheetActivate(sheet);
-				Marshal.ReleaseComObject(sheet);
+				Globals.ReleaseComObject(sheet);
 			}
 
 			void IExcelApplicationEvents.SheetDeactivate(object sheet)
 			{
 				if(this.events != null) this.events.DoSheetDeactivate(sheet);
-				Marshal.ReleaseComObject(sheet);
+				Globals.ReleaseComObject(sheet);
 			}
 			void IExcelApplicationEvents.SheetCalculate(object sheet)
 			{
 				if(this.events != null) this.events.DoSheetCalculate(sheet);
-				Marshal.ReleaseComObject(sheet);
+				Globals.ReleaseComObject(sheet);
 			}
 
 			void IExcelApplicationEvents.SheetChange(object sheet, object range)
 			{
 				if(this.events != null) this.events.DoSheetChange(sheet, range);
-				Marshal.ReleaseComObject(sheet);
-				Marshal.ReleaseComObject(range);
+				Globals.ReleaseComObject(sheet);
+				Globals.ReleaseComObject(range);
 			}
 			internal void DoWorkbookOpen(object workbook)
 			{
 				if(this.events != null) this.events.DoWorkbookOpen(workbook);
-				Marshal.ReleaseComObject(workbook);
+				Globals.ReleaseComObject(workbook);
 			}
 			void IExcelApplicationEvents.WorkbookOpen(object workbook)
 			{
@@ -292,7 +292,7 @@ namespace ObroVik.MSO
 			internal void DoWorkbookActivate(object workbook)
 			{
 				if(this.events != null) this.events.DoWorkbookActivate(workbook);
-				Marshal.ReleaseComObject(workbook);
+				Globals.ReleaseComObject(workbook);
 			}
 			void IExcelApplicationEvents.WorkbookActivate(object workbook)
 			{
@@ -302,24 +302,24 @@ namespace ObroVik.MSO
 			void IExcelApplicationEvents.WorkbookDeactivate(object workbook)
 			{
 				if(this.events != null) this.events.DoWorkbookDeactivate(workbook);
-				Marshal.ReleaseComObject(workbook);
+				Globals.ReleaseComObject(workbook);
 			}
 
 			void IExcelApplicationEvents.WorkbookBeforeClose(object workbook, ref bool cancel)
 			{
 				if(this.events != null) this.events.DoWorkbookBeforeClose(workbook, ref cancel);
-				Marshal.ReleaseComObject(workbook);
+				Globals.ReleaseComObject(workbook);
 			}
 
 			void IExcelApplicationEvents.WorkbookBeforeSave(object workbook, bool saveAsUI, ref bool cancel)
 			{
 				if(this.events != null) this.events.DoWorkbookBeforeSave(workbook, saveAsUI, ref cancel);
-				Marshal.ReleaseComObject(workbook);
+				Globals.ReleaseComObject(workbook);
 			}
 			void IExcelApplicationEvents.WorkbookBeforePrint(object workbook, ref bool cancel)
 			{
 				if(this.events != null) this.events.DoWorkbookBeforePrint(workbook, ref cancel);
-				Marshal.ReleaseComObject(workbook);
+				Globals.ReleaseComObject(workbook);
 			}
 			/// <summary>
 			/// Only the workbook is released here. The sheet is passed on and is not released.
@@ -327,30 +327,30 @@ namespace ObroVik.MSO
 			void IExcelApplicationEvents.WorkbookNewSheet(object workbook, object sheet)
 			{
 				if(this.events != null) this.events.DoWorkbookNewSheet(workbook, sheet);
-				Marshal.ReleaseComObject(workbook);
+				Globals.ReleaseComObject(workbook);
 			}
 
 			void IExcelApplicationEvents.WorkbookAddinInstall(object workbook)
 			{
 				if(this.events != null) this.events.DoWorkbookAddinInstall(workbook);
-				Marshal.ReleaseComObject(workbook);
+				Globals.ReleaseComObject(workbook);
 			}
 			void IExcelApplicationEvents.WorkbookAddinUninstall(object workbook)
 			{
 				if(this.events != null) this.events.DoWorkbookAddinUninstall(workbook);
-				Marshal.ReleaseComObject(workbook);
+				Globals.ReleaseComObject(workbook);
 			}
 			void IExcelApplicationEvents.WindowResize(object workbook, object window)
 			{
 				if(this.events != null) this.events.DoWindowResize(workbook, window);
-				Marshal.ReleaseComObject(workbook);
-				Marshal.ReleaseComObject(window);
+				Globals.ReleaseComObject(workbook);
+				Globals.ReleaseComObject(window);
 			}
 			internal void DoWindowActivate(object workbook, object window)
 			{
 				if(this.events != null) this.events.DoWindowActivate(workbook, window);
-				Marshal.ReleaseComObject(workbook);
-				Marshal.ReleaseComObject(window);
+				Globals.ReleaseComObject(workbook);
+				Globals.ReleaseComObject(window);
 			}
 			void IExcelApplicationEvents.WindowActivate(object workbook, object window)
 			{
@@ -359,14 +359,14 @@ namespace ObroVik.MSO
 			void IExcelApplicationEvents.WindowDeactivate(object workbook, object window)
 			{
 				if(this.events != null) this.events.DoWindowDeactivate(workbook, window);
-				Marshal.ReleaseComObject(workbook);
-				Marshal.ReleaseComObject(window);
+				Globals.ReleaseComObject(workbook);
+				Globals.ReleaseComObject(window);
 			}
 			void IExcelApplicationEvents.SheetFollowHyperlink(object sheet, object hyperlink)
 			{
 				if(this.events != null) this.events.DoSheetFollowHyperlink(sheet, hyperlink);
-				Marshal.ReleaseComObject(sheet);
-				Marshal.ReleaseComObject(hyperlink);
+				Globals.ReleaseComObject(sheet);
+				Globals.ReleaseComObject(hyperlink);
 			}
 			#endregion
 		}
@@ -400,7 +400,7 @@ namespace ObroVik.MSO
 				{
 					disposed = true;
 					owner = null;
-					if(m_oConnectionPoint != null) Marshal.ReleaseComObject(m_oConnectionPoint);
+					if(m_oConnectionPoint != null) Globals.ReleaseComObject(m_oConnectionPoint);
 				}				
 				GC.SuppressFinalize(this);
 			}
@@ -440,7 +440,7 @@ namespace ObroVik.MSO
 				{
 					try { m_oConnectionPoint.Unadvise(this.m_Cookie); }
 					catch { }
-					Marshal.ReleaseComObject(m_oConnectionPoint);
+					Globals.ReleaseComObject(m_oConnectionPoint);
 					this.m_oConnectionPoint = null;
 					this.m_Cookie = 0;
 				}
@@ -450,25 +450,25 @@ namespace ObroVik.MSO
 			void IProjectApplicationEvents.NewProject(object project)
 			{
 				if(this.events != null) this.events.DoNewProject(project);
-				Marshal.ReleaseComObject(project);
+				Globals.ReleaseComObject(project);
 			}
 
 			void IProjectApplicationEvents.ProjectBeforeTaskDelete(object task, ref bool cancel)
 			{
 				if(this.events != null) this.events.DoProjectBeforeTaskDelete(task, ref cancel);
-				Marshal.ReleaseComObject(task);
+				Globals.ReleaseComObject(task);
 			}
 
 			void IProjectApplicationEvents.ProjectBeforeResourceDelete(object resource, ref bool cancel)
 			{
 				if(this.events != null) this.events.DoProjectBeforeResourceDelete(resource, ref cancel);
-				Marshal.ReleaseComObject(resource);
+				Globals.ReleaseComObject(resource);
 			}
 
 			void IProjectApplicationEvents.ProjectBeforeAssignmentDelete(object assignment, ref bool cancel)
 			{
 				if(this.events != null) this.events.DoProjectBeforeAssignmentDelete(assignment, ref cancel);
-				Marshal.ReleaseComObject(assignment);
+				Globals.ReleaseComObject(assignment);
 			}
 
 			/// <summary>
@@ -477,61 +477,61 @@ namespace ObroVik.MSO
 			void IProjectApplicationEvents.ProjectBeforeTaskChange(object task, object pjField, object newVal, ref bool cancel)
 			{
 				if(this.events != null) this.events.DoProjectBeforeTaskChange(task, pjField, newVal, ref cancel);
-				Marshal.ReleaseComObject(task);
+				Globals.ReleaseComObject(task);
 			}
 
 			void IProjectApplicationEvents.ProjectBeforeResourceChange(object resource, object pjField, object newVal, ref bool cancel)
 			{
 				if(this.events != null) this.events.DoProjectBeforeResourceChange(resource, pjField, newVal, ref cancel);
-				Marshal.ReleaseComObject(resource);
+				Globals.ReleaseComObject(resource);
 			}
 
 			void IProjectApplicationEvents.ProjectBeforeAssignmentChange(object assignment, object pjAssignmentField, object newVal, ref bool cancel)
 			{
 				if(this.events != null) this.events.DoProjectBeforeAssignmentChange(assignment, pjAssignmentField, newVal, ref cancel);
-				Marshal.ReleaseComObject(assignment);
+				Globals.ReleaseComObject(assignment);
 			}
 
 			void IProjectApplicationEvents.ProjectBeforeTaskNew(object project, ref bool cancel)
 			{
 				if(this.events != null) this.events.DoProjectBeforeTaskNew(project, ref cancel);
-				Marshal.ReleaseComObject(project);
+				Globals.ReleaseComObject(project);
 			}
 
 			void IProjectApplicationEvents.ProjectBeforeResourceNew(object project, ref bool cancel)
 			{
 				if(this.events != null) this.events.DoProjectBeforeResourceNew(project, ref cancel);
-				Marshal.ReleaseComObject(project);
+				Globals.ReleaseComObject(project);
 			}
 
 			void IProjectApplicationEvents.ProjectBeforeAssignmentNew(object project, ref bool cancel)
 			{
 				if(this.events != null) this.events.DoProjectBeforeAssignmentNew(project, ref cancel);
-				Marshal.ReleaseComObject(project);
+				Globals.ReleaseComObject(project);
 			}
 
 			void IProjectApplicationEvents.ProjectBeforeClose(object project, ref bool cancel)
 			{
 				if(this.events != null) this.events.DoProjectBeforeClose(project, ref cancel);
-				Marshal.ReleaseComObject(project);
+				Globals.ReleaseComObject(project);
 			}
 
 			void IProjectApplicationEvents.ProjectBeforePrint(object project, ref bool cancel)
 			{
 				if(this.events != null) this.events.DoProjectBeforePrint(project, ref cancel);
-				Marshal.ReleaseComObject(project);
+				Globals.ReleaseComObject(project);
 			}
 
 			void IProjectApplicationEvents.ProjectBeforeSave(object project, bool saveAsUi, ref bool cancel)
 			{
 				if(this.events != null) this.events.DoProjectBeforeSave(project, saveAsUi, ref cancel);
-				Marshal.ReleaseComObject(project);
+				Globals.ReleaseComObject(project);
 			}
 
 			void IProjectApplicationEvents.ProjectCalculate(object project)
 			{
 				if(this.events != null) this.events.DoProjectCalculate(project);
-				Marshal.ReleaseComObject(project);
+				Globals.ReleaseComObject(project);
 			}
 
 			#endregion
@@ -566,7 +566,7 @@ namespace ObroVik.MSO
 				{
 					disposed = true;
 					owner = null;
-					if(m_oConnectionPoint != null) Marshal.ReleaseComObject(m_oConnectionPoint);
+					if(m_oConnectionPoint != null) Globals.ReleaseComObject(m_oConnectionPoint);
 				}				
 				GC.SuppressFinalize(this);
 			}
@@ -606,7 +606,7 @@ namespace ObroVik.MSO
 				{
 					try { m_oConnectionPoint.Unadvise(this.m_Cookie); }
 					catch { }
-					Marshal.ReleaseComObject(m_oConnectionPoint);
+					Globals.ReleaseComObject(m_oConnectionPoint);
 					this.m_oConnectionPoint = null;
 					this.m_Cookie = 0;
 				}
@@ -616,111 +616,111 @@ namespace ObroVik.MSO
 			void IPowerPointApplicationEvents.WindowSelectionChange(object selection)
 			{
 				if(this.events != null) this.events.DoWindowSelectionChange(selection);
-				Marshal.ReleaseComObject(selection);
+				Globals.ReleaseComObject(selection);
 			}
 
 			void IPowerPointApplicationEvents.WindowBeforeRightClick(object selection, ref bool cancel)
 			{
 				if(this.events != null) this.events.DoWindowBeforeRightClick(selection, ref cancel);
-				Marshal.ReleaseComObject(selection);
+				Globals.ReleaseComObject(selection);
 			}
 
 			void IPowerPointApplicationEvents.WindowBeforeDoubleClick(object selection, ref bool cancel)
 			{
 				if(this.events != null) this.events.DoWindowBeforeDoubleClick(selection, ref cancel);
-				Marshal.ReleaseComObject(selection);
+				Globals.ReleaseComObject(selection);
 			}
 
 			void IPowerPointApplicationEvents.PresentationClose(object presentation)
 			{
 				if(this.events != null) this.events.DoPresentationClose(presentation);
-				Marshal.ReleaseComObject(presentation);
+				Globals.ReleaseComObject(presentation);
 			}
 
 			void IPowerPointApplicationEvents.PresentationSave(object presentation)
 			{
 				if(this.events != null) this.events.DoPresentationSave(presentation);
-				Marshal.ReleaseComObject(presentation);
+				Globals.ReleaseComObject(presentation);
 			}
 
 			void IPowerPointApplicationEvents.PresentationOpen(object presentation)
 			{
 				if(this.events != null) this.events.DoPresentationOpen(presentation);
-				Marshal.ReleaseComObject(presentation);
+				Globals.ReleaseComObject(presentation);
 			}
 
 			void IPowerPointApplicationEvents.NewPresentation(object presentation)
 			{
 				if(this.events != null) this.events.DoNewPresentation(presentation);
-				Marshal.ReleaseComObject(presentation);
+				Globals.ReleaseComObject(presentation);
 			}
 
 			void IPowerPointApplicationEvents.PresentationNewSlide(object slide)
 			{
 				if(this.events != null) this.events.DoPresentationNewSlide(slide);
-				Marshal.ReleaseComObject(slide);
+				Globals.ReleaseComObject(slide);
 			}
 
 			void IPowerPointApplicationEvents.WindowActivate(object presentation, object documentWindow)
 			{
 				if(this.events != null) this.events.DoWindowActivate(presentation, documentWindow);
-				Marshal.ReleaseComObject(presentation);
-				Marshal.ReleaseComObject(documentWindow);
+				Globals.ReleaseComObject(presentation);
+				Globals.ReleaseComObject(documentWindow);
 			}
 
 			void IPowerPointApplicationEvents.WindowDeactivate(object presentation, object documentWindow)
 			{
 				if(this.events != null) this.events.DoWindowDeactivate(presentation, documentWindow);
-				Marshal.ReleaseComObject(presentation);
-				Marshal.ReleaseComObject(documentWindow);
+				Globals.ReleaseComObject(presentation);
+				Globals.ReleaseComObject(documentWindow);
 			}
 
 			void IPowerPointApplicationEvents.SlideShowBegin(object slideShowWindow)
 			{
 				if(this.events != null) this.events.DoSlideShowBegin(slideShowWindow);
-				Marshal.ReleaseComObject(slideShowWindow);
+				Globals.ReleaseComObject(slideShowWindow);
 			}
 
 			void IPowerPointApplicationEvents.SlideShowNextBuild(object slideShowWindow)
 			{
 				if(this.events != null) this.events.DoSlideShowNextBuild(slideShowWindow);
-				Marshal.ReleaseComObject(slideShowWindow);
+				Globals.ReleaseComObject(slideShowWindow);
 			}
 
 			void IPowerPointApplicationEvents.SlideShowNextSlide(object slideShowWindow)
 			{
 				if(this.events != null) this.events.DoSlideShowNextSlide(slideShowWindow);
-				Marshal.ReleaseComObject(slideShowWindow);
+				Globals.ReleaseComObject(slideShowWindow);
 			}
 
 			void IPowerPointApplicationEvents.SlideShowEnd(object presentation)
 			{
 				if(this.events != null) this.events.DoSlideShowEnd(presentation);
-				Marshal.ReleaseComObject(presentation);
+				Globals.ReleaseComObject(presentation);
 			}
 
 			void IPowerPointApplicationEvents.PresentationPrint(object presentation)
 			{
 				if(this.events != null) this.events.DoPresentationPrint(presentation);
-				Marshal.ReleaseComObject(presentation);
+				Globals.ReleaseComObject(presentation);
 			}
 
 			void IPowerPointApplicationEvents.SlideSelectionChanged(object slideRange)
 			{
 				if(this.events != null) this.events.DoSlideSelectionChanged(slideRange);
-				Marshal.ReleaseComObject(slideRange);
+				Globals.ReleaseComObject(slideRange);
 			}
 
 			void IPowerPointApplicationEvents.ColorSchemeChanged(object slideRange)
 			{
 				if(this.events != null) this.events.DoColorSchemeChanged(slideRange);
-				Marshal.ReleaseComObject(slideRange);
+				Globals.ReleaseComObject(slideRange);
 			}
 
 			void IPowerPointApplicationEvents.PresentationBeforeSave(object presentation, ref bool cancel)
 			{
 				if(this.events != null) this.events.DoPresentationBeforeSave(presentation, ref cancel);
-				Marshal.ReleaseComObject(presentation);
+				Globals.ReleaseComObject(presentation);
 			}
 
 			/// <summary>
@@ -729,19 +729,19 @@ namespace ObroVik.MSO
 			void IPowerPointApplicationEvents.SlideShowNextClick(object slideShowWindow, object effect)
 			{
 				if(this.events != null) this.events.DoSlideShowNextClick(slideShowWindow, effect);
-				Marshal.ReleaseComObject(slideShowWindow);
+				Globals.ReleaseComObject(slideShowWindow);
 			}
 
 			void IPowerPointApplicationEvents.AfterNewPresentation(object presentation)
 			{
 				if(this.events != null) this.events.DoAfterNewPresentation(presentation);
-				Marshal.ReleaseComObject(presentation);
+				Globals.ReleaseComObject(presentation);
 			}
 
 			void IPowerPointApplicationEvents.AfterPresentationOpen(object presentation)
 			{
 				if(this.events != null) this.events.DoAfterPresentationOpen(presentation);
-				Marshal.ReleaseComObject(presentation);
+				Globals.ReleaseComObject(presentation);
 			}
 
 			/// <summary>
@@ -750,7 +750,7 @@ namespace ObroVik.MSO
 			void IPowerPointApplicationEvents.PresentationSync(object presentation, object syncEventType)
 			{
 				if(this.events != null) this.events.DoPresentationSync(presentation, syncEventType);
-				Marshal.ReleaseComObject(presentation);
+				Globals.ReleaseComObject(presentation);
 			}
 			#endregion
 		}
@@ -783,7 +783,7 @@ namespace ObroVik.MSO
 				{
 					disposed = true;
 					owner = null;
-					if(m_oConnectionPoint != null) Marshal.ReleaseComObject(m_oConnectionPoint);
+					if(m_oConnectionPoint != null) Globals.ReleaseComObject(m_oConnectionPoint);
 				}				
 				GC.SuppressFinalize(this);
 			}
@@ -823,7 +823,7 @@ namespace ObroVik.MSO
 				{
 					try { m_oConnectionPoint.Unadvise(this.m_Cookie); }
 					catch { }
-					Marshal.ReleaseComObject(m_oConnectionPoint);
+					Globals.ReleaseComObject(m_oConnectionPoint);
 					this.m_oConnectionPoint = null;
 					this.m_Cookie = 0;
 				}
@@ -836,49 +836,49 @@ namespace ObroVik.MSO
 			void IVisioApplicationEvents.AppActivated(object app)
 			{
 				if(this.events != null) this.events.DoAppActivated(app);
-				Marshal.ReleaseComObject(app);
+				Globals.ReleaseComObject(app);
 			}
 
 			void IVisioApplicationEvents.AppDeactivated(object app)
 			{
 				if(this.events != null) this.events.DoAppDeactivated(app);
-				Marshal.ReleaseComObject(app);
+				Globals.ReleaseComObject(app);
 			}
 
 			void IVisioApplicationEvents.AppObjActivated(object app)
 			{
 				if(this.events != null) this.events.DoAppObjActivated(app);
-				Marshal.ReleaseComObject(app);
+				Globals.ReleaseComObject(app);
 			}
 
 			void IVisioApplicationEvents.AppObjDeactivated(object app)
 			{
 				if(this.events != null) this.events.DoAppObjDeactivated(app);
-				Marshal.ReleaseComObject(app);
+				Globals.ReleaseComObject(app);
 			}
 
 			void IVisioApplicationEvents.BeforeQuit(object app)
 			{
 				if(this.events != null) this.events.DoBeforeQuit(app);
-				Marshal.ReleaseComObject(app);
+				Globals.ReleaseComObject(app);
 			}
 
 			void IVisioApplicationEvents.BeforeModal(object app)
 			{
 				if(this.events != null) this.events.DoBeforeModal(app);
-				Marshal.ReleaseComObject(app);
+				Globals.ReleaseComObject(app);
 			}
 
 			void IVisioApplicationEvents.AfterModal(object app)
 			{
 				if(this.events != null) this.events.DoAfterModal(app);
-				Marshal.ReleaseComObject(app);
+				Globals.ReleaseComObject(app);
 			}
 
 			void IVisioApplicationEvents.WindowOpened(object window)
 			{
 				if(this.events != null) this.events.DoWindowOpened(window);
-				Marshal.ReleaseComObject(window);
+				Globals.ReleaseComObject(window);
 			}
 			#endregion
 		}

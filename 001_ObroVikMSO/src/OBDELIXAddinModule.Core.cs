@@ -24,7 +24,7 @@ namespace ObroVik.MSO
                 }
                 // The window reference arrives with each event and is released after the handler
                 // returns, even when no handler is attached.
-                Marshal.ReleaseComObject(webWindow);
+                Globals.ReleaseComObject(webWindow);
             }
 
             void IFrontPageApplicationEvents.WindowDeactivate(Object webWindow)
@@ -33,7 +33,7 @@ namespace ObroVik.MSO
                 {
                     events.DoWindowDeactivate(webWindow);
                 }
-                Marshal.ReleaseComObject(webWindow);
+                Globals.ReleaseComObject(webWindow);
             }
         }
         #endregion
@@ -84,7 +84,7 @@ namespace ObroVik.MSO
             {
                 // Only the COM control is released here; the command bar reference is just
                 // dropped, since the OBDELIXCommandBar is not owned by this component.
-                if (control != null) Marshal.ReleaseComObject(control);
+                if (control != null) Globals.ReleaseComObject(control);
                 commandBar = null;
             }
             base.Dispose(disposing);
@@ -171,7 +171,7 @@ namespace ObroVik.MSO
                         Disconnect();
                         // Release runs after Disconnect, and ControlObj is set to null last so a
                         // later read neither touches nor releases the stale reference again.
-                        Marshal.ReleaseComObject(ControlObj);
+                        Globals.ReleaseComObject(ControlObj);
                         ControlObj = null;
                     }
                 }
@@ -222,7 +222,7 @@ namespace ObroVik.MSO
             }
             // The host passes in a fresh COM reference for each click, which is released here
             // whether or not a handler ran.
-            Marshal.ReleaseComObject(button);
+            Globals.ReleaseComObject(button);
         }
 
         /// <summary>
@@ -244,7 +244,7 @@ namespace ObroVik.MSO
             }
             // As with button clicks, the combo reference passed in by the host is released on
             // every change.
-            Marshal.ReleaseComObject(combo);
+            Globals.ReleaseComObject(combo);
         }
         #endregion
 
@@ -274,7 +274,7 @@ namespace ObroVik.MSO
                 if (this.IsConnected)
                 {
                     (this.ControlObj as CommandBarControl).Reset();
-                    Marshal.ReleaseComObject(this.ControlObj);
+                    Globals.ReleaseComObject(this.ControlObj);
                     this.ControlObj = null;
                 }
             }

@@ -562,7 +562,7 @@ public partial class OBDELIXAddinModule : Installer, IDTExtensibility2
     }
 
     if (icmdBars != null)
-      Marshal.ReleaseComObject(icmdBars);
+      Globals.ReleaseComObject(icmdBars);
     cmdByIndex.Clear();
     cmdByName.Clear();
     crlByTag.Clear();
@@ -588,7 +588,7 @@ public partial class OBDELIXAddinModule : Installer, IDTExtensibility2
       if ((applicationType == OBDELIXOfficeHostApp.ohaOutlook)
         || (applicationType == OBDELIXOfficeHostApp.ohaFrontPage))
       {
-        Marshal.ReleaseComObject(applicationObject);
+        Globals.ReleaseComObject(applicationObject);
       }
     }
     applicationObject = null;
@@ -896,7 +896,7 @@ public partial class OBDELIXAddinModule : Installer, IDTExtensibility2
           }
           // Only the Words collection is released here. The document object is passed on to
           // handlers.
-          Marshal.ReleaseComObject(words);
+          Globals.ReleaseComObject(words);
         }
         break;
       }

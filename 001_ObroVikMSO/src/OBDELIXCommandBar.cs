@@ -953,7 +953,7 @@ namespace ObroVik.MSO
 				this.Disconnect();				
 				// The previous bar is disconnected and its COM reference released before the new
 				// one is stored; passing null therefore only releases and disconnects.
-				Marshal.ReleaseComObject(this.commandBar);
+				Globals.ReleaseComObject(this.commandBar);
 			}
 			this.commandBar = commandBar as Microsoft.Office.Core.CommandBar;
 			if (this.commandBar != null) 

@@ -10,7 +10,6 @@ namespace ObroVik.MSO {
 	using Microsoft.Office.Core;
 
 	using ObroVik;
-	using Patterns.VistaDesigners;
 
 	#endregion
 

@@ -10,11 +10,8 @@ namespace ObroVik.MSO {
 	using Microsoft.Office.Core;
 	using Microsoft.Win32;
 	using System.Diagnostics;
-	using Convertors.Toolbars;
-	using Editors;
 
 	using ObroVik;
-	using Patterns.VistaDesigners;
 
 	#endregion
 
@@ -112,7 +109,7 @@ namespace ObroVik.MSO {
 						this.collection.Remove(this);
 					}
 					if (this.control != null) {
-						Marshal.ReleaseComObject(this.control);
+						Globals.ReleaseComObject(this.control);
 					}
 				}
 			}
@@ -1148,7 +1145,7 @@ namespace ObroVik.MSO {
 		protected virtual void Connect(Object control) {
 			if (this.control != null) {
 				this.Disconnect();
-				Marshal.ReleaseComObject(this.control);
+				Globals.ReleaseComObject(this.control);
 			}
 			this.control = control as CommandBarControl;
 			if (null != this.control) {

@@ -11,7 +11,7 @@ namespace ObroVik.MSO {
 	[ComVisible(false)]
 	[ToolboxItem(false)]
 	[DesignTimeVisible(false)]
-	public class OBDELIXCustomCommandBarComboBox: OBDELIXCommandBarControl {
+	public partial class OBDELIXCustomCommandBarComboBox: OBDELIXCommandBarControl {
 		/// <summary>
 		/// Backing delegate for the Change event; invoked only from OnControlChange.
 		/// </summary>
@@ -321,7 +321,7 @@ namespace ObroVik.MSO {
 			}
 			// Releases the COM reference passed to the handler on every path, whether or not the
 			// event fired.
-			Marshal.ReleaseComObject(combo);
+			Globals.ReleaseComObject(combo);
 		}
 		protected override OBDELIXBaseControlCollection GetSubCollection() {
 			return null;

@@ -36,8 +36,7 @@ namespace ObroVik.MSO
         /// </summary>
         public OBDELIXOlFolderPage(System.ComponentModel.IContainer container)
         {
-            // The container argument is ignored, so this page is never added to it and does not
-            // get disposed with the container.
+            container.Add(this);
             InitializeComponent();
         }
 

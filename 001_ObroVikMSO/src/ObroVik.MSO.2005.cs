@@ -202,7 +202,16 @@ namespace ObroVik.MSO {
             // Falls back to the highest numeric version under the current user's Office key, for
             // example "11.0" becomes ProgID + ".11"; en-US parsing and the comma replacement keep
             // the decimal point a dot whatever the culture.
-            System.Type comType = System.Type.GetTypeFromProgID(ObroVik.MSO.Consts.obdelixOfficeProgIDs[this.IndexOfApp(host)], false);
+            System.Type comType = null;
+            try {
+                comType = System.Type.GetTypeFromProgID(ObroVik.MSO.Consts.obdelixOfficeProgIDs[this.IndexOfApp(host)], false);
+            }
+            catch (System.NotImplementedException) {
+                // Without COM activation (Mono) the ProgID's class registration is what is read.
+                using (Microsoft.Win32.RegistryKey clsidKey = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey((ObroVik.MSO.Consts.obdelixOfficeProgIDs[this.IndexOfApp(host)] + "\\CLSID"), false)) {
+                    return (clsidKey != null);
+                }
+            }
             if ((comType == null)) {
                 Microsoft.Win32.RegistryKey key = null;
                 try {
@@ -273,7 +282,7 @@ namespace ObroVik.MSO {
                 }
                 // The current folder is released once its name and parent have been read; the
                 // caller's folder object is released here as well.
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(folder);
+                Globals.ReleaseComObject(folder);
                 if ((tmpFolder != null)) {
                     ptr = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(tmpFolder);
                     System.Runtime.InteropServices.Marshal.QueryInterface(ptr, ref iidMapiFolder, out pUnk);
@@ -287,14 +296,14 @@ namespace ObroVik.MSO {
                         && (folderName[0] == '\\'))) {
                 folderName = folderName.Remove(0, 1);
             }
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(folder);
+            Globals.ReleaseComObject(folder);
             return folderName;
         }
         
         internal void DoNewInspector(object inspector, string folderName) {
-            if ((this.m != null)) {
+            if ((this.OlNewInspectorReceiver != null)) {
                 try {
-                    this.m(this, inspector, folderName);
+                    this.OlNewInspectorReceiver(this, inspector, folderName);
                 }
                 catch (System.Exception e) {
                     this.DoError(e);
@@ -303,9 +312,9 @@ namespace ObroVik.MSO {
         }
         
         internal void DoInspectorActivate(object inspector, string folderName) {
-            if ((this.n != null)) {
+            if ((this.OlInspectorActivateReceiver != null)) {
                 try {
-                    this.n(this, inspector, folderName);
+                    this.OlInspectorActivateReceiver(this, inspector, folderName);
                 }
                 catch (System.Exception e) {
                     this.DoError(e);
@@ -314,9 +323,9 @@ namespace ObroVik.MSO {
         }
         
         internal void DoInspectorDeactivate(object inspector, string folderName) {
-            if ((this.o != null)) {
+            if ((this.OlInspectorDeactivateReceiver != null)) {
                 try {
-                    this.o(this, inspector, folderName);
+                    this.OlInspectorDeactivateReceiver(this, inspector, folderName);
                 }
                 catch (System.Exception e) {
                     this.DoError(e);
@@ -328,9 +337,9 @@ namespace ObroVik.MSO {
         /// itemClass is not passed on to the handler.
         /// </summary>
         internal void DoInspectorClose(object inspector, string folderName, int itemClass) {
-            if ((this.p != null)) {
+            if ((this.OlInspectorCloseReceiver != null)) {
                 try {
-                    this.p(this, inspector, folderName);
+                    this.OlInspectorCloseReceiver(this, inspector, folderName);
                 }
                 catch (System.Exception e) {
                     this.DoError(e);
@@ -339,9 +348,9 @@ namespace ObroVik.MSO {
         }
         
         internal void DoNewExplorer(object explorer) {
-            if ((this.q != null)) {
+            if ((this.OlNewExplorerReceiver != null)) {
                 try {
-                    this.q(this, explorer);
+                    this.OlNewExplorerReceiver(this, explorer);
                 }
                 catch (System.Exception e) {
                     this.DoError(e);
@@ -350,9 +359,9 @@ namespace ObroVik.MSO {
         }
         
         internal void DoExplorerActivate(object explorer) {
-            if ((this.r != null)) {
+            if ((this.OlExplorerActivateReceiver != null)) {
                 try {
-                    this.r(this, explorer);
+                    this.OlExplorerActivateReceiver(this, explorer);
                 }
                 catch (System.Exception e) {
                     this.DoError(e);
@@ -361,9 +370,9 @@ namespace ObroVik.MSO {
         }
         
         internal void DoExplorerFolderSwitch(object explorer) {
-            if ((this.s != null)) {
+            if ((this.OlExplorerFolderSwitchReceiver != null)) {
                 try {
-                    this.s(this, explorer);
+                    this.OlExplorerFolderSwitchReceiver(this, explorer);
                 }
                 catch (System.Exception e) {
                     this.DoError(e);
@@ -372,9 +381,9 @@ namespace ObroVik.MSO {
         }
         
         internal void DoExplorerClose(object explorer) {
-            if ((this.u != null)) {
+            if ((this.OlExplorerCloseReceiver != null)) {
                 try {
-                    this.u(this, explorer);
+                    this.OlExplorerCloseReceiver(this, explorer);
                 }
                 catch (System.Exception e) {
                     this.DoError(e);
@@ -387,10 +396,10 @@ namespace ObroVik.MSO {
         /// handler throws, the original value is kept.
         /// </summary>
         internal void DoExplorerBeforeFolderSwitch(object explorer, object newFolder, ref bool cancel) {
-            if ((this.v != null)) {
+            if ((this.OlExplorerBeforeFolderSwitchReceiver != null)) {
                 try {
                     OBDELIXOlExplorerBeforeFolderSwitchEventArgs args = new OBDELIXOlExplorerBeforeFolderSwitchEventArgs(explorer, newFolder, cancel);
-                    this.v(this, args);
+                    this.OlExplorerBeforeFolderSwitchReceiver(this, args);
                     cancel = args.Cancel;
                 }
                 catch (System.Exception e) {
@@ -400,9 +409,9 @@ namespace ObroVik.MSO {
         }
         
         internal void DoExplorerViewSwitch(object explorer) {
-            if ((this.w != null)) {
+            if ((this.OlExplorerViewSwitchReceiver != null)) {
                 try {
-                    this.w(this, explorer);
+                    this.OlExplorerViewSwitchReceiver(this, explorer);
                 }
                 catch (System.Exception e) {
                     this.DoError(e);
@@ -411,10 +420,10 @@ namespace ObroVik.MSO {
         }
         
         internal void DoExplorerBeforeViewSwitch(object explorer, object newView, ref bool cancel) {
-            if ((this.x != null)) {
+            if ((this.OlExplorerBeforeViewSwitchReceiver != null)) {
                 try {
                     OBDELIXOlExplorerBeforeViewSwitchEventArgs args = new OBDELIXOlExplorerBeforeViewSwitchEventArgs(explorer, newView, cancel);
-                    this.x(this, args);
+                    this.OlExplorerBeforeViewSwitchReceiver(this, args);
                     cancel = args.Cancel;
                 }
                 catch (System.Exception e) {
@@ -424,9 +433,9 @@ namespace ObroVik.MSO {
         }
         
         internal void DoExplorerDeactivate(object explorer) {
-            if ((this.y != null)) {
+            if ((this.OlExplorerDeactivateReceiver != null)) {
                 try {
-                    this.y(this, explorer);
+                    this.OlExplorerDeactivateReceiver(this, explorer);
                 }
                 catch (System.Exception e) {
                     this.DoError(e);
@@ -435,9 +444,9 @@ namespace ObroVik.MSO {
         }
         
         internal void DoExplorerSelectionChange(object explorer) {
-            if ((this.z != null)) {
+            if ((this.OlExplorerSelectionChangeReceiver != null)) {
                 try {
-                    this.z(this, explorer);
+                    this.OlExplorerSelectionChangeReceiver(this, explorer);
                 }
                 catch (System.Exception e) {
                     this.DoError(e);
@@ -694,9 +703,9 @@ namespace ObroVik.MSO {
                         if ((appObj != null)) {
                             this.applicationObject = appObj;
                             this.SetHostApplication();
-                            if ((this.aa != null)) {
+                            if ((this.BeforeUninstallControlsReceiver != null)) {
                                 try {
-                                    this.aa(this, hostApp, appObj);
+                                    this.BeforeUninstallControlsReceiver(this, hostApp, appObj);
                                 }
                                 catch (System.Exception ex) {
                                     this.DoError(ex);
@@ -759,14 +768,23 @@ namespace ObroVik.MSO {
                                         }
                                     }
                                 }
+                                else {
+                                    // Outlook's bars live in its windows: an explorer on the Inbox and a mail
+                                    // inspector are opened to remove them.
+                                    object olNameSpace = this.applicationObject.GetType().InvokeMember("GetNamespace", (System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance), null, this.applicationObject, new object[] {
+                                                "MAPI"});
+                                    this.RemoveOutlookExplorerCommandBars(olNameSpace, ObroVik.MSO.OlDefaultFolders.olFolderInbox);
+                                    this.RemoveOutlookInspectorCommandBars(ObroVik.MSO.OlItemType.olMailItem);
+                                    Globals.ReleaseComObject(olNameSpace);
+                                }
                             }
                             finally {
                                 // Runs even if removal threw, so the handler is always told about
                                 // the host, CommandBarsObj is cleared and the COM object is
                                 // released.
-                                if ((this.ab != null)) {
+                                if ((this.AfterUninstallControlsReceiver != null)) {
                                     try {
-                                        this.ab(this, hostApp, appObj);
+                                        this.AfterUninstallControlsReceiver(this, hostApp, appObj);
                                     }
                                     catch (System.Exception ex) {
                                         this.DoError(ex);
@@ -776,7 +794,7 @@ namespace ObroVik.MSO {
                                 if (appWasLaunched) {
                                     applicationObject.GetType().InvokeMember("Quit", (System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance), null, applicationObject, null);
                                 }
-                                System.Runtime.InteropServices.Marshal.ReleaseComObject(appObj);
+                                Globals.ReleaseComObject(appObj);
                                 this.applicationObject = null;
                                 appObj = null;
                             }
@@ -839,8 +857,8 @@ namespace ObroVik.MSO {
                 this.CommandBarsObj = null;
             }
             explObj.GetType().InvokeMember("Close", (System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance), null, explObj, null);
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(explObj);
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(defFolder);
+            Globals.ReleaseComObject(explObj);
+            Globals.ReleaseComObject(defFolder);
         }
         
         private void RemoveOutlookInspectorCommandBars(ObroVik.MSO.OlItemType itemType) {
@@ -863,8 +881,8 @@ namespace ObroVik.MSO {
                         1});
             inspObj.GetType().InvokeMember("Close", (System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance), null, inspObj, new object[] {
                         1});
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(inspObj);
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(itemObj);
+            Globals.ReleaseComObject(inspObj);
+            Globals.ReleaseComObject(itemObj);
         }
     }
 }

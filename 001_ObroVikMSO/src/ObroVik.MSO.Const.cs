@@ -90,49 +90,6 @@ namespace ObroVik.MSO
 
 	#endregion
 	
-	#region OBDELIXMsoBarProtection Enum
-
-	/// <summary>
-	/// Not a flags enum. Values are sequential, so 1 | 2 gives 3, which reads as
-	/// obdelixMsoBarNoMove, not as two combined options.
-	/// </summary>
-	public enum OBDELIXMsoBarProtection
-	{
-		obdelixMsoBarNoProtection = 0,
-		obdelixMsoBarNoCustomize = 1,
-		obdelixMsoBarNoResize = 2,
-		obdelixMsoBarNoMove = 3,
-		obdelixMsoBarNoChangeVisible = 4,
-		obdelixMsoBarNoChangeDock = 5,
-		obdelixMsoBarNoVerticalDock = 6,
-		obdelixMsoBarNoHorizontalDock = 7
-	}
-	#endregion
-
-	#region OBDELIXMsoBarPosition Enum
-
-	public enum OBDELIXMsoBarPosition
-	{
-		obdelixMsoBarLeft = 0,
-		obdelixMsoBarTop = 1,
-		obdelixMsoBarRight = 2,
-		obdelixMsoBarBottom = 3,
-		obdelixMsoBarFloating = 4,
-		obdelixMsoBarPopup = 5,
-		obdelixMsoBarMenuBar = 6
-	}
-	#endregion
-
-	#region OBDELIXMsoBarType Enum
-
-	public enum OBDELIXMsoBarType
-	{
-		obdelixMsoBarTypeNormal = 0,
-		obdelixMsoBarTypeMenuBar = 1,
-		obdelixMsoBarTypePopup = 2,
-	}
-	#endregion
-
 	#region OBDELIXMsoButtonState Enum
 
 	public enum OBDELIXMsoButtonState
@@ -242,9 +199,6 @@ namespace ObroVik.MSO
 	[ComVisible(false)]
 	public delegate void OBDELIXClick_EventHandler(object sender);
 
-	[ComVisible(false)]
-	public delegate void OBDELIXDirty_EventHandler(object sender, OBDELIXDirtyEventArgs e);
-
 	/// <summary>
 	/// Unlike the other handlers, this one takes no sender.
 	/// </summary>
@@ -271,15 +225,6 @@ namespace ObroVik.MSO
 
 	[ComVisible(false)]
 	public delegate void OBDELIXHostWindow_EventHandler(object sender, object hostObj, object window);
-
-	[ComVisible(false)]
-	public delegate void OBDELIXOlExplorerBeforeFolderSwitch_EventHandler(object sender, OBDELIXOlExplorerBeforeFolderSwitchEventArgs e);
-
-	[ComVisible(false)]
-	public delegate void OBDELIXOlExplorerBeforeViewSwitch_EventHandler(object sender, OBDELIXOlExplorerBeforeViewSwitchEventArgs e);
-
-	[ComVisible(false)]
-	public delegate void OBDELIXOlExplorer_EventHandler(object sender, object explorer);
 
 	#endregion
 }

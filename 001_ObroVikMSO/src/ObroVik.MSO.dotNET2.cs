@@ -28,7 +28,7 @@ namespace ObroVik.MSO
 				{
 					events.DoSelectionChanged(window);
 				}
-				Marshal.ReleaseComObject(window);
+				Globals.ReleaseComObject(window);
 			}
 
 			void IVisioApplicationEvents.BeforeWindowClosed(object window)
@@ -37,7 +37,7 @@ namespace ObroVik.MSO
 				{
 					events.DoBeforeWindowClosed(window);
 				}
-				Marshal.ReleaseComObject(window);
+				Globals.ReleaseComObject(window);
 			}
 
 			void IVisioApplicationEvents.WindowActivated(object window)
@@ -46,7 +46,7 @@ namespace ObroVik.MSO
 				{
 					events.DoWindowActivated(window);
 				}
-				Marshal.ReleaseComObject(window);
+				Globals.ReleaseComObject(window);
 			}
 
 			void IVisioApplicationEvents.BeforeWindowSelDelete(object window)
@@ -55,7 +55,7 @@ namespace ObroVik.MSO
 				{
 					events.DoBeforeWindowSelDelete(window);
 				}
-				Marshal.ReleaseComObject(window);
+				Globals.ReleaseComObject(window);
 			}
 
 			void IVisioApplicationEvents.BeforeWindowPageTurn(object window)
@@ -64,7 +64,7 @@ namespace ObroVik.MSO
 				{
 					events.DoBeforeWindowPageTurn(window);
 				}
-				Marshal.ReleaseComObject(window);
+				Globals.ReleaseComObject(window);
 			}
 
 			void IVisioApplicationEvents.WindowTurnedToPage(object window)
@@ -73,7 +73,7 @@ namespace ObroVik.MSO
 				{
 					events.DoWindowTurnedToPage(window);
 				}
-				Marshal.ReleaseComObject(window);
+				Globals.ReleaseComObject(window);
 			}
 
 			void IVisioApplicationEvents.DocumentOpened(object doc)
@@ -82,7 +82,7 @@ namespace ObroVik.MSO
 				{
 					events.DoDocumentOpened(doc);
 				}
-				Marshal.ReleaseComObject(doc);
+				Globals.ReleaseComObject(doc);
 			}
 
 			void IVisioApplicationEvents.DocumentCreated(object doc)
@@ -91,7 +91,7 @@ namespace ObroVik.MSO
 				{
 					events.DoDocumentCreated(doc);
 				}
-				Marshal.ReleaseComObject(doc);
+				Globals.ReleaseComObject(doc);
 			}
 
 			void IVisioApplicationEvents.DocumentSaved(object doc)
@@ -100,7 +100,7 @@ namespace ObroVik.MSO
 				{
 					events.DoDocumentSaved(doc);
 				}
-				Marshal.ReleaseComObject(doc);
+				Globals.ReleaseComObject(doc);
 			}
 
 			void IVisioApplicationEvents.DocumentSavedAs(object doc)
@@ -109,7 +109,7 @@ namespace ObroVik.MSO
 				{
 					events.DoDocumentSavedAs(doc);
 				}
-				Marshal.ReleaseComObject(doc);
+				Globals.ReleaseComObject(doc);
 			}
 
 			void IVisioApplicationEvents.DocumentChanged(object doc)
@@ -118,7 +118,7 @@ namespace ObroVik.MSO
 				{
 					events.DoDocumentChanged(doc);
 				}
-				Marshal.ReleaseComObject(doc);
+				Globals.ReleaseComObject(doc);
 			}
 
 			void IVisioApplicationEvents.BeforeDocumentClose(object doc)
@@ -127,7 +127,7 @@ namespace ObroVik.MSO
 				{
 					events.DoBeforeDocumentClose(doc);
 				}
-				Marshal.ReleaseComObject(doc);
+				Globals.ReleaseComObject(doc);
 			}
 
 			void IVisioApplicationEvents.StyleAdded(object style)
@@ -136,7 +136,7 @@ namespace ObroVik.MSO
 				{
 					events.DoStyleAdded(style);
 				}
-				Marshal.ReleaseComObject(style);
+				Globals.ReleaseComObject(style);
 			}
 
 			void IVisioApplicationEvents.StyleChanged(object style)
@@ -145,7 +145,7 @@ namespace ObroVik.MSO
 				{
 					events.DoStyleChanged(style);
 				}
-				Marshal.ReleaseComObject(style);
+				Globals.ReleaseComObject(style);
 			}
 
 			void IVisioApplicationEvents.BeforeStyleDelete(object style)
@@ -154,7 +154,7 @@ namespace ObroVik.MSO
 				{
 					events.DoBeforeStyleDelete(style);
 				}
-				Marshal.ReleaseComObject(style);
+				Globals.ReleaseComObject(style);
 			}
 
 			void IVisioApplicationEvents.MasterAdded(object master)
@@ -163,7 +163,7 @@ namespace ObroVik.MSO
 				{
 					events.DoMasterAdded(master);
 				}
-				Marshal.ReleaseComObject(master);
+				Globals.ReleaseComObject(master);
 			}
 
 			void IVisioApplicationEvents.MasterChanged(object master)
@@ -172,7 +172,7 @@ namespace ObroVik.MSO
 				{
 					events.DoMasterChanged(master);
 				}
-				Marshal.ReleaseComObject(master);
+				Globals.ReleaseComObject(master);
 			}
 
 			void IVisioApplicationEvents.BeforeMasterDelete(object master)
@@ -181,7 +181,7 @@ namespace ObroVik.MSO
 				{
 					events.DoBeforeMasterDelete(master);
 				}
-				Marshal.ReleaseComObject(master);
+				Globals.ReleaseComObject(master);
 			}
 
 			void IVisioApplicationEvents.PageAdded(object page)
@@ -190,7 +190,7 @@ namespace ObroVik.MSO
 				{
 					events.DoPageAdded(page);
 				}
-				Marshal.ReleaseComObject(page);
+				Globals.ReleaseComObject(page);
 			}
 
 			void IVisioApplicationEvents.PageChanged(object page)
@@ -199,7 +199,7 @@ namespace ObroVik.MSO
 				{
 					events.DoPageChanged(page);
 				}
-				Marshal.ReleaseComObject(page);
+				Globals.ReleaseComObject(page);
 			}
 
 			void IVisioApplicationEvents.BeforePageDelete(object page)
@@ -208,7 +208,7 @@ namespace ObroVik.MSO
 				{
 					events.DoBeforePageDelete(page);
 				}
-				Marshal.ReleaseComObject(page);
+				Globals.ReleaseComObject(page);
 			}
 
 			void IVisioApplicationEvents.ShapeAdded(object shape)
@@ -217,7 +217,7 @@ namespace ObroVik.MSO
 				{
 					events.DoShapeAdded(shape);
 				}
-				Marshal.ReleaseComObject(shape);
+				Globals.ReleaseComObject(shape);
 			}
 
 			void IVisioApplicationEvents.BeforeSelectionDelete(object selection)
@@ -226,7 +226,7 @@ namespace ObroVik.MSO
 				{
 					events.DoBeforeSelectionDelete(selection);
 				}
-				Marshal.ReleaseComObject(selection);
+				Globals.ReleaseComObject(selection);
 			}
 
 			void IVisioApplicationEvents.ShapeChanged(object shape)
@@ -235,7 +235,7 @@ namespace ObroVik.MSO
 				{
 					events.DoShapeChanged(shape);
 				}
-				Marshal.ReleaseComObject(shape);
+				Globals.ReleaseComObject(shape);
 			}
 
 			void IVisioApplicationEvents.SelectionAdded(object selection)
@@ -244,7 +244,7 @@ namespace ObroVik.MSO
 				{
 					events.DoSelectionAdded(selection);
 				}
-				Marshal.ReleaseComObject(selection);
+				Globals.ReleaseComObject(selection);
 			}
 
 			void IVisioApplicationEvents.BeforeShapeDelete(object shape)
@@ -253,7 +253,7 @@ namespace ObroVik.MSO
 				{
 					events.DoBeforeShapeDelete(shape);
 				}
-				Marshal.ReleaseComObject(shape);
+				Globals.ReleaseComObject(shape);
 			}
 
 			void IVisioApplicationEvents.TextChanged(object shape)
@@ -262,7 +262,7 @@ namespace ObroVik.MSO
 				{
 					events.DoTextChanged(shape);
 				}
-				Marshal.ReleaseComObject(shape);
+				Globals.ReleaseComObject(shape);
 			}
 
 			void IVisioApplicationEvents.CellChanged(object cell)
@@ -271,7 +271,7 @@ namespace ObroVik.MSO
 				{
 					events.DoCellChanged(cell);
 				}
-				Marshal.ReleaseComObject(cell);
+				Globals.ReleaseComObject(cell);
 			}
 
 			/// <summary>
@@ -284,7 +284,7 @@ namespace ObroVik.MSO
 				{
 					events.DoMarkerEvent(app, sequenceNum, contextString);
 				}
-				Marshal.ReleaseComObject(app);
+				Globals.ReleaseComObject(app);
 			}
 
 			void IVisioApplicationEvents.NoEventsPending(object app)
@@ -293,7 +293,7 @@ namespace ObroVik.MSO
 				{
 					events.DoNoEventsPending(app);
 				}
-				Marshal.ReleaseComObject(app);
+				Globals.ReleaseComObject(app);
 			}
 
 			void IVisioApplicationEvents.VisioIsIdle(object app)
@@ -302,7 +302,7 @@ namespace ObroVik.MSO
 				{
 					events.DoVisioIsIdle(app);
 				}
-				Marshal.ReleaseComObject(app);
+				Globals.ReleaseComObject(app);
 			}
 
 			void IVisioApplicationEvents.MustFlushScopeBeginning(object app)
@@ -311,7 +311,7 @@ namespace ObroVik.MSO
 				{
 					events.DoMustFlushScopeBeginning(app);
 				}
-				Marshal.ReleaseComObject(app);
+				Globals.ReleaseComObject(app);
 			}
 
 			void IVisioApplicationEvents.MustFlushScopeEnded(object app)
@@ -320,7 +320,7 @@ namespace ObroVik.MSO
 				{
 					events.DoMustFlushScopeEnded(app);
 				}
-				Marshal.ReleaseComObject(app);
+				Globals.ReleaseComObject(app);
 			}
 
 			void IVisioApplicationEvents.RunModeEntered(object doc)
@@ -329,7 +329,7 @@ namespace ObroVik.MSO
 				{
 					events.DoRunModeEntered(doc);
 				}
-				Marshal.ReleaseComObject(doc);
+				Globals.ReleaseComObject(doc);
 			}
 
 			void IVisioApplicationEvents.DesignModeEntered(object doc)
@@ -338,7 +338,7 @@ namespace ObroVik.MSO
 				{
 					events.DoDesignModeEntered(doc);
 				}
-				Marshal.ReleaseComObject(doc);
+				Globals.ReleaseComObject(doc);
 			}
 
 			void IVisioApplicationEvents.BeforeDocumentSave(object doc)
@@ -347,7 +347,7 @@ namespace ObroVik.MSO
 				{
 					events.DoBeforeDocumentSave(doc);
 				}
-				Marshal.ReleaseComObject(doc);
+				Globals.ReleaseComObject(doc);
 			}
 
 			void IVisioApplicationEvents.BeforeDocumentSaveAs(object doc)
@@ -356,7 +356,7 @@ namespace ObroVik.MSO
 				{
 					events.DoBeforeDocumentSaveAs(doc);
 				}
-				Marshal.ReleaseComObject(doc);
+				Globals.ReleaseComObject(doc);
 			}
 
 			void IVisioApplicationEvents.FormulaChanged(object cell)
@@ -365,7 +365,7 @@ namespace ObroVik.MSO
 				{
 					events.DoFormulaChanged(cell);
 				}
-				Marshal.ReleaseComObject(cell);
+				Globals.ReleaseComObject(cell);
 			}
 
 			void IVisioApplicationEvents.ConnectionsAdded(object connects)
@@ -374,7 +374,7 @@ namespace ObroVik.MSO
 				{
 					events.DoConnectionsAdded(connects);
 				}
-				Marshal.ReleaseComObject(connects);
+				Globals.ReleaseComObject(connects);
 			}
 
 			void IVisioApplicationEvents.ConnectionsDeleted(object connects)
@@ -383,7 +383,7 @@ namespace ObroVik.MSO
 				{
 					events.DoConnectionsDeleted(connects);
 				}
-				Marshal.ReleaseComObject(connects);
+				Globals.ReleaseComObject(connects);
 			}
 
 			/// <summary>
@@ -396,7 +396,7 @@ namespace ObroVik.MSO
 				{
 					events.DoEnterScope(app, nScopeID, bstrDescription);
 				}
-				Marshal.ReleaseComObject(app);
+				Globals.ReleaseComObject(app);
 			}
 
 			/// <summary>
@@ -409,7 +409,7 @@ namespace ObroVik.MSO
 				{
 					events.DoExitScope(app, nScopeID, bstrDescription, bErrOrCancelled);
 				}
-				Marshal.ReleaseComObject(app);
+				Globals.ReleaseComObject(app);
 			}
 
 			/// <summary>
@@ -422,7 +422,7 @@ namespace ObroVik.MSO
 				{
 					events.DoQueryCancelQuit(app, ref lpboolRet);
 				}
-				Marshal.ReleaseComObject(app);
+				Globals.ReleaseComObject(app);
 			}
 
 			void IVisioApplicationEvents.QuitCanceled(object app)
@@ -431,7 +431,7 @@ namespace ObroVik.MSO
 				{
 					events.DoQuitCanceled(app);
 				}
-				Marshal.ReleaseComObject(app);
+				Globals.ReleaseComObject(app);
 			}
 
 			void IVisioApplicationEvents.WindowChanged(object window)
@@ -440,7 +440,7 @@ namespace ObroVik.MSO
 				{
 					events.DoWindowChanged(window);
 				}
-				Marshal.ReleaseComObject(window);
+				Globals.ReleaseComObject(window);
 			}
 
 			void IVisioApplicationEvents.ViewChanged(object window)
@@ -449,7 +449,7 @@ namespace ObroVik.MSO
 				{
 					events.DoViewChanged(window);
 				}
-				Marshal.ReleaseComObject(window);
+				Globals.ReleaseComObject(window);
 			}
 
 			/// <summary>
@@ -462,7 +462,7 @@ namespace ObroVik.MSO
 				{
 					events.DoQueryCancelWindowClose(window,ref lpboolRet);
 				}
-				Marshal.ReleaseComObject(window);
+				Globals.ReleaseComObject(window);
 			}
 
 			void IVisioApplicationEvents.WindowCloseCanceled(object window)
@@ -471,7 +471,7 @@ namespace ObroVik.MSO
 				{
 					events.DoWindowCloseCanceled(window);
 				}
-				Marshal.ReleaseComObject(window);
+				Globals.ReleaseComObject(window);
 			}
 
 			void IVisioApplicationEvents.QueryCancelDocumentClose(object doc, ref bool lpboolRet)
@@ -480,7 +480,7 @@ namespace ObroVik.MSO
 				{
 					events.DoQueryCancelDocumentClose(doc,ref lpboolRet);
 				}
-				Marshal.ReleaseComObject(doc);
+				Globals.ReleaseComObject(doc);
 			}
 
 			void IVisioApplicationEvents.DocumentCloseCanceled(object doc)
@@ -489,7 +489,7 @@ namespace ObroVik.MSO
 				{
 					events.DoDocumentCloseCanceled(doc);
 				}
-				Marshal.ReleaseComObject(doc);
+				Globals.ReleaseComObject(doc);
 			}
 
 			void IVisioApplicationEvents.QueryCancelStyleDelete(object style,ref bool lpboolRet)
@@ -498,7 +498,7 @@ namespace ObroVik.MSO
 				{
 					events.DoQueryCancelStyleDelete(style,ref lpboolRet);
 				}
-				Marshal.ReleaseComObject(style);
+				Globals.ReleaseComObject(style);
 			}
 
 			void IVisioApplicationEvents.StyleDeleteCanceled(object style)
@@ -507,7 +507,7 @@ namespace ObroVik.MSO
 				{
 					events.DoStyleDeleteCanceled(style);
 				}
-				Marshal.ReleaseComObject(style);
+				Globals.ReleaseComObject(style);
 			}
 
 			void IVisioApplicationEvents.QueryCancelMasterDelete(object master,ref bool lpboolRet)
@@ -516,7 +516,7 @@ namespace ObroVik.MSO
 				{
 					events.DoQueryCancelMasterDelete(master,ref lpboolRet);
 				}
-				Marshal.ReleaseComObject(master);
+				Globals.ReleaseComObject(master);
 			}
 
 			void IVisioApplicationEvents.MasterDeleteCanceled(object master)
@@ -525,7 +525,7 @@ namespace ObroVik.MSO
 				{
 					events.DoMasterDeleteCanceled(master);
 				}
-				Marshal.ReleaseComObject(master);
+				Globals.ReleaseComObject(master);
 			}
 
 			void IVisioApplicationEvents.QueryCancelPageDelete(object page,ref bool lpboolRet)
@@ -534,7 +534,7 @@ namespace ObroVik.MSO
 				{
 					events.DoQueryCancelPageDelete(page,ref lpboolRet);
 				}
-				Marshal.ReleaseComObject(page);
+				Globals.ReleaseComObject(page);
 			}
 
 			void IVisioApplicationEvents.PageDeleteCanceled(object page)
@@ -543,7 +543,7 @@ namespace ObroVik.MSO
 				{
 					events.DoPageDeleteCanceled(page);
 				}
-				Marshal.ReleaseComObject(page);
+				Globals.ReleaseComObject(page);
 			}
 
 			void IVisioApplicationEvents.ShapeParentChanged(object shape)
@@ -552,7 +552,7 @@ namespace ObroVik.MSO
 				{
 					events.DoShapeParentChanged(shape);
 				}
-				Marshal.ReleaseComObject(shape);
+				Globals.ReleaseComObject(shape);
 			}
 
 			void IVisioApplicationEvents.BeforeShapeTextEdit(object shape)
@@ -561,7 +561,7 @@ namespace ObroVik.MSO
 				{
 					events.DoBeforeShapeTextEdit(shape);
 				}
-				Marshal.ReleaseComObject(shape);
+				Globals.ReleaseComObject(shape);
 			}
 
 			void IVisioApplicationEvents.ShapeExitedTextEdit(object shape)
@@ -570,7 +570,7 @@ namespace ObroVik.MSO
 				{
 					events.DoShapeExitedTextEdit(shape);
 				}
-				Marshal.ReleaseComObject(shape);
+				Globals.ReleaseComObject(shape);
 			}
 
 			void IVisioApplicationEvents.QueryCancelSelectionDelete(object selection,ref bool lpboolRet)
@@ -579,7 +579,7 @@ namespace ObroVik.MSO
 				{
 					events.DoQueryCancelSelectionDelete(selection,ref lpboolRet);
 				}
-				Marshal.ReleaseComObject(selection);
+				Globals.ReleaseComObject(selection);
 			}
 
 			void IVisioApplicationEvents.SelectionDeleteCanceled(object selection)
@@ -588,7 +588,7 @@ namespace ObroVik.MSO
 				{
 					events.DoSelectionDeleteCanceled(selection);
 				}
-				Marshal.ReleaseComObject(selection);
+				Globals.ReleaseComObject(selection);
 			}
 
 			void IVisioApplicationEvents.QueryCancelUngroup(object selection,ref bool lpboolRet)
@@ -597,7 +597,7 @@ namespace ObroVik.MSO
 				{
 					events.DoQueryCancelUngroup(selection,ref lpboolRet);
 				}
-				Marshal.ReleaseComObject(selection);
+				Globals.ReleaseComObject(selection);
 			}
 
 			void IVisioApplicationEvents.UngroupCanceled(object selection)
@@ -606,7 +606,7 @@ namespace ObroVik.MSO
 				{
 					events.DoUngroupCanceled(selection);
 				}
-				Marshal.ReleaseComObject(selection);
+				Globals.ReleaseComObject(selection);
 			}
 
 			void IVisioApplicationEvents.QueryCancelConvertToGroup(object selection,ref bool lpboolRet)
@@ -615,7 +615,7 @@ namespace ObroVik.MSO
 				{
 					events.DoQueryCancelConvertToGroup(selection,ref lpboolRet);
 				}
-				Marshal.ReleaseComObject(selection);
+				Globals.ReleaseComObject(selection);
 			}
 
 			void IVisioApplicationEvents.ConvertToGroupCanceled(object selection)
@@ -624,7 +624,7 @@ namespace ObroVik.MSO
 				{
 					events.DoConvertToGroupCanceled(selection);
 				}
-				Marshal.ReleaseComObject(selection);
+				Globals.ReleaseComObject(selection);
 			}
 
 			void IVisioApplicationEvents.QueryCancelSuspend(object app,ref bool lpboolRet)
@@ -633,7 +633,7 @@ namespace ObroVik.MSO
 				{
 					events.DoQueryCancelSuspend(app,ref lpboolRet);
 				}
-				Marshal.ReleaseComObject(app);
+				Globals.ReleaseComObject(app);
 			}
 
 			void IVisioApplicationEvents.SuspendCanceled(object app)
@@ -642,7 +642,7 @@ namespace ObroVik.MSO
 				{
 					events.DoSuspendCanceled(app);
 				}
-				Marshal.ReleaseComObject(app);
+				Globals.ReleaseComObject(app);
 			}
 
 			void IVisioApplicationEvents.BeforeSuspend(object app)
@@ -651,7 +651,7 @@ namespace ObroVik.MSO
 				{
 					events.DoBeforeSuspend(app);
 				}
-				Marshal.ReleaseComObject(app);
+				Globals.ReleaseComObject(app);
 			}
 
 			void IVisioApplicationEvents.AfterResume(object app)
@@ -660,7 +660,7 @@ namespace ObroVik.MSO
 				{
 					events.DoAfterResume(app);
 				}
-				Marshal.ReleaseComObject(app);
+				Globals.ReleaseComObject(app);
 			}
 
 			/// <summary>
@@ -673,7 +673,7 @@ namespace ObroVik.MSO
 				{
 					events.DoOnKeystrokeMessageForAddon(msg,ref lpboolRet);
 				}
-				Marshal.ReleaseComObject(msg);
+				Globals.ReleaseComObject(msg);
 			}
 		}
 		#endregion
@@ -721,7 +721,7 @@ namespace ObroVik.MSO
 		
 					if (m_oConnectionPoint != null) 
 					{
-						Marshal.ReleaseComObject(m_oConnectionPoint);	
+						Globals.ReleaseComObject(m_oConnectionPoint);	
 					}
 				}
 				System.GC.SuppressFinalize(this);
@@ -777,7 +777,7 @@ namespace ObroVik.MSO
 					// are reset. Resetting the cookie to zero is what lets ConnectTo connect
 					// again.
 					try{m_oConnectionPoint.Unadvise(m_Cookie);}catch{}
-					Marshal.ReleaseComObject(m_oConnectionPoint);
+					Globals.ReleaseComObject(m_oConnectionPoint);
 					// Clearing the field after the release keeps Dispose from releasing the same
 					// point a second time.
 					m_oConnectionPoint = null;
@@ -868,7 +868,7 @@ namespace ObroVik.MSO
 		
 					if (m_oConnectionPoint != null) 
 					{
-						Marshal.ReleaseComObject(m_oConnectionPoint);	
+						Globals.ReleaseComObject(m_oConnectionPoint);	
 					}
 				}
 				System.GC.SuppressFinalize(this);
@@ -907,7 +907,7 @@ namespace ObroVik.MSO
 					// Unadvise errors are ignored so the release and the reset below always
 					// happen.
 					try{m_oConnectionPoint.Unadvise(m_Cookie);}catch{}
-					Marshal.ReleaseComObject(m_oConnectionPoint);
+					Globals.ReleaseComObject(m_oConnectionPoint);
 					m_oConnectionPoint = null;
 					m_Cookie = 0;
 				}
@@ -924,7 +924,7 @@ namespace ObroVik.MSO
 				{
 					events.DoWindowActivate(window);
 				}
-				Marshal.ReleaseComObject(window);
+				Globals.ReleaseComObject(window);
 			}
 
 			void IPublisherApplicationEvents.WindowDeactivate(object window)
@@ -933,7 +933,7 @@ namespace ObroVik.MSO
 				{
 					events.DoWindowDeactivate(window);
 				}
-				Marshal.ReleaseComObject(window);
+				Globals.ReleaseComObject(window);
 			}
 
 			void IPublisherApplicationEvents.WindowPageChange(object view)
@@ -942,7 +942,7 @@ namespace ObroVik.MSO
 				{
 					events.DoWindowPageChange(view);
 				}
-				Marshal.ReleaseComObject(view);
+				Globals.ReleaseComObject(view);
 			}
 
 			/// <summary>
@@ -962,7 +962,7 @@ namespace ObroVik.MSO
 				{
 					events.DoNewDocument(document);
 				}
-				Marshal.ReleaseComObject(document);
+				Globals.ReleaseComObject(document);
 			}
 
 			void IPublisherApplicationEvents.DocumentOpen(object document)
@@ -971,7 +971,7 @@ namespace ObroVik.MSO
 				{
 					events.DoDocumentOpen(document);
 				}
-				Marshal.ReleaseComObject(document);
+				Globals.ReleaseComObject(document);
 			}
 
 			/// <summary>
@@ -984,7 +984,7 @@ namespace ObroVik.MSO
 				{
 					events.DoDocumentBeforeClose(document, ref cancel);
 				}
-				Marshal.ReleaseComObject(document);
+				Globals.ReleaseComObject(document);
 			}
 
 			void IPublisherApplicationEvents.MailMergeAfterMerge(object document)
@@ -993,7 +993,7 @@ namespace ObroVik.MSO
 				{
 					events.DoMailMergeAfterMerge(document);
 				}
-				Marshal.ReleaseComObject(document);
+				Globals.ReleaseComObject(document);
 			}
 
 			void IPublisherApplicationEvents.MailMergeAfterRecordMerge(object document)
@@ -1002,7 +1002,7 @@ namespace ObroVik.MSO
 				{
 					events.DoMailMergeAfterRecordMerge(document);
 				}
-				Marshal.ReleaseComObject(document);
+				Globals.ReleaseComObject(document);
 			}
 
 			/// <summary>
@@ -1015,7 +1015,7 @@ namespace ObroVik.MSO
 				{
 					events.DoMailMergeBeforeMerge(document, startRecord, endRecord, ref cancel);
 				}
-				Marshal.ReleaseComObject(document);
+				Globals.ReleaseComObject(document);
 			}
 
 			void IPublisherApplicationEvents.MailMergeBeforeRecordMerge(object document, ref bool cancel)
@@ -1024,7 +1024,7 @@ namespace ObroVik.MSO
 				{
 					events.DoMailMergeBeforeRecordMerge(document, ref cancel);
 				}
-				Marshal.ReleaseComObject(document);
+				Globals.ReleaseComObject(document);
 			}
 
 			void IPublisherApplicationEvents.MailMergeDataSourceLoad(object document)
@@ -1033,7 +1033,7 @@ namespace ObroVik.MSO
 				{
 					events.DoMailMergeDataSourceLoad(document);
 				}
-				Marshal.ReleaseComObject(document);
+				Globals.ReleaseComObject(document);
 			}
 
 			void IPublisherApplicationEvents.MailMergeWizardSendToCustom(object document)
@@ -1042,7 +1042,7 @@ namespace ObroVik.MSO
 				{
 					events.DoMailMergeWizardSendToCustom(document);
 				}
-				Marshal.ReleaseComObject(document);
+				Globals.ReleaseComObject(document);
 			}
 
 			void IPublisherApplicationEvents.MailMergeWizardStateChange(object document, int fromState)
@@ -1051,7 +1051,7 @@ namespace ObroVik.MSO
 				{
 					events.DoMailMergeWizardStateChange(document, fromState);
 				}
-				Marshal.ReleaseComObject(document);
+				Globals.ReleaseComObject(document);
 			}
 
 			/// <summary>
@@ -1063,7 +1063,7 @@ namespace ObroVik.MSO
 				{
 					events.DoMailMergeDataSourceValidate(document, ref handled);
 				}
-				Marshal.ReleaseComObject(document);
+				Globals.ReleaseComObject(document);
 			}
 			#endregion
 		}
@@ -1101,7 +1101,7 @@ namespace ObroVik.MSO
 		
 					if (m_oConnectionPoint != null) 
 					{
-						Marshal.ReleaseComObject(m_oConnectionPoint);	
+						Globals.ReleaseComObject(m_oConnectionPoint);	
 					}
 				}
 				System.GC.SuppressFinalize(this);
@@ -1140,7 +1140,7 @@ namespace ObroVik.MSO
 					// Unadvise failures are swallowed so the connection point is still released
 					// and the sink can be connected again.
 					try{m_oConnectionPoint.Unadvise(m_Cookie);}catch{}
-					Marshal.ReleaseComObject(m_oConnectionPoint);
+					Globals.ReleaseComObject(m_oConnectionPoint);
 					m_oConnectionPoint = null;
 					m_Cookie = 0;
 				}
@@ -1152,7 +1152,7 @@ namespace ObroVik.MSO
 				{
 					events.DoOnWebNew(web);
 				}
-				Marshal.ReleaseComObject(web);
+				Globals.ReleaseComObject(web);
 			}
 
 			void IFrontPageApplicationEvents.OnWebOpen(object web)
@@ -1161,7 +1161,7 @@ namespace ObroVik.MSO
 				{
 					events.DoOnWebOpen(web);
 				}
-				Marshal.ReleaseComObject(web);
+				Globals.ReleaseComObject(web);
 			}
 
 			/// <summary>
@@ -1174,7 +1174,7 @@ namespace ObroVik.MSO
 				{
 					events.DoOnWebClose(web, ref cancel);
 				}
-				Marshal.ReleaseComObject(web);
+				Globals.ReleaseComObject(web);
 			}
 
 			/// <summary>
@@ -1187,7 +1187,7 @@ namespace ObroVik.MSO
 				{
 					events.DoOnBeforeWebPublish(web, destination, ref cancel);
 				}
-				Marshal.ReleaseComObject(web);
+				Globals.ReleaseComObject(web);
 			}
 
 			/// <summary>
@@ -1200,7 +1200,7 @@ namespace ObroVik.MSO
 				{
 					events.DoOnAfterWebPublish(web, ref success);
 				}
-				Marshal.ReleaseComObject(web);
+				Globals.ReleaseComObject(web);
 			}
 
 			void IFrontPageApplicationEvents.OnPageNew(object pageWindow)
@@ -1209,7 +1209,7 @@ namespace ObroVik.MSO
 				{
 					events.DoOnPageNew(pageWindow);
 				}
-				Marshal.ReleaseComObject(pageWindow);
+				Globals.ReleaseComObject(pageWindow);
 			}
 
 			void IFrontPageApplicationEvents.OnPageOpen(object pageWindow)
@@ -1218,7 +1218,7 @@ namespace ObroVik.MSO
 				{
 					events.DoOnPageOpen(pageWindow);
 				}
-				Marshal.ReleaseComObject(pageWindow);
+				Globals.ReleaseComObject(pageWindow);
 			}
 
 			void IFrontPageApplicationEvents.OnPageClose(object pageWindow, ref bool cancel)
@@ -1227,7 +1227,7 @@ namespace ObroVik.MSO
 				{
 					events.DoOnPageClose(pageWindow, ref cancel);
 				}
-				Marshal.ReleaseComObject(pageWindow);
+				Globals.ReleaseComObject(pageWindow);
 			}
 
 			/// <summary>
@@ -1240,7 +1240,7 @@ namespace ObroVik.MSO
 				{
 					events.DoOnBeforePageSave(pageWindow, ref saveAsUI, ref cancel);
 				}
-				Marshal.ReleaseComObject(pageWindow);
+				Globals.ReleaseComObject(pageWindow);
 			}
 
 			void IFrontPageApplicationEvents.OnAfterPageSave(object pageWindow, ref bool success)
@@ -1249,7 +1249,7 @@ namespace ObroVik.MSO
 				{
 					events.DoOnAfterPageSave(pageWindow, ref success);
 				}
-				Marshal.ReleaseComObject(pageWindow);
+				Globals.ReleaseComObject(pageWindow);
 			}
 			#endregion
 		}
