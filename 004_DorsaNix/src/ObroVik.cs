@@ -104,7 +104,7 @@ namespace DorsaNix
 			this.obdelixOlInspectorCommandBar1.Controls.Add(this.obdelixCommandBarButton1);
 			this.obdelixOlInspectorCommandBar1.Controls.Add(this.obdelixCommandBarComboBox1);
 			this.obdelixOlInspectorCommandBar1.Controls.Add(this.obdelixCommandBarButton3);
-			this.obdelixOlInspectorCommandBar1.Position = ObroVik.MSO.OBDELIXMsoBarPosition.msoBarTop;
+			this.obdelixOlInspectorCommandBar1.Position = ObroVik.MSO.OBDELIXMsoBarPosition.obdelixMsoBarTop;
 			this.obdelixOlInspectorCommandBar1.Temporary = true;
 			this.obdelixOlInspectorCommandBar1.UpdateCounter = 6;
 			// 
@@ -115,7 +115,7 @@ namespace DorsaNix
 			this.obdelixCommandBarButton1.Image = 0;
 			this.obdelixCommandBarButton1.ImageList = this.imageList1;
 			this.obdelixCommandBarButton1.ImageTransparentColor = System.Drawing.Color.Lime;
-			this.obdelixCommandBarButton1.Style = ObroVik.MSO.OBDELIXMsoButtonStyle.msoButtonIconAndCaption;
+			this.obdelixCommandBarButton1.Style = ObroVik.MSO.OBDELIXMsoButtonStyle.obdelixMsoButtonIconAndCaption;
 			this.obdelixCommandBarButton1.Temporary = true;
 			this.obdelixCommandBarButton1.UpdateCounter = 8;
 			this.obdelixCommandBarButton1.Click += new ObroVik.MSO.OBDELIXClick_EventHandler(this.obdelixCommandBarButton1_Click);
@@ -141,7 +141,7 @@ namespace DorsaNix
 			this.obdelixCommandBarButton3.Image = 1;
 			this.obdelixCommandBarButton3.ImageList = this.imageList1;
 			this.obdelixCommandBarButton3.ImageTransparentColor = System.Drawing.Color.Transparent;
-			this.obdelixCommandBarButton3.Style = ObroVik.MSO.OBDELIXMsoButtonStyle.msoButtonIconAndCaption;
+			this.obdelixCommandBarButton3.Style = ObroVik.MSO.OBDELIXMsoButtonStyle.obdelixMsoButtonIconAndCaption;
 			this.obdelixCommandBarButton3.Temporary = true;
 			this.obdelixCommandBarButton3.UpdateCounter = 7;
 			this.obdelixCommandBarButton3.Click += new ObroVik.MSO.OBDELIXClick_EventHandler(this.obdelixCommandBarButton3_Click);
