@@ -41,6 +41,12 @@ namespace OfficeHost
 		{
 			return points[iid].Count;
 		}
+
+		/// <summary>The parameters of an event <paramref name="method"/> as the advised sinks declare it, or null.</summary>
+		public ParameterInfo[] EventParameters(Guid iid, string method)
+		{
+			return points[iid].Parameters(method);
+		}
 	}
 
 	public class ConnectionPoint : UCOMIConnectionPoint
@@ -86,6 +92,16 @@ namespace OfficeHost
 			if (sink == null) return null;
 			foreach (Type t in sink.GetType().GetInterfaces())
 				if (t.GUID == iid) return t;
+			return null;
+		}
+
+		internal ParameterInfo[] Parameters(string method)
+		{
+			foreach (object sink in sinks.Values)
+			{
+				MethodInfo m = SinkInterface(sink).GetMethod(method);
+				if (m != null) return m.GetParameters();
+			}
 			return null;
 		}
 

@@ -7,8 +7,13 @@
 // Commands (Outlook): new mail to=a@x;b@y cc=... bcc=... subject=... body=... attach=path[;path]
 //   windows | activate <n> | close <n> [save] | explorer [folder] | folder <name> | view <name>
 //   send [n] | options | folderprops <folder>
+// Commands (other hosts): event <Name> [arg ...] (raises an application event; prints the ref
+//   arguments that come back) | database [path] (Access: opens, or without a path closes, the
+//   database) | object <name> <AcObjectType> [state] (Access: the current object)
 // Commands (every host): show | click <tag> | pick <tag> <index|text> | type <tag> <text>
-//   dialog [button text] | quit
+//   dialog [button or check box text] | quit
+// Word and Excel start with the documents (workbooks) named in OFFICEHOST_OPEN (files, ';'
+// between them; their text is the content), else with a blank Document1 (Book1).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -143,6 +148,13 @@ namespace OfficeHost
 			{
 				app = other = new HostApplicationImpl(host.Name, new Guid(host.EventsIID));
 				Say("host: {0}", other.Name);
+				if (host.Key == "Word" || host.Key == "Excel")
+				{
+					string open = Environment.GetEnvironmentVariable("OFFICEHOST_OPEN");
+					if (string.IsNullOrEmpty(open)) open = host.Key == "Word" ? "Document1" : "Book1";
+					foreach (string f in open.Split(';'))
+						Say("host: open {0}", other.Open(Path.GetFileName(f), File.Exists(f) ? File.ReadAllText(f) : "").Name);
+				}
 			}
 			SyncWindows();
 
@@ -205,7 +217,7 @@ namespace OfficeHost
 						m => m.IsDefined(typeof(ComRegisterFunctionAttribute), false));
 					if (fn == null) continue;
 					Say("host: registering {0} ({1})", t.FullName, progId);
-					try { fn.Invoke(null, new object[] { t }); }
+					try { fn.Invoke(null, new object[] { fn.GetParameters()[0].ParameterType == typeof(string) ? @"HKEY_CLASSES_ROOT\CLSID\" + clsid : (object)t }); }
 					catch (TargetInvocationException e) { Say("host: registration of {0} failed: {1}", t.FullName, e.InnerException.Message); }
 					break;
 				}
@@ -380,7 +392,27 @@ namespace OfficeHost
 				case "type": PickControl(rest, true); return;
 				case "dialog": AnswerDialog(rest); return;
 			}
-			if (outlook == null) throw new ArgumentException("unknown command " + cmd);
+			if (outlook == null)
+			{
+				string[] a = rest.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+				switch (cmd)
+				{
+					case "event":
+						if (a.Length == 0) throw new ArgumentException("usage: event <Name> [arg ...]");
+						string[] words = new string[a.Length - 1];
+						Array.Copy(a, 1, words, 0, words.Length);
+						string refs = other.RaiseEvent(a[0], words);
+						Say("event {0}{1}", a[0], refs == "" ? "" : ": " + refs);
+						return;
+					case "database": other.OpenDatabase(rest); Say(rest == "" ? "database closed" : "database {0}", rest); Pump(600); return;
+					case "object":
+						other.SetCurrentObject(a[0], int.Parse(a[1]), a.Length > 2 ? int.Parse(a[2]) : 1);
+						Say("current object {0} type {1}", a[0], a[1]);
+						Pump(600);
+						return;
+				}
+				throw new ArgumentException("unknown command " + cmd);
+			}
 			switch (cmd)
 			{
 				case "new": NewMail(rest); break;
@@ -416,6 +448,13 @@ namespace OfficeHost
 				default: throw new ArgumentException("unknown command " + cmd);
 			}
 			SyncWindows();
+		}
+
+		// Access add-ins poll the host on a timer: the new state stays a while before the next command.
+		private static void Pump(int ms)
+		{
+			DateTime end = DateTime.Now.AddMilliseconds(ms);
+			while (DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(10); }
 		}
 
 		private void SyncWindows()
@@ -607,6 +646,13 @@ namespace OfficeHost
 			}
 			foreach (Control c in all)
 			{
+				CheckBox cb = c as CheckBox;
+				if (cb != null && string.Equals(cb.Text.Replace("&", ""), text, StringComparison.OrdinalIgnoreCase))
+				{
+					Say("dialog \"{0}\": {1} {2}", f.Text, cb.Checked ? "unchecked" : "checked", text);
+					cb.Checked = !cb.Checked;
+					return;
+				}
 				Button b = c as Button;
 				if (b != null && string.Equals(b.Text.Replace("&", ""), text, StringComparison.OrdinalIgnoreCase))
 				{
@@ -664,9 +710,11 @@ namespace OfficeHost
 				for (int i = 1; i <= pages.Count; i++)
 				{
 					object page = pages.Item(i);
-					Type t = page.GetType();
-					bool dirty = Convert.ToBoolean(t.InvokeMember("Dirty", BindingFlags.GetProperty | BindingFlags.Public | BindingFlags.Instance, null, page, null));
-					if (dirty) t.InvokeMember("Apply", BindingFlags.InvokeMethod | BindingFlags.Public | BindingFlags.Instance, null, page, null);
+					// Outlook calls a page through its PropertyPage interface (IID 0006307E-…).
+					Type t = Array.Find(page.GetType().GetInterfaces(), x => x.GUID == new Guid("0006307E-0000-0000-C000-000000000046"));
+					if (t == null) throw new ArgumentException("page \"" + pages.Titles[i - 1] + "\" is not a PropertyPage");
+					bool dirty = Convert.ToBoolean(t.GetProperty("Dirty").GetValue(page, null));
+					if (dirty) t.GetMethod("Apply").Invoke(page, null);
 					Say("page \"{0}\": {1}", pages.Titles[i - 1], dirty ? "applied" : "unchanged");
 				}
 			}
