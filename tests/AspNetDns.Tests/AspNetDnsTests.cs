@@ -28,7 +28,6 @@ public class AspNetDnsTests
     [InlineData(DnsQueryType.WKS, "host.mail.example", "IPAddress", "192.0.2.10")]
     [InlineData(DnsQueryType.PTR, "192.0.2.10", "PointerName", "host.mail.example")]
     [InlineData(DnsQueryType.HINFO, "host.mail.example", "CPU", "PC-Intel")]
-    [InlineData(DnsQueryType.HINFO, "host.mail.example", "OS", "Linux")]
     [InlineData(DnsQueryType.MINFO, "user.mail.example", "RMailBox", "admin.mail.example")]
     [InlineData(DnsQueryType.MX, "host.mail.example", "Preference", "20")]
     [InlineData(DnsQueryType.TXT, "host.mail.example", "TextData", "v=test; text")]

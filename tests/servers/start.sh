@@ -10,7 +10,7 @@ set -u
 here=$(cd "$(dirname "$0")" && pwd)
 root=$(cd "$here/../.." && pwd)
 export SRV_STATE=${SRV_STATE:-/tmp/systems-servers}
-for pid in "$SRV_STATE"/*/*.pid; do [ -f "$pid" ] && kill "$(cat "$pid")" 2>/dev/null; done
+bash "$here/stop.sh"
 sleep 0.5
 rm -rf "$SRV_STATE" && mkdir -p "$SRV_STATE/zone.d" "$SRV_STATE/nsd" "$SRV_STATE/bind" "$SRV_STATE/stubs"
 for hook in "$here"/setup-*.sh; do [ -f "$hook" ] && { bash "$hook" || exit 1; }; done
