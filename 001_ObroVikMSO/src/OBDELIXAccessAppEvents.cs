@@ -55,19 +55,6 @@ namespace ObroVik.MSO
 			get { return "Microsoft Access Events"; }
 		}
 
-		private void DoEvent(EventHandler handler)
-		{
-			if (handler != null)
-				try
-				{
-					handler(this, EventArgs.Empty);
-				}
-				catch (Exception ex)
-				{
-					AddinModule.DoError(ex);
-				}
-		}
-
 		internal void DoOpenDatabase()
 		{
 			DoEvent(OpenDatabase);

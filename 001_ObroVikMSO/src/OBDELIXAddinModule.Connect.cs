@@ -172,8 +172,6 @@ namespace ObroVik.MSO
 					AddToContainer(comp as OBDELIXCommandBarControl);
 				}
 			}
-			if (this.CommandBarsObj == null)
-				this.CommandBarsObj = GetAppCommandBars();
 			foreach (IComponent comp in components)
 			{
 				OBDELIXCommandBar cmdBar = comp as OBDELIXCommandBar;
@@ -308,14 +306,7 @@ namespace ObroVik.MSO
 		{
 			try
 			{
-				CommandBarControls controls = popup.Controls;
-				for (int i = controls.Count; i > 0; i--)
-				{
-					if (controls[i].Type == MsoControlType.msoControlPopup)
-						DeletePopup(controls[i] as CommandBarPopup);
-					else
-						controls[i].Delete(false);
-				}
+				OBDELIXCommandBar.ClearLostControls(popup.Controls);
 			}
 			catch {}
 			popup.Delete(false);
@@ -360,7 +351,7 @@ namespace ObroVik.MSO
 		}
 
 		/// <summary>
-		/// A bar or page names its folders by FolderName ("*" or empty: any) or by FolderNames.
+		/// A bar names its folders by FolderName ("*" or empty: any) or by FolderNames.
 		/// </summary>
 		internal static bool CheckOlFolderName(string folderName, OBDELIXFolderNamesCollection folderNames, string fullFolderName)
 		{

@@ -440,7 +440,7 @@ namespace ObroVik.MSO
 
 				void IInspectorEvents.Close()
 				{
-					parent.owner.SaveInspCommandBars(GetOlProperty(window, "CommandBars") as CommandBars, itemClass);
+					parent.owner.SaveInspCommandBars(null, itemClass);
 					parent.owner.DoInspectorClose(window, folderName, itemClass);
 					if (parent.events != null) parent.events.DoInspectorClose(window, folderName, itemClass);
 					parent.RemoveWindow(this);

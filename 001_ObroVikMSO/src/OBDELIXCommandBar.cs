@@ -1078,7 +1078,7 @@ namespace ObroVik.MSO
 
 		}
 
-		private void ClearLostControls(Microsoft.Office.Core.CommandBarControls collection) 
+		internal static void ClearLostControls(Microsoft.Office.Core.CommandBarControls collection) 
 		{
 			try 
 			{

@@ -33,6 +33,22 @@ namespace ObroVik.MSO
 			get { return addinModule; }
 			set { addinModule = value; }
 		}
+
+		/// <summary>
+		/// Raises a plain event; a handler's exception goes to the module's DoError.
+		/// </summary>
+		protected void DoEvent(EventHandler handler)
+		{
+			if (handler != null)
+				try
+				{
+					handler(this, EventArgs.Empty);
+				}
+				catch (Exception ex)
+				{
+					AddinModule.DoError(ex);
+				}
+		}
 	}
 	#endregion
 
@@ -265,15 +281,13 @@ namespace ObroVik.MSO
 	{
 		/// <summary>
 		/// Hooks the host's built-in control: a button's Click or a combo box's Change reaches
-		/// Action.
+		/// Action. A still hooked previous control is unhooked here; its release is left to the
+		/// callers (IsConnected, Uninstall).
 		/// </summary>
 		private void Connect(object value)
 		{
-			if (this.control != null)
-			{
+			if (this.isConnectedControl)
 				Disconnect();
-				Globals.ReleaseComObject(this.control);
-			}
 			this.control = value as CommandBarControl;
 			if (this.control != null)
 			{

@@ -101,19 +101,6 @@ namespace ObroVik.MSO
 				}
 		}
 
-		private void DoEvent(EventHandler handler)
-		{
-			if (handler != null)
-				try
-				{
-					handler(this, EventArgs.Empty);
-				}
-				catch (Exception ex)
-				{
-					AddinModule.DoError(ex);
-				}
-		}
-
 		private void DoWindow(OBDELIXHostWindow_EventHandler handler, object doc, object wn)
 		{
 			if (handler != null)
