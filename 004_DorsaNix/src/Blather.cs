@@ -11,7 +11,7 @@ namespace DortalixSDK
 	/// </summary>
 	public sealed class Blather
 	{
-		private static Hashtable mStrings = null;
+		private static readonly Hashtable mStrings = Load();
 
 		private Blather()
 		{
@@ -19,7 +19,7 @@ namespace DortalixSDK
 
 		public static string String( string key )
 		{
-			string text = Table[ key ] as string;
+			string text = mStrings[ key ] as string;
 
 			return ( null == text ) ? key : text;
 		}
@@ -29,34 +29,24 @@ namespace DortalixSDK
 			return string.Format( String( key ), args );
 		}
 
-		private static Hashtable Table
+		private static Hashtable Load()
 		{
-			get
-			{
-				lock( typeof( Blather ) )
-				{
-					if( null == mStrings )
-					{
-						Hashtable strings = new Hashtable();
-						Stream stream = typeof( Blather ).Assembly.GetManifestResourceStream( "DortalixSDK.Blather.txt" );
+			Hashtable strings = new Hashtable();
+			Stream stream = typeof( Blather ).Assembly.GetManifestResourceStream( "DortalixSDK.Blather.txt" );
 
-						using( StreamReader reader = new StreamReader( stream ) )
-						{
-							string line;
-							while( null != ( line = reader.ReadLine() ) )
-							{
-								int eq = line.IndexOf( '=' );
-								if( ( eq > 0 ) && ( false == line.StartsWith( "#" ) ) )
-								{
-									strings[ line.Substring( 0, eq ).Trim() ] = line.Substring( eq + 1 ).Trim();
-								}
-							}
-						}
-						mStrings = strings;
+			using( StreamReader reader = new StreamReader( stream ) )
+			{
+				string line;
+				while( null != ( line = reader.ReadLine() ) )
+				{
+					int eq = line.IndexOf( '=' );
+					if( ( eq > 0 ) && ( false == line.StartsWith( "#" ) ) )
+					{
+						strings[ line.Substring( 0, eq ).Trim() ] = line.Substring( eq + 1 ).Trim();
 					}
-					return mStrings;
 				}
 			}
+			return strings;
 		}
 	}
 }

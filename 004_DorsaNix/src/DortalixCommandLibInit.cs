@@ -4,8 +4,9 @@ using System.IO;
 namespace DortalixSDK
 {
 	/// <summary>
-	///   Starts the SDK: makes the per-user data folder (debug log, secure-send log) and loads
-	///   the rights templates.
+	///   Starts the SDK. Nothing is left to do here: the debug log and the secure-send log make
+	///   the per-user data folder before they write, and the rights templates load on first use
+	///   (RMCTemplateMgr.pSingle).
 	/// </summary>
 	public sealed class DortalixCommandLibInit
 	{
@@ -26,8 +27,6 @@ namespace DortalixSDK
 
 		public static void Init()
 		{
-			Directory.CreateDirectory( pDataFolder );
-			RMCTemplateMgr.Load();
 		}
 	}
 }

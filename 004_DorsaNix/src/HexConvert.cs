@@ -14,12 +14,7 @@ namespace DortalixSDK
 
 		public static string StringToHexStr( string text )
 		{
-			StringBuilder sb = new StringBuilder();
-			foreach( byte b in Encoding.UTF8.GetBytes( null == text ? "" : text ) )
-			{
-				sb.Append( b.ToString( "X2" ) );
-			}
-			return sb.ToString();
+			return BitConverter.ToString( Encoding.UTF8.GetBytes( null == text ? "" : text ) ).Replace( "-", "" );
 		}
 	}
 }

@@ -31,7 +31,7 @@ namespace DortalixSDK
 			{
 				if( null == mSingle )
 				{
-					Load();
+					mSingle = new RMCTemplateMgr( pPath );
 				}
 				return mSingle;
 			}
@@ -48,11 +48,6 @@ namespace DortalixSDK
 
 				return Path.Combine( Path.GetDirectoryName( assembly ), "RMCTemplates.xml" );
 			}
-		}
-
-		internal static void Load()
-		{
-			mSingle = new RMCTemplateMgr( pPath );
 		}
 
 		public IEnumerable pTemplateNames

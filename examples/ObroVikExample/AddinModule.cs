@@ -185,11 +185,5 @@ namespace ObroVikExample
 			Dirty += (s, e) => e.Dirty = changed;
 			Apply += (s, e) => { changed = false; AddinModule.Say("option page applied: greet={0}", greet.Checked); };
 		}
-
-		public bool Greet
-		{
-			get { return greet.Checked; }
-			set { greet.Checked = value; }
-		}
 	}
 }

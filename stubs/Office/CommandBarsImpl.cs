@@ -17,6 +17,12 @@ namespace OfficeHost
 			return o != null && !(o is System.Reflection.Missing);
 		}
 
+		/// <summary>An optional flag: false when not given.</summary>
+		public static bool Flag(object o)
+		{
+			return Given(o) && Convert.ToBoolean(o);
+		}
+
 		public static COMException Invalid()
 		{
 			return new COMException("Invalid procedure call or argument", unchecked((int)0x800A0005));
@@ -36,9 +42,12 @@ namespace OfficeHost
 		private readonly List<CommandBarImpl> bars = new List<CommandBarImpl>();
 		private readonly object parent;
 
+		/// <summary>A window's bars: the host's built-in "Menu Bar" and "Standard".</summary>
 		public CommandBarsImpl(object parent) : base(CommandBarsEventsIID)
 		{
 			this.parent = parent;
+			AddBuiltIn("Menu Bar", MsoBarType.msoBarTypeMenuBar);
+			AddBuiltIn("Standard", MsoBarType.msoBarTypeNormal);
 		}
 
 		public int Count { get { return bars.Count; } }
@@ -65,22 +74,21 @@ namespace OfficeHost
 		{
 			string name = Arg.Given(Name) ? (string)Name : "Custom " + (bars.Count + 1);
 			if (bars.Exists(b => string.Equals(b.Name, name, StringComparison.OrdinalIgnoreCase))) throw Arg.Invalid();
-			bool menu = Arg.Given(MenuBar) && Convert.ToBoolean(MenuBar);
+			bool menu = Arg.Flag(MenuBar);
 			CommandBarImpl bar = new CommandBarImpl(this, name, menu ? MsoBarType.msoBarTypeMenuBar : MsoBarType.msoBarTypeNormal, false);
 			if (Arg.Given(Position)) bar.Position = (MsoBarPosition)Convert.ToInt32(Position);
 			else if (menu) bar.Position = MsoBarPosition.msoBarMenuBar;
-			bar.Temporary = Arg.Given(Temporary) && Convert.ToBoolean(Temporary);
+			bar.Temporary = Arg.Flag(Temporary);
 			bars.Add(bar);
 			return bar;
 		}
 
 		/// <summary>A bar the host itself has (built in: it cannot be deleted).</summary>
-		public CommandBarImpl AddBuiltIn(string name, MsoBarType type)
+		private void AddBuiltIn(string name, MsoBarType type)
 		{
 			CommandBarImpl bar = new CommandBarImpl(this, name, type, true);
 			bar.Visible = true;
 			bars.Add(bar);
-			return bar;
 		}
 
 		public CommandBarControl FindControl(object Type, object Id, object Tag, object Visible)
@@ -98,12 +106,6 @@ namespace OfficeHost
 
 		internal int IndexOf(CommandBarImpl bar) { return bars.IndexOf(bar) + 1; }
 		internal void Remove(CommandBarImpl bar) { bars.Remove(bar); }
-
-		/// <summary>Raises ICommandBarsEvents.OnUpdate, as Office does when its bars change.</summary>
-		public void RaiseUpdate()
-		{
-			Raise(CommandBarsEventsIID, "OnUpdate");
-		}
 	}
 
 	public class CommandBarImpl : CommandBar
@@ -169,18 +171,11 @@ namespace OfficeHost
 			deleted = true;
 		}
 
-		public void Reset()
-		{
-			Live();
-			for (int i = controls.Count; i >= 1; i--)
-				if (!controls.At(i).BuiltIn) controls.At(i).Delete(Missing.Value);
-		}
-
 		public CommandBarControl FindControl(object Type, object Id, object Tag, object Visible, object Recursive)
 		{
 			Live();
-			bool onlyVisible = Arg.Given(Visible) && Convert.ToBoolean(Visible);
-			bool recursive = Arg.Given(Recursive) && Convert.ToBoolean(Recursive);
+			bool onlyVisible = Arg.Flag(Visible);
+			bool recursive = Arg.Flag(Recursive);
 			for (int i = 1; i <= controls.Count; i++)
 			{
 				CommandBarControlImpl c = controls.At(i);
@@ -246,7 +241,7 @@ namespace OfficeHost
 				case MsoControlType.msoControlPopup: c = new CommandBarPopupImpl(); break;
 				default: c = new CommandBarControlImpl(type); break;
 			}
-			c.Init(id, Arg.Given(Temporary) && Convert.ToBoolean(Temporary));
+			c.Init(id, Arg.Flag(Temporary));
 			Insert(c, Before);
 			if (Arg.Given(Parameter)) c.Parameter = Convert.ToString(Parameter);
 			return c;
@@ -373,32 +368,22 @@ namespace OfficeHost
 		private MsoButtonStyle style = MsoButtonStyle.msoButtonAutomatic;
 		private MsoButtonState state = MsoButtonState.msoButtonUp;
 		private MsoCommandBarButtonHyperlinkType hyperlinkType;
-		private int faceId;
-		private string shortcutText = "";
-		private stdole.IPictureDisp picture, mask;
+		private stdole.IPictureDisp picture;
 
 		public CommandBarButtonImpl() : base(MsoControlType.msoControlButton) { }
 
 		public event _CommandBarButtonEvents_ClickEventHandler Click;
 
-		public int FaceId { get { Live(); return faceId; } set { Live(); faceId = value; } }
 		public MsoCommandBarButtonHyperlinkType HyperlinkType { get { Live(); return hyperlinkType; } set { Live(); hyperlinkType = value; } }
-		public stdole.IPictureDisp Mask { get { Live(); return mask; } set { Live(); mask = value; } }
 		public stdole.IPictureDisp Picture { get { Live(); return picture; } set { Live(); picture = value; } }
-		public string ShortcutText { get { Live(); return shortcutText; } set { Live(); shortcutText = value ?? ""; } }
 		public MsoButtonState State { get { Live(); return state; } set { Live(); state = value; } }
 		public MsoButtonStyle Style { get { Live(); return style; } set { Live(); style = value; } }
-
-		public void CopyFace() { Live(); }
-		public void PasteFace() { Live(); }
 
 		/// <summary>A user's click: raises Click unless the button is disabled. Returns whether it was raised.</summary>
 		public bool PerformClick()
 		{
 			if (!Enabled) return false;
-			bool cancel = false;
-			object[] args = { this, cancel };
-			RaiseEach(Click, args);
+			RaiseEach(Click, new object[] { this, false });
 			return true;
 		}
 
@@ -487,17 +472,19 @@ namespace OfficeHost
 		/// <summary>A user picks item <paramref name="index"/> (1-based): raises Change unless disabled.</summary>
 		public bool Pick(int index)
 		{
-			if (!Enabled) return false;
-			ListIndex = index;
-			RaiseEach(Change, new object[] { this });
-			return true;
+			return UserChange(() => ListIndex = index);
 		}
 
 		/// <summary>A user types <paramref name="value"/> into the box: raises Change unless disabled.</summary>
 		public bool TypeText(string value)
 		{
+			return UserChange(() => Text = value);
+		}
+
+		private bool UserChange(Action change)
+		{
 			if (!Enabled) return false;
-			Text = value;
+			change();
 			RaiseEach(Change, new object[] { this });
 			return true;
 		}

@@ -53,7 +53,8 @@ namespace OfficeHost
 	{
 		private readonly ConnectionPointContainer container;
 		private readonly Guid iid;
-		private readonly SortedDictionary<int, object> sinks = new SortedDictionary<int, object>();
+		// Each sink with its interface whose GUID is the IID.
+		private readonly SortedDictionary<int, KeyValuePair<object, Type>> sinks = new SortedDictionary<int, KeyValuePair<object, Type>>();
 		private int lastCookie;
 
 		internal ConnectionPoint(ConnectionPointContainer container, Guid iid)
@@ -70,10 +71,11 @@ namespace OfficeHost
 
 		public void Advise(object pUnkSink, out int pdwCookie)
 		{
-			if (SinkInterface(pUnkSink) == null)
+			Type sinkInterface = SinkInterface(pUnkSink);
+			if (sinkInterface == null)
 				throw new COMException("The sink does not implement " + iid.ToString("B"), unchecked((int)0x80040202));
 			pdwCookie = ++lastCookie;
-			sinks[pdwCookie] = pUnkSink;
+			sinks[pdwCookie] = new KeyValuePair<object, Type>(pUnkSink, sinkInterface);
 		}
 
 		public void Unadvise(int dwCookie)
@@ -97,9 +99,9 @@ namespace OfficeHost
 
 		internal ParameterInfo[] Parameters(string method)
 		{
-			foreach (object sink in sinks.Values)
+			foreach (KeyValuePair<object, Type> sink in sinks.Values)
 			{
-				MethodInfo m = SinkInterface(sink).GetMethod(method);
+				MethodInfo m = sink.Value.GetMethod(method);
 				if (m != null) return m.GetParameters();
 			}
 			return null;
@@ -107,21 +109,21 @@ namespace OfficeHost
 
 		internal void Raise(string method, object[] args)
 		{
-			foreach (object sink in new List<object>(sinks.Values))
+			foreach (KeyValuePair<object, Type> sink in new List<KeyValuePair<object, Type>>(sinks.Values))
 			{
-				MethodInfo m = SinkInterface(sink).GetMethod(method);
+				MethodInfo m = sink.Value.GetMethod(method);
 				if (m == null) continue;
 				try
 				{
 					object[] call = (object[])args.Clone();
-					m.Invoke(sink, call);
+					m.Invoke(sink.Key, call);
 					ParameterInfo[] ps = m.GetParameters();
 					for (int i = 0; i < ps.Length && i < args.Length; i++)
 						if (ps[i].ParameterType.IsByRef) args[i] = call[i];
 				}
 				catch (TargetInvocationException e)
 				{
-					Console.Error.WriteLine("host: event sink {0}.{1} failed: {2}: {3}", sink.GetType().Name, method,
+					Console.Error.WriteLine("host: event sink {0}.{1} failed: {2}: {3}", sink.Key.GetType().Name, method,
 						e.InnerException.GetType().Name, e.InnerException.Message);
 				}
 			}

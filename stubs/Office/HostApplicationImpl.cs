@@ -28,8 +28,6 @@ namespace OfficeHost
 			Name = name;
 			this.eventsIID = eventsIID;
 			commandBars = new CommandBarsImpl(this);
-			commandBars.AddBuiltIn("Menu Bar", Microsoft.Office.Core.MsoBarType.msoBarTypeMenuBar);
-			commandBars.AddBuiltIn("Standard", Microsoft.Office.Core.MsoBarType.msoBarTypeNormal);
 			NormalTemplate = new HostObject(this, "Normal.dot", "");
 			templates.Add(NormalTemplate);
 			project = new HostObject(this, "", "");
@@ -147,7 +145,6 @@ namespace OfficeHost
 
 		public string Name { get; set; }
 		public string FullName { get; set; }
-		public string Caption { get { return Name; } }
 		public bool Saved { get; set; }
 		public bool IsConnected { get; set; }
 		public HostCollection Words { get; private set; }

@@ -91,7 +91,6 @@ namespace Microsoft.Office.Core
 		int Width { get; set; }
 		void Delete();
 		CommandBarControl FindControl(object Type, object Id, object Tag, object Visible, object Recursive);
-		void Reset();
 	}
 
 	public interface CommandBarControls
@@ -134,16 +133,11 @@ namespace Microsoft.Office.Core
 
 	public interface _CommandBarButton : CommandBarControl
 	{
-		int FaceId { get; set; }
 		MsoCommandBarButtonHyperlinkType HyperlinkType { get; set; }
 		int InstanceId { get; }
-		stdole.IPictureDisp Mask { get; set; }
 		stdole.IPictureDisp Picture { get; set; }
-		string ShortcutText { get; set; }
 		MsoButtonState State { get; set; }
 		MsoButtonStyle Style { get; set; }
-		void CopyFace();
-		void PasteFace();
 	}
 
 	public interface CommandBarButton : _CommandBarButton

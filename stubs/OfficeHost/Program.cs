@@ -268,8 +268,9 @@ namespace OfficeHost
 			foreach (string progId in progIds)
 			{
 				object module = null;
+				string realId = null;
 				Type type = candidates.Find(t => string.Equals(ProgIdOf(t), progId, StringComparison.OrdinalIgnoreCase));
-				if (type != null) module = Make(made, type);
+				if (type != null) { module = Make(made, type); realId = ProgIdOf(type); }
 				else
 				{
 					// A shim's ProgID: the module whose ShimProgID names it.
@@ -277,14 +278,12 @@ namespace OfficeHost
 					{
 						object m = Make(made, t);
 						PropertyInfo shim = t.GetProperty("ShimProgID");
-						if (m != null && shim != null && string.Equals(Convert.ToString(shim.GetValue(m, null)), progId, StringComparison.OrdinalIgnoreCase)) { module = m; type = t; break; }
+						string shimId = m == null || shim == null ? null : Convert.ToString(shim.GetValue(m, null));
+						if (string.Equals(shimId, progId, StringComparison.OrdinalIgnoreCase)) { module = m; type = t; realId = shimId; break; }
 					}
 				}
 				if (module == null) { Say("host: {0}: no such add-in in {1}", progId, Path.GetFileName(addinPath)); continue; }
 				made.Remove(type);
-				PropertyInfo shimProp = type.GetProperty("ShimProgID");
-				string shimId = shimProp == null ? "" : Convert.ToString(shimProp.GetValue(module, null));
-				string realId = string.Equals(shimId, progId, StringComparison.OrdinalIgnoreCase) ? shimId : ProgIdOf(type);
 				COMAddInImpl comAddIn = new COMAddInImpl(realId, type.GUID.ToString("B").ToUpperInvariant(), descriptions[progId]);
 				comAddIn.Connect = true;
 				comAddIn.Parent = app;

@@ -35,14 +35,11 @@ namespace Microsoft.Office.Interop.Outlook
 
 	public enum OlObjectClass { olApplication = 0, olNamespace = 1, olFolder = 2, olRecipient = 4, olAttachment = 5, olMail = 43 }
 
-	public enum OlAttachmentType { olByValue = 1, olByReference = 4, olEmbeddeditem = 5, olOLE = 6 }
-
 	public enum OlFolderDisplayMode { olFolderDisplayNormal = 0, olFolderDisplayFolderOnly = 1, olFolderDisplayNoNavigation = 2 }
 
 	public interface _Application
 	{
 		string Name { get; }
-		string Version { get; }
 		Explorers Explorers { get; }
 		Inspectors Inspectors { get; }
 		Explorer ActiveExplorer();
@@ -69,7 +66,6 @@ namespace Microsoft.Office.Interop.Outlook
 	public interface MAPIFolder
 	{
 		OlItemType DefaultItemType { get; }
-		string FolderPath { get; }
 		string Name { get; set; }
 		object Parent { get; }
 		Explorer GetExplorer(object DisplayMode);
@@ -78,17 +74,10 @@ namespace Microsoft.Office.Interop.Outlook
 
 	public interface Explorers
 	{
-		int Count { get; }
-		Explorer Item(object Index);
 		Explorer Add(object Folder, OlFolderDisplayMode DisplayMode);
 	}
 
-	public interface Inspectors
-	{
-		int Count { get; }
-		Inspector Item(object Index);
-		Inspector Add(object Item);
-	}
+	public interface Inspectors { }
 
 	public interface Explorer
 	{
@@ -119,14 +108,11 @@ namespace Microsoft.Office.Interop.Outlook
 		string Body { get; set; }
 		OlBodyFormat BodyFormat { get; set; }
 		OlObjectClass Class { get; }
-		string EntryID { get; }
 		Inspector GetInspector { get; }
-		string HTMLBody { get; set; }
 		object Parent { get; }
 		Recipients Recipients { get; }
 		bool Saved { get; }
 		string SenderEmailAddress { get; }
-		string SenderName { get; }
 		bool Sent { get; }
 		string Subject { get; set; }
 		void Close(OlInspectorClose SaveMode);
@@ -142,7 +128,6 @@ namespace Microsoft.Office.Interop.Outlook
 		int Count { get; }
 		Recipient Add(string Name);
 		Recipient Item(object Index);
-		void Remove(int Index);
 	}
 
 	public interface Recipient
@@ -150,8 +135,6 @@ namespace Microsoft.Office.Interop.Outlook
 		string Address { get; }
 		string Name { get; }
 		int Type { get; set; }
-		bool Resolved { get; }
-		bool Resolve();
 	}
 
 	public interface Attachments
@@ -159,17 +142,11 @@ namespace Microsoft.Office.Interop.Outlook
 		int Count { get; }
 		Attachment Add(object Source, object Type, object Position, object DisplayName);
 		Attachment Item(object Index);
-		void Remove(int Index);
 	}
 
 	public interface Attachment
 	{
-		string DisplayName { get; set; }
 		string FileName { get; }
-		int Index { get; }
-		string PathName { get; }
-		OlAttachmentType Type { get; }
-		void Delete();
 		void SaveAsFile(string Path);
 	}
 
@@ -178,6 +155,5 @@ namespace Microsoft.Office.Interop.Outlook
 		int Count { get; }
 		void Add(object Page, string Title);
 		object Item(object Index);
-		void Remove(object Index);
 	}
 }

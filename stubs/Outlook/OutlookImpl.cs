@@ -49,7 +49,6 @@ namespace OfficeHost.Outlook
 		public bool HasQuit { get; private set; }
 
 		public string Name { get { return "Microsoft Outlook"; } }
-		public string Version { get { return "11.0.0.0"; } }
 		public Explorers Explorers { get { return explorers; } }
 		public Inspectors Inspectors { get { return inspectors; } }
 		public NameSpaceImpl Session { get { return session; } }
@@ -95,7 +94,6 @@ namespace OfficeHost.Outlook
 		}
 
 		public void RaiseStartup() { Raise(OutlookEvents.Application, "Startup"); }
-		public void RaiseNewMail() { Raise(OutlookEvents.Application, "NewMail"); }
 
 		/// <summary>The Options dialog is being built: add-ins add their pages.</summary>
 		public PropertyPagesImpl RaiseOptionsPagesAdd()
@@ -149,8 +147,6 @@ namespace OfficeHost.Outlook
 			}
 			w.RaiseWindowEvent("Close");
 			windows.Remove(w);
-			if (w is InspectorImpl) inspectors.Closed((InspectorImpl)w);
-			else explorers.Closed((ExplorerImpl)w);
 			if (active == null && windows.Count > 0) ActivateWindow(windows[windows.Count - 1]);
 		}
 	}
@@ -232,31 +228,16 @@ namespace OfficeHost.Outlook
 		public string Name { get { return name; } set { name = value; } }
 		public object Parent { get { return parent; } }
 
-		public string FolderPath
-		{
-			get { return (parent is MAPIFolderImpl ? ((MAPIFolderImpl)parent).FolderPath : "\\") + "\\" + name; }
-		}
-
 		public Explorer GetExplorer(object DisplayMode) { return new ExplorerImpl(app, this); }
 
 		public void Display() { new ExplorerImpl(app, this).Display(); }
-
-		/// <summary>The files of the items in this folder.</summary>
-		public string[] ItemFiles
-		{
-			get { return System.IO.Directory.Exists(Directory) ? System.IO.Directory.GetFiles(Directory, "*.txt") : new string[0]; }
-		}
 	}
 
 	public class ExplorersImpl : ConnectionPointContainer, Explorers
 	{
 		private readonly ApplicationImpl app;
-		private readonly List<ExplorerImpl> list = new List<ExplorerImpl>();
 
 		internal ExplorersImpl(ApplicationImpl app) : base(OutlookEvents.Explorers) { this.app = app; }
-
-		public int Count { get { return list.Count; } }
-		public Explorer Item(object Index) { return list[Convert.ToInt32(Index) - 1]; }
 
 		public Explorer Add(object Folder, OlFolderDisplayMode DisplayMode)
 		{
@@ -266,30 +247,18 @@ namespace OfficeHost.Outlook
 
 		internal void Opened(ExplorerImpl e)
 		{
-			list.Add(e);
 			Raise(OutlookEvents.Explorers, "NewExplorer", e);
 		}
-
-		internal void Closed(ExplorerImpl e) { list.Remove(e); }
 	}
 
 	public class InspectorsImpl : ConnectionPointContainer, Inspectors
 	{
-		private readonly List<InspectorImpl> list = new List<InspectorImpl>();
-
 		internal InspectorsImpl(ApplicationImpl app) : base(OutlookEvents.Inspectors) { }
-
-		public int Count { get { return list.Count; } }
-		public Inspector Item(object Index) { return list[Convert.ToInt32(Index) - 1]; }
-		public Inspector Add(object Item) { return ((MailItemImpl)Item).GetInspector; }
 
 		internal void Opened(InspectorImpl i)
 		{
-			list.Add(i);
 			Raise(OutlookEvents.Inspectors, "NewInspector", i);
 		}
-
-		internal void Closed(InspectorImpl i) { list.Remove(i); }
 	}
 
 	/// <summary>An Outlook window (explorer or inspector) with its own command bars.</summary>
@@ -304,8 +273,6 @@ namespace OfficeHost.Outlook
 			this.app = app;
 			this.eventsIID = eventsIID;
 			commandBars = new CommandBarsImpl(this);
-			commandBars.AddBuiltIn("Menu Bar", MsoBarType.msoBarTypeMenuBar);
-			commandBars.AddBuiltIn("Standard", MsoBarType.msoBarTypeNormal);
 		}
 
 		public CommandBars CommandBars { get { return commandBars; } }
@@ -406,7 +373,7 @@ namespace OfficeHost.Outlook
 		private readonly AttachmentsImpl attachments = new AttachmentsImpl();
 		private InspectorImpl inspector;
 		private MAPIFolderImpl folder;
-		private string subject = "", body = "", htmlBody;
+		private string subject = "", body = "";
 		private OlBodyFormat bodyFormat = OlBodyFormat.olFormatHTML;
 
 		internal MailItemImpl(ApplicationImpl app)
@@ -435,21 +402,14 @@ namespace OfficeHost.Outlook
 		public string Body
 		{
 			get { return body; }
-			set { body = value ?? ""; htmlBody = null; Saved = false; }
+			set { body = value ?? ""; Saved = false; }
 		}
 
 		public string HTMLBody
 		{
 			get
 			{
-				return htmlBody ?? "<html><body><pre>" + System.Security.SecurityElement.Escape(body) + "</pre></body></html>";
-			}
-			set
-			{
-				htmlBody = value ?? "";
-				body = System.Text.RegularExpressions.Regex.Replace(htmlBody, "<[^>]*>", "");
-				bodyFormat = OlBodyFormat.olFormatHTML;
-				Saved = false;
+				return "<html><body><pre>" + System.Security.SecurityElement.Escape(body) + "</pre></body></html>";
 			}
 		}
 
@@ -608,16 +568,8 @@ namespace OfficeHost.Outlook
 
 		public Recipient Item(object Index)
 		{
-			if (Index is string)
-			{
-				RecipientImpl r = list.Find(x => string.Equals(x.Name, (string)Index, StringComparison.OrdinalIgnoreCase));
-				if (r == null) throw new COMException("No such recipient", unchecked((int)0x80070057));
-				return r;
-			}
 			return list[Convert.ToInt32(Index) - 1];
 		}
-
-		public void Remove(int Index) { list.RemoveAt(Index - 1); }
 
 		internal string Addresses(int type)
 		{
@@ -639,8 +591,6 @@ namespace OfficeHost.Outlook
 		public string Address { get; private set; }
 		public string Name { get; private set; }
 		public int Type { get; set; }
-		public bool Resolved { get { return Address.IndexOf('@') > 0; } }
-		public bool Resolve() { return Resolved; }
 	}
 
 	public class AttachmentsImpl : Attachments
@@ -653,47 +603,28 @@ namespace OfficeHost.Outlook
 		public Attachment Add(object Source, object Type, object Position, object DisplayName)
 		{
 			string path = (string)Source;
-			AttachmentImpl a = new AttachmentImpl(this, System.IO.Path.GetFileName(path), File.ReadAllBytes(path));
-			if (DisplayName is string) a.DisplayName = (string)DisplayName;
+			AttachmentImpl a = new AttachmentImpl(System.IO.Path.GetFileName(path), File.ReadAllBytes(path));
 			list.Add(a);
 			return a;
 		}
 
 		public Attachment Item(object Index)
 		{
-			if (Index is string)
-			{
-				AttachmentImpl a = list.Find(x => string.Equals(x.DisplayName, (string)Index, StringComparison.OrdinalIgnoreCase));
-				if (a == null) throw new COMException("No such attachment", unchecked((int)0x80070057));
-				return a;
-			}
 			return list[Convert.ToInt32(Index) - 1];
 		}
-
-		public void Remove(int Index) { list.RemoveAt(Index - 1); }
-
-		internal int IndexOf(AttachmentImpl a) { return list.IndexOf(a) + 1; }
-		internal void Delete(AttachmentImpl a) { list.Remove(a); }
 	}
 
 	public class AttachmentImpl : Attachment
 	{
-		private readonly AttachmentsImpl owner;
 		private readonly byte[] data;
 
-		internal AttachmentImpl(AttachmentsImpl owner, string fileName, byte[] data)
+		internal AttachmentImpl(string fileName, byte[] data)
 		{
-			this.owner = owner;
 			this.data = data;
-			FileName = DisplayName = fileName;
+			FileName = fileName;
 		}
 
-		public string DisplayName { get; set; }
 		public string FileName { get; private set; }
-		public int Index { get { return owner.IndexOf(this); } }
-		public string PathName { get { return ""; } }
-		public OlAttachmentType Type { get { return OlAttachmentType.olByValue; } }
-		public void Delete() { owner.Delete(this); }
 		public void SaveAsFile(string Path) { File.WriteAllBytes(Path, data); }
 	}
 
@@ -715,12 +646,6 @@ namespace OfficeHost.Outlook
 		}
 
 		public object Item(object Index) { return pages[Convert.ToInt32(Index) - 1]; }
-
-		public void Remove(object Index)
-		{
-			pages.RemoveAt(Convert.ToInt32(Index) - 1);
-			titles.RemoveAt(Convert.ToInt32(Index) - 1);
-		}
 
 		private static object Create(string progId)
 		{
