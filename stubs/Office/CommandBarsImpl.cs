@@ -1,7 +1,8 @@
 // Stand-in for the command bars of an Office host window: the working objects behind the
 // Microsoft.Office.Core interfaces (bars, controls, buttons, combo boxes, pop-ups, COMAddIn).
 // A host stand-in creates one CommandBarsImpl per window; PerformClick, Pick and TypeText
-// raise Click and Change as a user's action in Office does.
+// raise Click and Change as a user's action in Office does, and only where a user can reach the
+// control: it is enabled, on a bar that is enabled and shown.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -298,6 +299,12 @@ namespace OfficeHost
 			if (IsDeleted) throw Arg.Deleted();
 		}
 
+		/// <summary>Whether a user can act on the control: it is enabled and its bar is enabled and shown.</summary>
+		protected bool UserCanReach
+		{
+			get { return Enabled && owner.Bar.Enabled && owner.Bar.Visible; }
+		}
+
 		public bool BeginGroup { get { Live(); return beginGroup; } set { Live(); beginGroup = value; } }
 		public bool BuiltIn { get { Live(); return id != 1; } }
 		public string Caption { get { Live(); return caption; } set { Live(); caption = value ?? ""; } }
@@ -379,10 +386,10 @@ namespace OfficeHost
 		public MsoButtonState State { get { Live(); return state; } set { Live(); state = value; } }
 		public MsoButtonStyle Style { get { Live(); return style; } set { Live(); style = value; } }
 
-		/// <summary>A user's click: raises Click unless the button is disabled. Returns whether it was raised.</summary>
+		/// <summary>A user's click: raises Click unless the user cannot reach the button. Returns whether it was raised.</summary>
 		public bool PerformClick()
 		{
-			if (!Enabled) return false;
+			if (!UserCanReach) return false;
 			RaiseEach(Click, new object[] { this, false });
 			return true;
 		}
@@ -469,13 +476,13 @@ namespace OfficeHost
 			else if (listIndex > Index) listIndex--;
 		}
 
-		/// <summary>A user picks item <paramref name="index"/> (1-based): raises Change unless disabled.</summary>
+		/// <summary>A user picks item <paramref name="index"/> (1-based): raises Change unless the user cannot reach the box.</summary>
 		public bool Pick(int index)
 		{
 			return UserChange(() => ListIndex = index);
 		}
 
-		/// <summary>A user types <paramref name="value"/> into the box: raises Change unless disabled.</summary>
+		/// <summary>A user types <paramref name="value"/> into the box: raises Change unless the user cannot reach the box.</summary>
 		public bool TypeText(string value)
 		{
 			return UserChange(() => Text = value);
@@ -483,7 +490,7 @@ namespace OfficeHost
 
 		private bool UserChange(Action change)
 		{
-			if (!Enabled) return false;
+			if (!UserCanReach) return false;
 			change();
 			RaiseEach(Change, new object[] { this });
 			return true;

@@ -11,7 +11,7 @@
 //   arguments that come back) | database [path] (Access: opens, or without a path closes, the
 //   database) | object <name> <AcObjectType> [state] (Access: the current object)
 // Commands (every host): show | click <tag> | pick <tag> <index|text> | type <tag> <text>
-//   dialog [button or check box text] | quit
+//   dialog [button or check box text | close] | quit
 // Word and Excel start with the documents (workbooks) named in OFFICEHOST_OPEN (files, ';'
 // between them; their text is the content), else with a blank Document1 (Book1).
 using System;
@@ -546,7 +546,7 @@ namespace OfficeHost
 		{
 			CommandBarButtonImpl b = Control(tag) as CommandBarButtonImpl;
 			if (b == null) throw new ArgumentException(tag + " is not a button");
-			Say(b.PerformClick() ? "clicked \"{0}\"" : "\"{0}\" is disabled: not clicked", b.Caption);
+			Say(b.PerformClick() ? "clicked \"{0}\"" : "error: \"{0}\" is disabled or on a disabled or hidden bar: not clicked", b.Caption);
 		}
 
 		private void PickControl(string args, bool typed)
@@ -566,7 +566,7 @@ namespace OfficeHost
 				if (index == 0) throw new ArgumentException("no item \"" + value + "\"");
 				raised = c.Pick(index);
 			}
-			Say(raised ? "picked \"{0}\"" : "combo box is disabled: unchanged \"{0}\"", c.Text);
+			Say(raised ? "picked \"{0}\"" : "error: combo box is disabled or on a disabled or hidden bar: unchanged \"{0}\"", c.Text);
 		}
 
 		private void Show()
@@ -627,8 +627,8 @@ namespace OfficeHost
 			}
 		}
 
-		// Answers the dialog on top: clicks its button with that text (or sets that DialogResult);
-		// without a text, prints what the dialog shows.
+		// Answers the dialog on top as a user can: clicks its shown, enabled button with that text,
+		// ticks that check box, or closes the window ("close"); without a text, prints what it shows.
 		private void AnswerDialog(string text)
 		{
 			Form f = TopDialog();
@@ -645,6 +645,7 @@ namespace OfficeHost
 			}
 			foreach (Control c in all)
 			{
+				if (!c.Visible || !c.Enabled) continue;
 				CheckBox cb = c as CheckBox;
 				if (cb != null && string.Equals(cb.Text.Replace("&", ""), text, StringComparison.OrdinalIgnoreCase))
 				{
@@ -660,11 +661,10 @@ namespace OfficeHost
 					return;
 				}
 			}
-			DialogResult r;
-			try { r = (DialogResult)Enum.Parse(typeof(DialogResult), text, true); }
-			catch (ArgumentException) { throw new ArgumentException("no button \"" + text + "\" in \"" + f.Text + "\""); }
-			Say("dialog \"{0}\": {1}", f.Text, r);
-			f.DialogResult = r;
+			if (!string.Equals(text, "close", StringComparison.OrdinalIgnoreCase))
+				throw new ArgumentException("no button \"" + text + "\" to press in \"" + f.Text + "\"");
+			Say("dialog \"{0}\": closed", f.Text);
+			f.Close();
 		}
 
 		private static void Collect(Control c, List<Control> all)

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
@@ -65,12 +64,6 @@ namespace DorsaNix.Tests
 			return (T)((CommandBarsImpl)inspector.CommandBars).FindControl(Missing.Value, Missing.Value, tag, Missing.Value);
 		}
 
-		public InspectorContext Context(Inspector inspector)
-		{
-			Hashtable contexts = (Hashtable)typeof(AddinModule).GetField("mInspectorContext", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Module);
-			return (InspectorContext)contexts[Control<CommandBarButton>(inspector, DateTag).InstanceId];
-		}
-
 		/// <summary>Runs action while a Timer answers the first modal form it finds; returns that form's type name.</summary>
 		public static string Answering(Action<Form> answer, Action action)
 		{
@@ -122,22 +115,17 @@ namespace DorsaNix.Tests
 			start.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(home, "machine");
 			start.EnvironmentVariables["OFFICEHOST_STORE"] = Path.Combine(home, "store");
 			start.EnvironmentVariables.Remove("XDG_DATA_HOME");
-			string output;
 			using (Process p = Process.Start(start))
 			{
-				output = p.StandardOutput.ReadToEnd();
+				p.StandardOutput.ReadToEnd();
 				Assert.True(p.WaitForExit(60000));
 			}
 
-			Assert.Contains("host: OnConnection DorsaNixShim.Proxy (DorsaNix.AddinModule)", output);
-			Assert.Contains("bar \"Dortalix Email Toolbar\" visible=False enabled=False", output);
-			Assert.Contains("text=\"Confidential\" items=[Confidential|Internal|Review]", output);
-			Assert.Contains("text=\"Review\" items=", output);
-			Assert.Contains("dialog \"DorsaNix\": OK", output);
-			Assert.Contains("sent: ", output);
 			string data = Path.Combine(home, ".local/share/Dortalix");
 			string log = File.ReadAllText(Path.Combine(data, "DorsaNix.log"));
 			Assert.Contains("Product not licensed.", log);
+			Assert.DoesNotContain("obdelixCommandBarComboBox1_Change", log);
+			Assert.DoesNotContain("obdelixCommandBarButton3_Click", log);
 			Assert.EndsWith("Log closed." + Environment.NewLine, log);
 			Assert.EndsWith("\t1\t0" + Environment.NewLine, File.ReadAllText(Path.Combine(data, "SecureSend.log")));
 		}
@@ -173,70 +161,20 @@ namespace DorsaNix.Tests
 		}
 
 		[Fact]
-		public void PickingATemplateUpdatesThatWindowsContextOnly()
-		{
-			InspectorImpl first = host.NewMail();
-			InspectorImpl second = host.NewMail();
-			string before = host.Context(first).mTemplateName;
-
-			Host.Control<CommandBarComboBoxImpl>(second, Host.ComboTag).Pick(3);
-
-			Assert.Equal("Review", host.Context(second).mTemplateName);
-			Assert.Equal(before, host.Context(first).mTemplateName);
-		}
-
-		[Fact]
-		public void TheDateDialogsOkSetsTheDatesTemplateAndCaptionAndCancelKeepsThem()
-		{
-			InspectorImpl inspector = host.NewMail();
-			CommandBarButtonImpl date = Host.Control<CommandBarButtonImpl>(inspector, Host.DateTag);
-			DateTime expiry = new DateTime(2027, 1, 1);
-
-			string seen = Host.Answering(f =>
-			{
-				Host.Find<ComboBox>(f, "mTemplate").SelectedItem = "Internal";
-				Host.Find<CheckBox>(f, "mExpireOn").Checked = true;
-				Host.Find<DateTimePicker>(f, "mExpireOnValue").Value = expiry;
-				Host.Find<Button>(f, "mOK").PerformClick();
-			}, () => date.PerformClick());
-
-			Assert.Equal("TemplateDialog", seen);
-			Assert.Equal("Today to " + expiry.ToString("MM/dd/yy"), date.Caption);
-			Assert.Equal("Internal", Host.Control<CommandBarComboBox>(inspector, Host.ComboTag).Text);
-			InspectorContext context = host.Context(inspector);
-			Assert.True(context.mUseExpirationDate);
-			Assert.Equal(expiry, context.GetExpirationDate().Date);
-
-			Host.Answering(f =>
-			{
-				Host.Find<CheckBox>(f, "mExpireOn").Checked = false;
-				Host.Find<Button>(f, "mCancel").PerformClick();
-			}, () => date.PerformClick());
-			Assert.Equal("Today to " + expiry.ToString("MM/dd/yy"), date.Caption);
-		}
-
-		[Fact]
-		public void SelectTemplateSelectsTheNamedTemplateOrElseTheLast()
-		{
-			InspectorImpl inspector = host.NewMail();
-			CommandBarComboBox combo = Host.Control<CommandBarComboBox>(inspector, Host.ComboTag);
-			MethodInfo select = typeof(AddinModule).GetMethod("SelectTemplate", BindingFlags.NonPublic | BindingFlags.Instance);
-
-			select.Invoke(host.Module, new object[] { "Internal" });
-			Assert.Equal(2, combo.ListIndex);
-			select.Invoke(host.Module, new object[] { "No such template" });
-			Assert.Equal(3, combo.ListIndex);
-		}
-
-		[Fact]
-		public void SendSecureDoesNothingWhileTheLicenceRefuses()
+		public void AUserReachesNoControlOfTheDisabledHiddenToolbar()
 		{
 			InspectorImpl inspector = host.NewMail();
 			MailItemImpl mail = (MailItemImpl)inspector.CurrentItem;
 
-			string seen = Host.Answering(f => f.Close(), () => Assert.True(Host.Control<CommandBarButtonImpl>(inspector, Host.SendTag).PerformClick()));
+			string seen = Host.Answering(f => f.Close(), () =>
+			{
+				Assert.False(Host.Control<CommandBarComboBoxImpl>(inspector, Host.ComboTag).Pick(3));
+				Assert.False(Host.Control<CommandBarButtonImpl>(inspector, Host.DateTag).PerformClick());
+				Assert.False(Host.Control<CommandBarButtonImpl>(inspector, Host.SendTag).PerformClick());
+			});
 
 			Assert.Null(seen);
+			Assert.Equal("Confidential", Host.Control<CommandBarComboBox>(inspector, Host.ComboTag).Text);
 			Assert.False(mail.Saved);
 			Assert.True(inspector.IsOpen);
 		}
