@@ -63,7 +63,7 @@ namespace ObroVik.MSO
 					assembly, pRef);
 				Marshal.DestroyStructure(pRef, typeof(FUSION_INSTALL_REFERENCE));
 				Marshal.FreeHGlobal(pRef);
-				Globals.ReleaseComObject(__cache);
+				Marshal.ReleaseComObject(__cache);
 			}
 			return hr;
 		}
@@ -97,7 +97,7 @@ namespace ObroVik.MSO
 				hr = __cache.UninstallAssembly((uint)0, assembly, pRef, out res);
 				Marshal.DestroyStructure(pRef, typeof(FUSION_INSTALL_REFERENCE));
 				Marshal.FreeHGlobal(pRef);
-				Globals.ReleaseComObject(__cache);
+				Marshal.ReleaseComObject(__cache);
 			}
 			return hr;
 		}
@@ -129,13 +129,13 @@ namespace ObroVik.MSO
 						while (__refenum.GetNextInstallReferenceItem(out __ref, 0, (IntPtr)0) == 0)
 						{
 							counter++;
-							Globals.ReleaseComObject(__ref);
+							Marshal.ReleaseComObject(__ref);
 						}
-						Globals.ReleaseComObject(__refenum);
+						Marshal.ReleaseComObject(__refenum);
 					}
-					Globals.ReleaseComObject(__name);
+					Marshal.ReleaseComObject(__name);
 				}
-				Globals.ReleaseComObject(__cache);
+				Marshal.ReleaseComObject(__cache);
 			}
 			return counter;
 		}
@@ -162,7 +162,7 @@ namespace ObroVik.MSO
 				if (__cache.QueryAssemblyInfo((uint)QUERYASMINFO_FLAGS.QUERYASMINFO_FLAG_VALIDATE, assembly, structPtr) == 0)
 					result = true;
 				Marshal.FreeHGlobal(structPtr);
-				Globals.ReleaseComObject(__cache);
+				Marshal.ReleaseComObject(__cache);
 			}
 			return result;
 		}

@@ -68,16 +68,12 @@ namespace ObroVik.MSO
 		private ImageList imageList = null;
 		private Color imageTransparentColor = Color.Transparent;
 		private OBDELIXMsoButtonStyle style = OBDELIXMsoButtonStyle.obdelixMsoButtonAutomatic;
-		private OBDELIXMsoButtonState state = OBDELIXMsoButtonState.obdelixMsoButtonUp;
-		private OBDELIXMsoCommandBarButtonHyperlinkType hyperlinkType = OBDELIXMsoCommandBarButtonHyperlinkType.obdelixMsoCommandBarButtonHyperlinkNone;
 		// Office's MsoButtonStyle values in the order of OBDELIXMsoButtonStyle.
 		private static readonly MsoButtonStyle[] officeStyles = new MsoButtonStyle[] {
 			MsoButtonStyle.msoButtonAutomatic, MsoButtonStyle.msoButtonIcon, MsoButtonStyle.msoButtonCaption,
 			MsoButtonStyle.msoButtonIconAndCaption, MsoButtonStyle.msoButtonIconAndWrapCaption,
 			MsoButtonStyle.msoButtonIconAndCaptionBelow, MsoButtonStyle.msoButtonWrapCaption,
 			MsoButtonStyle.msoButtonIconAndWrapCaptionBelow };
-		private static readonly MsoButtonState[] officeStates = new MsoButtonState[] {
-			MsoButtonState.msoButtonUp, MsoButtonState.msoButtonDown, MsoButtonState.msoButtonMixed };
 
 		/// <summary>
 		/// Occurs when the user clicks the button.
@@ -137,34 +133,6 @@ namespace ObroVik.MSO
 			}
 		}
 
-		[Browsable(true)]
-		[DefaultValue(OBDELIXMsoButtonState.obdelixMsoButtonUp)]
-		[Description("The appearance of the button: up, down or mixed.")]
-		public OBDELIXMsoButtonState State
-		{
-			get { return state; }
-			set
-			{
-				state = value;
-				try { if (IsConnected) button.State = officeStates[(int)value]; }
-				catch {}
-			}
-		}
-
-		[Browsable(true)]
-		[DefaultValue(OBDELIXMsoCommandBarButtonHyperlinkType.obdelixMsoCommandBarButtonHyperlinkNone)]
-		[Description("The type of hyperlink associated with the button.")]
-		public OBDELIXMsoCommandBarButtonHyperlinkType HyperlinkType
-		{
-			get { return hyperlinkType; }
-			set
-			{
-				hyperlinkType = value;
-				try { if (IsConnected) button.HyperlinkType = (MsoCommandBarButtonHyperlinkType)(int)value; }
-				catch {}
-			}
-		}
-
 		protected override object GetSupportedTypeControl()
 		{
 			return MsoControlType.msoControlButton;
@@ -195,8 +163,6 @@ namespace ObroVik.MSO
 			if (IsConnected)
 			{
 				Style = style;
-				State = state;
-				HyperlinkType = hyperlinkType;
 				UpdateFace();
 			}
 		}
@@ -245,33 +211,6 @@ namespace ObroVik.MSO
 				button.Picture = picture;
 			}
 			catch {}
-		}
-	}
-	#endregion
-
-	#region OBDELIXCustomCommandBarComboBox (connecting)
-	public partial class OBDELIXCustomCommandBarComboBox
-	{
-		/// <summary>
-		/// Keeps the live combo box and listens to its Change.
-		/// </summary>
-		protected override void Connect(object control)
-		{
-			base.Connect(control);
-			this.comboBox = control as CommandBarComboBox;
-			if (this.comboBox != null)
-				this.comboBox.Change += new _CommandBarComboBoxEvents_ChangeEventHandler(this.OnControlChange);
-		}
-
-		protected override void Disconnect()
-		{
-			if (this.comboBox != null)
-			{
-				try { this.comboBox.Change -= new _CommandBarComboBoxEvents_ChangeEventHandler(this.OnControlChange); }
-				catch {}
-				this.comboBox = null;
-			}
-			base.Disconnect();
 		}
 	}
 	#endregion
@@ -435,14 +374,6 @@ namespace ObroVik.MSO
 		protected OBDELIXAbstractControlAdapter(OBDELIXCommandBarAdvancedControl advancedControl)
 		{
 			this.advancedControl = advancedControl;
-		}
-
-		/// <summary>
-		/// The advanced control this adapter places.
-		/// </summary>
-		public OBDELIXCommandBarAdvancedControl AdvancedControl
-		{
-			get { return advancedControl; }
 		}
 
 		/// <summary>

@@ -11,7 +11,7 @@ namespace ObroVik.MSO {
 	[ComVisible(false)]
 	[ToolboxItem(false)]
 	[DesignTimeVisible(false)]
-	public partial class OBDELIXCustomCommandBarComboBox: OBDELIXCommandBarControl {
+	public class OBDELIXCustomCommandBarComboBox: OBDELIXCommandBarControl {
 		/// <summary>
 		/// Backing delegate for the Change event; invoked only from OnControlChange.
 		/// </summary>
@@ -322,6 +322,26 @@ namespace ObroVik.MSO {
 			// Releases the COM reference passed to the handler on every path, whether or not the
 			// event fired.
 			Globals.ReleaseComObject(combo);
+		}
+		/// <summary>
+		/// Keeps the live combo box and listens to its Change.
+		/// </summary>
+		protected override void Connect(object control) {
+			base.Connect(control);
+			this.comboBox = control as CommandBarComboBox;
+			if (this.comboBox != null)
+				this.comboBox.Change += new _CommandBarComboBoxEvents_ChangeEventHandler(this.OnControlChange);
+		}
+		protected override void Disconnect() {
+			if (this.comboBox != null) {
+				try {
+					this.comboBox.Change -= new _CommandBarComboBoxEvents_ChangeEventHandler(this.OnControlChange);
+				}
+				catch {
+				}
+				this.comboBox = null;
+			}
+			base.Disconnect();
 		}
 		protected override OBDELIXBaseControlCollection GetSubCollection() {
 			return null;

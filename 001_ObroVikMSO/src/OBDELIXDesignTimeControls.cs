@@ -349,7 +349,7 @@ namespace ObroVik.MSO
 				// does not leave the instance alive.
 				if (dttools != null) 
 				{ 
-					Globals.ReleaseComObject(dttools);
+					Marshal.ReleaseComObject(dttools);
 					dttools = null;
 				}
 			}
@@ -394,7 +394,7 @@ namespace ObroVik.MSO
 			// to a string.
 			typeName = Convert.ToString(dttools.GetType().InvokeMember("GetTypeName", BindingFlags.InvokeMethod, null, dttools, new object[]{index}));
 			// Released right after the call; if InvokeMember throws, this release does not run.
-			Globals.ReleaseComObject(dttools);
+			Marshal.ReleaseComObject(dttools);
 			dttools = null;
 			return typeName;
 		}
@@ -510,7 +510,7 @@ namespace ObroVik.MSO
 			// The helper's return code is converted to int; the About dialog reads 0 and 1, and
 			// the constructor treats 2 as blocking.
 			result = Convert.ToInt32(dttools.GetType().InvokeMember("IsRegistered", BindingFlags.InvokeMethod, null, dttools, null));
-			Globals.ReleaseComObject(dttools);
+			Marshal.ReleaseComObject(dttools);
 			dttools = null;
 			return result;
 		}

@@ -72,16 +72,7 @@ namespace ObroVik.MSO
 	/// <summary>Outlook's default folders (Outlook's values).</summary>
 	public enum OlDefaultFolders
 	{
-		olFolderDeletedItems = 3,
-		olFolderOutbox = 4,
-		olFolderSentMail = 5,
-		olFolderInbox = 6,
-		olFolderCalendar = 9,
-		olFolderContacts = 10,
-		olFolderJournal = 11,
-		olFolderNotes = 12,
-		olFolderTasks = 13,
-		olFolderDrafts = 16
+		olFolderInbox = 6
 	}
 
 	/// <summary>Outlook's item types (Outlook's values); bit n of OBDELIXOlExplorerItemTypes is type n.</summary>

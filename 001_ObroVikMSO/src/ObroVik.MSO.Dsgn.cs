@@ -50,7 +50,7 @@ namespace ObroVik.MSO
 				{
 					// The COM object is released in finally, so it is freed even when the
 					// exception for code 2 is thrown.
-					Globals.ReleaseComObject(o);
+					Marshal.ReleaseComObject(o);
 					o = null;	
 				}
 			}
@@ -124,7 +124,7 @@ namespace ObroVik.MSO
 			object o = Activator.CreateInstance(t);
 			_val = Convert.ToString(o.GetType().InvokeMember("GetTypeName",
 				(BindingFlags.Default | BindingFlags.InvokeMethod), null, o, new Object[]{ index}));
-			Globals.ReleaseComObject(o);
+			Marshal.ReleaseComObject(o);
 			o = null;
 			return _val;
 		}
@@ -359,7 +359,7 @@ namespace ObroVik.MSO
 			object o = Activator.CreateInstance(t);
 			_val = Convert.ToInt32(o.GetType().InvokeMember("IsRegistered",
 				(BindingFlags.Default | BindingFlags.InvokeMethod), null, o, null));
-			Globals.ReleaseComObject(o);
+			Marshal.ReleaseComObject(o);
 			o = null;
 			return _val;
 		}

@@ -31,7 +31,6 @@ namespace DortalixSDK
 			{
 				if( null == mWriter )
 				{
-					Directory.CreateDirectory( DortalixCommandLibInit.pDataFolder );
 					mWriter = new StreamWriter( pPath, true );
 					mWriter.AutoFlush = true;
 				}

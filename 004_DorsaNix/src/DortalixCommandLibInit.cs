@@ -4,9 +4,8 @@ using System.IO;
 namespace DortalixSDK
 {
 	/// <summary>
-	///   Starts the SDK. Nothing is left to do here: the debug log and the secure-send log make
-	///   the per-user data folder before they write, and the rights templates load on first use
-	///   (RMCTemplateMgr.pSingle).
+	///   Starts the SDK: makes the per-user data folder that the debug log and the secure-send
+	///   log write to. The rights templates load on first use (RMCTemplateMgr.pSingle).
 	/// </summary>
 	public sealed class DortalixCommandLibInit
 	{
@@ -27,6 +26,7 @@ namespace DortalixSDK
 
 		public static void Init()
 		{
+			Directory.CreateDirectory( pDataFolder );
 		}
 	}
 }

@@ -23,7 +23,6 @@ namespace DortalixSDK
 
 		public static void Update( int mode, int count )
 		{
-			Directory.CreateDirectory( DortalixCommandLibInit.pDataFolder );
 			File.AppendAllText( pPath, string.Format( "{0:yyyy-MM-dd HH:mm:ss}\t{1}\t{2}{3}", DateTime.Now, mode, count, Environment.NewLine ) );
 		}
 	}

@@ -51,7 +51,6 @@ namespace OfficeHost
 			AddBuiltIn("Standard", MsoBarType.msoBarTypeNormal);
 		}
 
-		public int Count { get { return bars.Count; } }
 		public object Parent { get { return parent; } }
 
 		public CommandBar this[object Index]
@@ -150,7 +149,7 @@ namespace OfficeHost
 		public string Context { get { Live(); return context; } set { Live(); context = value; } }
 		public CommandBarControls Controls { get { Live(); return controls; } }
 		public bool Enabled { get { Live(); return enabled; } set { Live(); enabled = value; } }
-		public int Height { get { Live(); return height; } set { Live(); height = value; } }
+		public int Height { get { Live(); return height; } }
 		public int Index { get { Live(); return popup != null ? 0 : owner.IndexOf(this); } }
 		public int Left { get { Live(); return left; } set { Live(); left = value; } }
 		public string Name { get { Live(); return name; } set { Live(); name = value; } }
@@ -162,7 +161,7 @@ namespace OfficeHost
 		public int Top { get { Live(); return top; } set { Live(); top = value; } }
 		public MsoBarType Type { get { Live(); return type; } }
 		public bool Visible { get { Live(); return visible; } set { Live(); visible = value; } }
-		public int Width { get { Live(); return width; } set { Live(); width = value; } }
+		public int Width { get { Live(); return width; } }
 
 		public void Delete()
 		{
@@ -206,7 +205,6 @@ namespace OfficeHost
 		}
 
 		public int Count { get { bar.Live(); return list.Count; } }
-		public object Parent { get { return bar; } }
 
 		internal CommandBarControlImpl At(int i) { return list[i - 1]; }
 
@@ -373,17 +371,13 @@ namespace OfficeHost
 	public class CommandBarButtonImpl : CommandBarControlImpl, CommandBarButton
 	{
 		private MsoButtonStyle style = MsoButtonStyle.msoButtonAutomatic;
-		private MsoButtonState state = MsoButtonState.msoButtonUp;
-		private MsoCommandBarButtonHyperlinkType hyperlinkType;
 		private stdole.IPictureDisp picture;
 
 		public CommandBarButtonImpl() : base(MsoControlType.msoControlButton) { }
 
 		public event _CommandBarButtonEvents_ClickEventHandler Click;
 
-		public MsoCommandBarButtonHyperlinkType HyperlinkType { get { Live(); return hyperlinkType; } set { Live(); hyperlinkType = value; } }
 		public stdole.IPictureDisp Picture { get { Live(); return picture; } set { Live(); picture = value; } }
-		public MsoButtonState State { get { Live(); return state; } set { Live(); state = value; } }
 		public MsoButtonStyle Style { get { Live(); return style; } set { Live(); style = value; } }
 
 		/// <summary>A user's click: raises Click unless the user cannot reach the button. Returns whether it was raised.</summary>
@@ -513,18 +507,11 @@ namespace OfficeHost
 
 	public class COMAddInImpl : COMAddIn
 	{
-		public COMAddInImpl(string progId, string guid, string description)
+		public COMAddInImpl(string progId)
 		{
 			ProgId = progId;
-			Guid = guid;
-			Description = description;
 		}
 
-		public string Description { get; set; }
 		public string ProgId { get; private set; }
-		public string Guid { get; private set; }
-		public bool Connect { get; set; }
-		public object Object { get; set; }
-		public object Parent { get; set; }
 	}
 }

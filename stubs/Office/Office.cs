@@ -47,22 +47,12 @@ namespace Microsoft.Office.Core
 		msoButtonIconAndWrapCaptionBelow = 15
 	}
 
-	public enum MsoButtonState { msoButtonUp = 0, msoButtonDown = -1, msoButtonMixed = 2 }
-
-	public enum MsoCommandBarButtonHyperlinkType
-	{
-		msoCommandBarButtonHyperlinkNone = 0, msoCommandBarButtonHyperlinkOpen = 1,
-		msoCommandBarButtonHyperlinkInsertPicture = 2
-	}
-
 	public delegate void _CommandBarButtonEvents_ClickEventHandler(CommandBarButton Ctrl, ref bool CancelDefault);
 	public delegate void _CommandBarComboBoxEvents_ChangeEventHandler(CommandBarComboBox Ctrl);
 
 	public interface _CommandBars
 	{
-		int Count { get; }
 		CommandBar this[object Index] { get; }
-		object Parent { get; }
 		CommandBar Add(object Name, object Position, object MenuBar, object Temporary);
 		CommandBarControl FindControl(object Type, object Id, object Tag, object Visible);
 	}
@@ -76,7 +66,7 @@ namespace Microsoft.Office.Core
 		string Context { get; set; }
 		CommandBarControls Controls { get; }
 		bool Enabled { get; set; }
-		int Height { get; set; }
+		int Height { get; }
 		int Index { get; }
 		int Left { get; set; }
 		string Name { get; set; }
@@ -88,7 +78,7 @@ namespace Microsoft.Office.Core
 		int Top { get; set; }
 		MsoBarType Type { get; }
 		bool Visible { get; set; }
-		int Width { get; set; }
+		int Width { get; }
 		void Delete();
 		CommandBarControl FindControl(object Type, object Id, object Tag, object Visible, object Recursive);
 	}
@@ -97,7 +87,6 @@ namespace Microsoft.Office.Core
 	{
 		int Count { get; }
 		CommandBarControl this[object Index] { get; }
-		object Parent { get; }
 		CommandBarControl Add(object Type, object Id, object Parameter, object Before, object Temporary);
 	}
 
@@ -133,10 +122,8 @@ namespace Microsoft.Office.Core
 
 	public interface _CommandBarButton : CommandBarControl
 	{
-		MsoCommandBarButtonHyperlinkType HyperlinkType { get; set; }
 		int InstanceId { get; }
 		stdole.IPictureDisp Picture { get; set; }
-		MsoButtonState State { get; set; }
 		MsoButtonStyle Style { get; set; }
 	}
 
@@ -174,11 +161,6 @@ namespace Microsoft.Office.Core
 
 	public interface COMAddIn
 	{
-		string Description { get; set; }
 		string ProgId { get; }
-		string Guid { get; }
-		bool Connect { get; set; }
-		object Object { get; set; }
-		object Parent { get; }
 	}
 }

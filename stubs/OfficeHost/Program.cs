@@ -241,7 +241,6 @@ namespace OfficeHost
 		private void Connect(Assembly asm)
 		{
 			List<string> progIds = new List<string>();
-			Dictionary<string, string> descriptions = new Dictionary<string, string>();
 			foreach (RegistryKey root in new RegistryKey[] { Registry.CurrentUser, Registry.LocalMachine })
 			{
 				using (RegistryKey key = root.OpenSubKey(host.AddInsPath))
@@ -255,7 +254,6 @@ namespace OfficeHost
 							int lb = Convert.ToInt32(a.GetValue("LoadBehavior", 0));
 							if ((lb & 2) == 0) { Say("host: {0}: LoadBehavior {1}, not loaded at startup", name, lb); continue; }
 							progIds.Add(name);
-							descriptions[name] = Convert.ToString(a.GetValue("Description", ""));
 						}
 					}
 				}
@@ -284,9 +282,7 @@ namespace OfficeHost
 				}
 				if (module == null) { Say("host: {0}: no such add-in in {1}", progId, Path.GetFileName(addinPath)); continue; }
 				made.Remove(type);
-				COMAddInImpl comAddIn = new COMAddInImpl(realId, type.GUID.ToString("B").ToUpperInvariant(), descriptions[progId]);
-				comAddIn.Connect = true;
-				comAddIn.Parent = app;
+				COMAddInImpl comAddIn = new COMAddInImpl(realId);
 				Say("host: OnConnection {0} ({1})", realId, type.FullName);
 				try { ((IDTExtensibility2)module).OnConnection(app, ext_ConnectMode.ext_cm_Startup, comAddIn, ref custom); }
 				catch (System.Exception e) { Say("host: {0} failed to connect: {1}", progId, e); continue; }
@@ -426,11 +422,8 @@ namespace OfficeHost
 					break;
 				}
 				case "explorer":
-				{
-					Explorer ex = outlook.Explorers.Add(rest == "" ? null : Folder(rest), OlFolderDisplayMode.olFolderDisplayNormal);
-					ex.Display();
+					Folder(rest == "" ? "Inbox" : rest).GetExplorer(Missing.Value).Display();
 					break;
-				}
 				case "folder": ActiveExplorer().CurrentFolder = Folder(rest); Say("folder: {0}", ActiveExplorer().CurrentFolder.Name); break;
 				case "view": ActiveExplorer().CurrentView = rest; Say("view: {0}", ActiveExplorer().CurrentView); break;
 				case "send":

@@ -35,8 +35,6 @@ namespace Microsoft.Office.Interop.Outlook
 
 	public enum OlObjectClass { olApplication = 0, olNamespace = 1, olFolder = 2, olRecipient = 4, olAttachment = 5, olMail = 43 }
 
-	public enum OlFolderDisplayMode { olFolderDisplayNormal = 0, olFolderDisplayFolderOnly = 1, olFolderDisplayNoNavigation = 2 }
-
 	public interface _Application
 	{
 		string Name { get; }
@@ -53,10 +51,7 @@ namespace Microsoft.Office.Interop.Outlook
 
 	public interface _NameSpace
 	{
-		Application Application { get; }
-		Recipient CurrentUser { get; }
 		object Parent { get; }
-		string Type { get; }
 		MAPIFolder GetDefaultFolder(OlDefaultFolders FolderType);
 	}
 
@@ -72,19 +67,14 @@ namespace Microsoft.Office.Interop.Outlook
 		void Display();
 	}
 
-	public interface Explorers
-	{
-		Explorer Add(object Folder, OlFolderDisplayMode DisplayMode);
-	}
+	public interface Explorers { }
 
 	public interface Inspectors { }
 
 	public interface Explorer
 	{
-		string Caption { get; }
 		CommandBars CommandBars { get; }
 		MAPIFolder CurrentFolder { get; set; }
-		object CurrentView { get; set; }
 		void Activate();
 		void Close();
 		void Display();
@@ -106,18 +96,15 @@ namespace Microsoft.Office.Interop.Outlook
 	{
 		Attachments Attachments { get; }
 		string Body { get; set; }
-		OlBodyFormat BodyFormat { get; set; }
 		OlObjectClass Class { get; }
 		Inspector GetInspector { get; }
 		object Parent { get; }
 		Recipients Recipients { get; }
-		bool Saved { get; }
 		string SenderEmailAddress { get; }
 		bool Sent { get; }
 		string Subject { get; set; }
 		void Close(OlInspectorClose SaveMode);
 		void Delete();
-		void Display(object Modal);
 		void Save();
 		void SaveAs(string Path, object Type);
 		void Send();
@@ -133,7 +120,6 @@ namespace Microsoft.Office.Interop.Outlook
 	public interface Recipient
 	{
 		string Address { get; }
-		string Name { get; }
 		int Type { get; set; }
 	}
 
@@ -152,8 +138,6 @@ namespace Microsoft.Office.Interop.Outlook
 
 	public interface PropertyPages
 	{
-		int Count { get; }
 		void Add(object Page, string Title);
-		object Item(object Index);
 	}
 }

@@ -39,11 +39,11 @@ namespace OfficeHost.Outlook
 			UserName = Environment.UserName;
 			UserAddress = Environment.UserName + "@localhost";
 			session = new NameSpaceImpl(this, storeDirectory);
-			explorers = new ExplorersImpl(this);
+			explorers = new ExplorersImpl();
 			inspectors = new InspectorsImpl(this);
 		}
 
-		/// <summary>The current user (NameSpace.CurrentUser, the sender of saved mail).</summary>
+		/// <summary>The current user (the sender of saved mail).</summary>
 		public string UserName { get; set; }
 		public string UserAddress { get; set; }
 		public bool HasQuit { get; private set; }
@@ -173,10 +173,7 @@ namespace OfficeHost.Outlook
 			defaults[(int)type] = new MAPIFolderImpl(app, name, root, Path.Combine(root.Directory, name));
 		}
 
-		public Application Application { get { return app; } }
 		public object Parent { get { return app; } }
-		public string Type { get { return "MAPI"; } }
-		public Recipient CurrentUser { get { return new RecipientImpl(app.UserName, app.UserAddress); } }
 
 		public MAPIFolder GetDefaultFolder(object FolderType)
 		{
@@ -235,15 +232,7 @@ namespace OfficeHost.Outlook
 
 	public class ExplorersImpl : ConnectionPointContainer, Explorers
 	{
-		private readonly ApplicationImpl app;
-
-		internal ExplorersImpl(ApplicationImpl app) : base(OutlookEvents.Explorers) { this.app = app; }
-
-		public Explorer Add(object Folder, OlFolderDisplayMode DisplayMode)
-		{
-			MAPIFolderImpl folder = Folder as MAPIFolderImpl ?? app.Session.Folder(OlDefaultFolders.olFolderInbox);
-			return new ExplorerImpl(app, folder);
-		}
+		internal ExplorersImpl() : base(OutlookEvents.Explorers) { }
 
 		internal void Opened(ExplorerImpl e)
 		{
@@ -561,7 +550,7 @@ namespace OfficeHost.Outlook
 
 		public Recipient Add(string Name)
 		{
-			RecipientImpl r = new RecipientImpl(Name, Name);
+			RecipientImpl r = new RecipientImpl(Name);
 			list.Add(r);
 			return r;
 		}
@@ -581,15 +570,13 @@ namespace OfficeHost.Outlook
 
 	public class RecipientImpl : Recipient
 	{
-		internal RecipientImpl(string name, string address)
+		internal RecipientImpl(string address)
 		{
-			Name = name ?? "";
 			Address = address ?? "";
 			Type = (int)OlMailRecipientType.olTo;
 		}
 
 		public string Address { get; private set; }
-		public string Name { get; private set; }
 		public int Type { get; set; }
 	}
 

@@ -43,7 +43,7 @@ namespace DorsaNix.Tests
 			App.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox).Display();
 			Array custom = new object[0];
 			IDTExtensibility2 addin = Module;
-			addin.OnConnection(App, ext_ConnectMode.ext_cm_Startup, new COMAddInImpl("DorsaNixShim.Proxy", typeof(AddinModule).GUID.ToString("B"), ""), ref custom);
+			addin.OnConnection(App, ext_ConnectMode.ext_cm_Startup, new COMAddInImpl("DorsaNixShim.Proxy"), ref custom);
 			addin.OnAddInsUpdate(ref custom);
 			addin.OnStartupComplete(ref custom);
 		}

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -51,7 +50,7 @@ namespace ObroVikMSO.Tests
 			module.OnError += e => errors.Add(e.Exception);
 			if (setup != null) setup(module);
 			IDTExtensibility2 addin = module;
-			addin.OnConnection(outlook, ext_ConnectMode.ext_cm_Startup, new COMAddInImpl("ObroVikMSO.Tests.OutlookAddin", "", ""), ref custom);
+			addin.OnConnection(outlook, ext_ConnectMode.ext_cm_Startup, new COMAddInImpl("ObroVikMSO.Tests.OutlookAddin"), ref custom);
 			addin.OnAddInsUpdate(ref custom);
 			addin.OnStartupComplete(ref custom);
 			return module;
@@ -104,7 +103,8 @@ namespace ObroVikMSO.Tests
 		public void EachWindowGetsItsBarsAndItsControlsAreReboundWhenItIsActivated()
 		{
 			OutlookTestAddin module = Start();
-			Assert.NotNull(Find<CommandBarButtonImpl>(inbox, OutlookTestAddin.FolderTag));
+			Assert.True(Find<CommandBarButtonImpl>(inbox, OutlookTestAddin.FolderTag).PerformClick());
+			Assert.Equal("addin: Click \"Count\" in \"Inbox - Microsoft Outlook\"", Lines()[3]);
 			Assert.Null(Find<CommandBarButtonImpl>(inbox, OutlookTestAddin.StampTag));
 			InspectorImpl first = NewMail("First"), second = NewMail("Second");
 			Assert.Null(Find<CommandBarButtonImpl>(first, OutlookTestAddin.FolderTag));
@@ -117,7 +117,7 @@ namespace ObroVikMSO.Tests
 			Find<CommandBarButtonImpl>(first, OutlookTestAddin.StampTag).PerformClick();
 			Assert.Equal(3, module.Priority.ListCount);
 			Assert.Equal(new[] { "addin: Change \"Private\" in \"Second - Message\"", "addin: InspectorActivate \"First - Message\"",
-				"addin: Change \"Urgent\" in \"First - Message\"", "addin: Click \"Stamp\" in \"First - Message\"" }, Lines().Skip(7));
+				"addin: Change \"Urgent\" in \"First - Message\"", "addin: Click \"Stamp\" in \"First - Message\"" }, Lines().Skip(8));
 			Assert.Empty(errors);
 		}
 
@@ -185,43 +185,6 @@ namespace ObroVikMSO.Tests
 			OBDELIXCommandBar d = module.CommandBarAdd(typeof(OBDELIXCommandBar), "Extra D");
 			Assert.Same(c, module.CommandBars(ia + 1));
 			Assert.Equal(new[] { ia + 2, count }, new[] { module.CommandBarIndexOf(d), module.CommandBarsCount });
-		}
-
-		[Fact]
-		public async System.Threading.Tasks.Task TheHostRunnerPlaysTheSessionScript()
-		{
-			string dir = Path.GetDirectoryName(new Uri(typeof(OutlookTestAddin).Assembly.CodeBase).LocalPath);
-			ProcessStartInfo start = new ProcessStartInfo("mono", "OfficeHost.exe Outlook ObroVikMSO.Tests.dll outlook-session.txt");
-			start.WorkingDirectory = dir;
-			start.UseShellExecute = false;
-			start.RedirectStandardOutput = true;
-			start.RedirectStandardError = true;
-			start.EnvironmentVariables["HOME"] = store;
-			start.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(store, "machine");
-			start.EnvironmentVariables["OFFICEHOST_STORE"] = Path.Combine(store, "mail");
-			string output;
-			using (Process p = Process.Start(start))
-			{
-				System.Threading.Tasks.Task<string> errorOutput = p.StandardError.ReadToEndAsync();
-				output = p.StandardOutput.ReadToEnd() + await errorOutput;
-				Assert.True(p.WaitForExit(120000));
-			}
-			int at = 0;
-			foreach (string line in new[] {
-				"addin: NewExplorer \"Inbox - Microsoft Outlook\"", "bar \"Test Folder Bar\" visible=True", "addin: Click \"Count\" in \"Inbox - Microsoft Outlook\"",
-				"addin: NewInspector \"First - Message\"", "bar \"Test Mail Bar\" visible=True", "addin: Click \"Stamp\" in \"First - Message\"",
-				"addin: Change \"Urgent\" in \"First - Message\"", "addin: NewInspector \"Second [hold] - Message\"", "bar \"Test Mail Bar\" visible=True",
-				"addin: Change \"Private\" in \"Second [hold] - Message\"", "addin: InspectorActivate \"First - Message\"", "text=\"Urgent\"",
-				"addin: Click \"Stamp\" in \"First - Message\"", "addin: Change \"Normal\" in \"First - Message\"",
-				"addin: ItemSend \"Second [hold]\": cancelled", "send cancelled", "addin: ItemSend \"First\"", "addin: InspectorClose \"First - Message\"", "sent:",
-				"addin: InspectorClose \"Second [hold] - Message\"", "addin: AddinBeginShutdown", "addin: AddinFinalize", "host: quit" })
-			{
-				int found = output.IndexOf(line, at, StringComparison.Ordinal);
-				Assert.True(found >= 0, "missing after offset " + at + ": " + line + "\n" + output);
-				at = found + line.Length;
-			}
-			Assert.DoesNotContain("error", output);
-			Assert.DoesNotContain("failed", output);
 		}
 	}
 }

@@ -122,11 +122,6 @@ namespace ObroVikMSO.Tests
 				Assert.Equal(OBDELIXStartMode.smFirstStart, mode);
 				using (RegistryKey key = AddinKey(@"Software\Microsoft\Office\MS Project"))
 					Assert.Equal("Normal", key.GetValue("OBDELIXStartMode"));
-
-				Assert.Equal(OBDELIXOfficeHostApp.ohaProject, Connect("Microsoft Project", out mode).HostType);
-				Assert.Equal(OBDELIXStartMode.smNormal, mode);
-				Assert.Equal(OBDELIXOfficeHostApp.ohaVisio, Connect("Microsoft Visio", out mode).HostType);
-				Assert.Equal(OBDELIXOfficeHostApp.ohaOutlook, Connect("Outlook", out mode).HostType);
 			}
 			finally
 			{

@@ -62,7 +62,7 @@ namespace aspNetDns.Records
 
 
 		/// <summary>
-		/// Expects "mailbox:text"; without a separator both fields stay empty rather than throwing.
+		/// Expects "mailbox<separator>text"; without a separator both fields stay empty rather than throwing.
 		/// </summary>
 		internal RPRecord(string answerString, ResourceRecord rr):base ( rr.Name, rr.Data, rr.AnswerString, rr.TTL, rr.ResponseClass , DnsQueryType.RP)
 		{

@@ -4,7 +4,7 @@ using System.Threading;
 namespace aspNetDns.Records
 {
 	/// <summary>
-	/// Holds a route-through record parsed from "preference:host".
+	/// Holds a route-through record parsed from "preference<separator>host".
 	/// </summary>
 	[Serializable]
 	[CLSCompliant(true)]
@@ -75,7 +75,7 @@ namespace aspNetDns.Records
 				preference = Convert.ToInt32 (local.Substring(0, colonIndex));
 				#region code for removing the first token 
 				// Everything after the first separator becomes the route host, for example
-				// "10:relay.example" gives preference 10 and host "relay.example".
+				// "10<separator>relay.example" gives preference 10 and host "relay.example".
 				local = local.Remove(0, colonIndex +1);
 				#endregion code for removing the first token 
 

@@ -103,8 +103,8 @@ namespace aspNetDns.Records
 
 
 		/// <summary>
-		/// Expects server, mailbox, serial, refresh, retry, expire, minimum. Each numeric field falls
-		/// back to 0 when it does not parse, for example "ns:host:5:x:1:2:3" gives refresh 0.
+		/// Expects server, mailbox, serial, refresh, retry, expire, minimum, joined by the separator.
+		/// Each numeric field falls back to 0 when it does not parse, for example a refresh "x" gives 0.
 		/// </summary>
 		internal SOARecord(string answerString, ResourceRecord rr):base ( rr.Name, rr.Data, rr.AnswerString, rr.TTL, rr.ResponseClass , DnsQueryType.SOA)
 		{

@@ -131,8 +131,8 @@ namespace aspNetDns.Records
 			local = local.Remove(0, colonIndex +1);
 			#endregion code for removing the first token 
 
-			// The host is whatever remains after three separators, for example "0:5:443:svc.example"
-			// gives host "svc.example" and port 443.
+			// The host is whatever remains after three separators, for example
+			// "0<separator>5<separator>443<separator>svc.example" gives host "svc.example" and port 443.
 			hostName = local;
 
 		}
