@@ -359,23 +359,12 @@ namespace ObroVik.MSO
 	/// <summary>
 	/// Puts the .NET control of an OBDELIXCommandBarAdvancedControl on a host's command bar. A
 	/// subclass for one host sits among the module's components; the module makes one per
-	/// advanced control through the constructor that takes the control.
+	/// advanced control through its constructor that takes the control.
 	/// </summary>
 	[ToolboxItem(false)]
 	[ComVisible(false)]
 	public abstract class OBDELIXAbstractControlAdapter : Component
 	{
-		private OBDELIXCommandBarAdvancedControl advancedControl = null;
-
-		protected OBDELIXAbstractControlAdapter()
-		{
-		}
-
-		protected OBDELIXAbstractControlAdapter(OBDELIXCommandBarAdvancedControl advancedControl)
-		{
-			this.advancedControl = advancedControl;
-		}
-
 		/// <summary>
 		/// Creates the host's control for the advanced control's Control and returns it.
 		/// </summary>

@@ -75,17 +75,10 @@ namespace ObroVik.MSO
 		olFolderInbox = 6
 	}
 
-	/// <summary>Outlook's item types (Outlook's values); bit n of OBDELIXOlExplorerItemTypes is type n.</summary>
+	/// <summary>Outlook's item types (Outlook's values).</summary>
 	public enum OlItemType
 	{
-		olMailItem = 0,
-		olAppointmentItem = 1,
-		olContactItem = 2,
-		olTaskItem = 3,
-		olJournalItem = 4,
-		olNoteItem = 5,
-		olPostItem = 6,
-		olDistributionListItem = 7
+		olMailItem = 0
 	}
 
 	#endregion
