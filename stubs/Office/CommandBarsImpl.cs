@@ -297,10 +297,15 @@ namespace OfficeHost
 			if (IsDeleted) throw Arg.Deleted();
 		}
 
-		/// <summary>Whether a user can act on the control: it is enabled and its bar is enabled and shown.</summary>
-		protected bool UserCanReach
+		/// <summary>Whether a user can act on the control: it is enabled and shown, and its bar is within reach. A bar is
+		/// within reach when it is enabled and shown, or, for a pop-up's bar, enabled with its pop-up control within reach.</summary>
+		internal bool UserCanReach
 		{
-			get { return Enabled && owner.Bar.Enabled && owner.Bar.Visible; }
+			get
+			{
+				CommandBarImpl bar = owner.Bar;
+				return Enabled && Visible && bar.Enabled && (bar.popup != null ? bar.popup.UserCanReach : bar.Visible);
+			}
 		}
 
 		public bool BeginGroup { get { Live(); return beginGroup; } set { Live(); beginGroup = value; } }

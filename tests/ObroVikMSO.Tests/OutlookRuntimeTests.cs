@@ -105,6 +105,8 @@ namespace ObroVikMSO.Tests
 			OutlookTestAddin module = Start();
 			Assert.True(Find<CommandBarButtonImpl>(inbox, OutlookTestAddin.FolderTag).PerformClick());
 			Assert.Equal("addin: Click \"Count\" in \"Inbox - Microsoft Outlook\"", Lines()[3]);
+			Assert.True(Find<CommandBarButtonImpl>(inbox, OutlookTestAddin.CsvTag).PerformClick());   // in the pop-up on the shown bar
+			Assert.Equal("addin: Click \"As CSV\" in \"Export\"", Lines()[4]);
 			Assert.Null(Find<CommandBarButtonImpl>(inbox, OutlookTestAddin.StampTag));
 			InspectorImpl first = NewMail("First"), second = NewMail("Second");
 			Assert.Null(Find<CommandBarButtonImpl>(first, OutlookTestAddin.FolderTag));
@@ -117,7 +119,7 @@ namespace ObroVikMSO.Tests
 			Find<CommandBarButtonImpl>(first, OutlookTestAddin.StampTag).PerformClick();
 			Assert.Equal(3, module.Priority.ListCount);
 			Assert.Equal(new[] { "addin: Change \"Private\" in \"Second - Message\"", "addin: InspectorActivate \"First - Message\"",
-				"addin: Change \"Urgent\" in \"First - Message\"", "addin: Click \"Stamp\" in \"First - Message\"" }, Lines().Skip(8));
+				"addin: Change \"Urgent\" in \"First - Message\"", "addin: Click \"Stamp\" in \"First - Message\"" }, Lines().Skip(9));
 			Assert.Empty(errors);
 		}
 

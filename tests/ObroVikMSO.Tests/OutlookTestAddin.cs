@@ -10,14 +10,15 @@ namespace ObroVikMSO.Tests
 {
 	/// <summary>
 	/// An Outlook add-in module as a designer would make it: an inspector bar with a button and a
-	/// combo box, an explorer bar with a button, an Outlook events component. Each handler writes a
-	/// line to Log; a mail whose subject holds "[hold]" is not sent. Run by the Outlook runtime
-	/// tests and by outlook-session.txt in the host runner (stubs/OfficeHost).
+	/// combo box, an explorer bar with a button and a pop-up holding a button, an Outlook events
+	/// component. Each handler writes a line to Log; a mail whose subject holds "[hold]" is not
+	/// sent. Run by the Outlook runtime tests and by outlook-session.txt in the host runner
+	/// (stubs/OfficeHost).
 	/// </summary>
 	[Guid("5B0E3C1D-2F4A-4B7E-9C3A-8E1D2F6A7B21"), ProgId("ObroVikMSO.Tests.OutlookAddin"), ComVisible(true)]
 	public class OutlookTestAddin : OBDELIXAddinModule
 	{
-		public const string StampTag = "obrovik-test-stamp", PriorityTag = "obrovik-test-priority", FolderTag = "obrovik-test-folder";
+		public const string StampTag = "obrovik-test-stamp", PriorityTag = "obrovik-test-priority", FolderTag = "obrovik-test-folder", CsvTag = "obrovik-test-csv";
 
 		private IContainer components;
 		internal OBDELIXOlInspectorCommandBar InspectorBar;
@@ -25,6 +26,8 @@ namespace ObroVikMSO.Tests
 		internal OBDELIXCommandBarComboBox Priority;
 		internal OBDELIXOlExplorerCommandBar ExplorerBar;
 		internal OBDELIXCommandBarButton FolderButton;
+		internal OBDELIXCommandBarPopup Export;
+		internal OBDELIXCommandBarButton Csv;
 		internal OBDELIXOutlookAppEvents OutlookEvents;
 		public TextWriter Log = Console.Out;
 
@@ -41,6 +44,8 @@ namespace ObroVikMSO.Tests
 			this.Priority = new OBDELIXCommandBarComboBox(this.components);
 			this.ExplorerBar = new OBDELIXOlExplorerCommandBar(this.components);
 			this.FolderButton = new OBDELIXCommandBarButton(this.components);
+			this.Export = new OBDELIXCommandBarPopup(this.components);
+			this.Csv = new OBDELIXCommandBarButton(this.components);
 			this.OutlookEvents = new OBDELIXOutlookAppEvents(this.components);
 
 			this.InspectorBar.CommandBarName = "Test Mail Bar";
@@ -61,11 +66,20 @@ namespace ObroVikMSO.Tests
 			this.ExplorerBar.CommandBarName = "Test Folder Bar";
 			this.ExplorerBar.CommandBarTag = "7e2d9b14-0c6a-4f3e-8d51-a2b7c9e4f603";
 			this.ExplorerBar.Controls.Add(this.FolderButton);
+			this.ExplorerBar.Controls.Add(this.Export);
 			this.ExplorerBar.Temporary = true;
 			this.FolderButton.Caption = "Count";
 			this.FolderButton.ControlTag = FolderTag;
 			this.FolderButton.Temporary = true;
 			this.FolderButton.Click += sender => Say("Click \"{0}\" in \"{1}\"", this.FolderButton.Caption, WindowOf(this.FolderButton));
+			this.Export.Caption = "Export";
+			this.Export.ControlTag = "obrovik-test-export";
+			this.Export.Controls.Add(this.Csv);
+			this.Export.Temporary = true;
+			this.Csv.Caption = "As CSV";
+			this.Csv.ControlTag = CsvTag;
+			this.Csv.Temporary = true;
+			this.Csv.Click += sender => Say("Click \"{0}\" in \"{1}\"", this.Csv.Caption, WindowOf(this.Csv));
 
 			this.OutlookEvents.NewExplorer += (sender, explorer) => Say("NewExplorer \"{0}\"", Prop(explorer, "Caption"));
 			this.OutlookEvents.NewInspector += (sender, inspector, folder) => Say("NewInspector \"{0}\" folder \"{1}\"", Prop(inspector, "Caption"), folder);
@@ -107,7 +121,7 @@ namespace ObroVikMSO.Tests
 			return Convert.ToString(o.GetType().InvokeMember(name, BindingFlags.GetProperty, null, o, null));
 		}
 
-		/// <summary>The caption of the window whose control the component is bound to.</summary>
+		/// <summary>The caption of the window (or pop-up) whose control the component is bound to.</summary>
 		private static string WindowOf(OBDELIXCommandBarControl control)
 		{
 			return Prop(((CommandBarControl)control.ControlObj).Parent.Parent, "Caption");
