@@ -3,6 +3,7 @@
 using System;
 using System.ComponentModel;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using aspNetDns;
 using aspNetDns.Records;
@@ -11,6 +12,7 @@ using Xunit;
 public class AspNetDnsTests
 {
     const string Server = "127.0.0.1";
+    const string OtherLoopback = "127.0.0.3";  // answers ping; a socket connected to it reads only its replies
 
     [Theory]
     [InlineData(DnsQueryType.A, "host.mail.example", "IP", "192.0.2.10")]
@@ -111,6 +113,44 @@ public class AspNetDnsTests
     }
 
     [Fact]
+    public void PingReadsTheFieldsOfItsOwnEchoRequests()
+    {
+        aspNetPing.IcmpClient client = new aspNetPing.IcmpClient();
+        aspNetPing.ReplyPacketCollection replies = client.Execute(Server, 2, 0);
+        int requests = 0;
+        foreach (aspNetPing.ReplyPacket reply in replies)
+            if (reply.Type == aspNetPing.IcmpType.EchoRequest)
+            {
+                requests++;
+                Assert.Equal(1, reply.Identifier);
+                Assert.Equal(client.Message, Encoding.ASCII.GetString(reply.Message));
+            }
+        Assert.True(requests >= 1);  // on loopback the socket reads its own requests
+    }
+
+    [Fact]
+    public void PingWithSynchronizingObjectSendsTheChangedPacket()
+    {
+        aspNetPing.IcmpClient client = new aspNetPing.IcmpClient { SynchronizingObject = new OtherThread() };
+        client.BeforeSend += (s, e) => e.Packet.Message = Encoding.ASCII.GetBytes("changed by the handler");
+        aspNetPing.ReplyPacketCollection replies = client.Execute(OtherLoopback, 1, 0);
+        Assert.False(replies[0].TimedOut);
+        Assert.Equal("changed by the handler", Encoding.ASCII.GetString(replies[0].Message));
+    }
+
+    [Fact]
+    public void PingWithSynchronizingObjectStopsWhenAHandlerCancels()
+    {
+        aspNetPing.IcmpClient client = new aspNetPing.IcmpClient { SynchronizingObject = new OtherThread() };
+        client.Received += (s, e) => e.Cancel = true;
+        IAsyncResult run = client.BeginExecute(Server, 0, 100, null, null);  // count 0: until cancelled
+        bool ended = run.AsyncWaitHandle.WaitOne(5000);
+        client.Dispose();  // ends a loop that went on
+        Assert.True(ended);
+        Assert.Empty(client.EndExecute(run));
+    }
+
+    [Fact]
     public void TraceRouteDoesEveryHopAndLogsPackets()
     {
         aspNetTraceRoute.TraceRouteClient client = new aspNetTraceRoute.TraceRouteClient();
@@ -158,5 +198,26 @@ public class AspNetDnsTests
         public IAsyncResult BeginInvoke(Delegate method, object[] args) { method.DynamicInvoke(args); return null; }
         public object EndInvoke(IAsyncResult result) { return null; }
         public object Invoke(Delegate method, object[] args) { return method.DynamicInvoke(args); }
+    }
+
+    // Runs marshalled event calls on a thread of its own, as a busy form's thread would: a call queued by
+    // BeginInvoke runs a moment later, Invoke waits for the call.
+    class OtherThread : ISynchronizeInvoke
+    {
+        public bool InvokeRequired { get { return true; } }
+        public IAsyncResult BeginInvoke(Delegate method, object[] args)
+        {
+            ThreadPool.QueueUserWorkItem(_ => { Thread.Sleep(100); method.DynamicInvoke(args); });
+            return null;
+        }
+        public object EndInvoke(IAsyncResult result) { return null; }
+        public object Invoke(Delegate method, object[] args)
+        {
+            object result = null;
+            Thread thread = new Thread(() => result = method.DynamicInvoke(args));
+            thread.Start();
+            thread.Join();
+            return result;
+        }
     }
 }

@@ -177,8 +177,8 @@ namespace aspNetPing
         }
 
         /// <summary>
-        /// With a synchronizing object the handler is queued through BeginInvoke and this call
-        /// returns without waiting, so changes a handler makes may come after the send.
+        /// With a synchronizing object the handler runs through Invoke, which waits for it, so
+        /// changes a handler makes come before the checksum and the send.
         /// </summary>
         protected virtual void OnBeforeSend(BeforeSendEventArgs e)
         {
@@ -191,7 +191,7 @@ namespace aspNetPing
                     object[] args = new object[2];
                     args[0] = this;
                     args[1] = e;
-                    invoker.BeginInvoke(handler, args);
+                    invoker.Invoke(handler, args);
                 }
                 else
                 {
@@ -201,8 +201,8 @@ namespace aspNetPing
         }
 
         /// <summary>
-        /// When marshalled through BeginInvoke, Cancel is read before the handler runs, so a cancel
-        /// set there is not seen by Execute.
+        /// When marshalled, the handler runs through Invoke, which waits for it, so a cancel set
+        /// there is seen by Execute.
         /// </summary>
         protected virtual void OnReceived(ReceivedEventArgs e)
         {
@@ -215,7 +215,7 @@ namespace aspNetPing
                     object[] args = new object[2];
                     args[0] = this;
                     args[1] = e;
-                    invoker.BeginInvoke(handler, args);
+                    invoker.Invoke(handler, args);
                 }
                 else
                 {
@@ -450,12 +450,14 @@ namespace aspNetPing
         }
 
         /// <summary>
-        /// A new client per call; it is not disposed here.
+        /// A new client per call; it is disposed here, which also closes its socket after a failure.
         /// </summary>
         public static ReplyPacketCollection Ping(string host, int count, int pause)
         {
-            IcmpClient client = new IcmpClient();
-            return client.Execute(host, count, pause);
+            using (IcmpClient client = new IcmpClient())
+            {
+                return client.Execute(host, count, pause);
+            }
         }
 
         private void CreateSocket()

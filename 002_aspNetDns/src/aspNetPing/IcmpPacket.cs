@@ -131,8 +131,8 @@ namespace aspNetPing
             switch (packetType)
             {
                 case IcmpType.EchoRequest:
-                    // Echo requests read identifier at 20, the ICMP header start, not 24.
-                    offset = PacketLayout.EchoDataOffset - 4;
+                    // Echo requests carry identifier and sequence at 24, as echo replies do.
+                    offset = PacketLayout.EchoDataOffset;
                     break;
                 case IcmpType.TimeExceeded:
                     // Time exceeded carries the original IP and ICMP headers, so echo fields lie

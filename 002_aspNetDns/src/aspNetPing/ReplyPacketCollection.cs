@@ -260,7 +260,8 @@ namespace aspNetPing
                 // Column order must match createDataTable: Source, Bytes, Time, TTL, Sequence#,
                 // Type.
                 row[0] = replyPacket.Source;
-                row[1] = replyPacket.Message.Length;
+                // A timed-out packet has no message.
+                row[1] = replyPacket.Message == null ? 0 : replyPacket.Message.Length;
                 row[2] = replyPacket.ReplyTime;
                 row[3] = replyPacket.TTL;
                 row[4] = replyPacket.SequenceNumber;
@@ -280,8 +281,9 @@ namespace aspNetPing
             {
                 str.Append(Packets.ToString() + "\r\n");
             }
-            // Called without resetting min, max or average, so the summary can show values from an
-            // earlier call when no reply was received.
+            // Min, max and average are reset first, as their properties do, so a summary with no
+            // reply shows 0 and not values from an earlier call.
+            m_minMS = m_maxMS = m_aveMS = 0;
             calcStats();
 
 			str.Append("\r\n" +

@@ -75,10 +75,9 @@ namespace aspNetTraceRoute
 			{
 				if( synchronizingObject != null )
 				{
-					// With a synchronizing object the handler runs through BeginInvoke, which does
-					// not wait for it. Cancel is read straight after this returns, so a Cancel set
-					// inside that handler may not be seen in time to stop the trace.
-					synchronizingObject.BeginInvoke(receivedReply, new object[]{this, e});
+					// With a synchronizing object the handler runs through Invoke, which waits for
+					// it, so a Cancel set inside that handler is seen in time to stop the trace.
+					synchronizingObject.Invoke(receivedReply, new object[]{this, e});
 				}
 				else
 				{
@@ -340,6 +339,12 @@ namespace aspNetTraceRoute
 
 			this.WriteLog("TraceRouteClient: begin tracert");
 
+			// fire up the tracert; the host is resolved before the socket exists, so a host that
+			// does not resolve leaves no socket open
+			this.WriteLog("TraceRouteClient: resolving host ip address: " + host);
+			IPEndPoint endPoint = ResolveIPEndPoint(host);
+			EndPoint referenceEndPoint = (EndPoint)endPoint;
+
 			// create a socket for sending Ping requests 
 			Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Raw, ProtocolType.Icmp);
 			// Receive and send timeouts both come from Timeout, in milliseconds, so one silent hop
@@ -347,11 +352,6 @@ namespace aspNetTraceRoute
 			// seconds.
 			socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReceiveTimeout, this.timeout);
 			socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.SendTimeout, this.timeout);
-
-			// fire up the tracert
-			this.WriteLog("TraceRouteClient: resolving host ip address: " + host);
-			IPEndPoint endPoint = ResolveIPEndPoint(host);
-			EndPoint referenceEndPoint = (EndPoint)endPoint;
 
 			// loop through the hops doing one at a time
 			for(int hop = 1; hop <= hops; hop++ )
@@ -456,11 +456,15 @@ namespace aspNetTraceRoute
 							inner = inner.InnerException;
 						}
 
-						// create a new Ping reply with all empty properties
-						reply.Identifier = 0;
-						reply.TimedOut = true;
-						reply.Exception = e;
-						reply.Hop = hop;
+						// a reply already received for this hop is kept; only this packet's time
+						// counts as timed out
+						if( reply.Host.Length == 0 )
+						{
+							reply.Identifier = 0;
+							reply.TimedOut = true;
+							reply.Exception = e;
+							reply.Hop = hop;
+						}
 						times[p] = -1;
 					}
 

@@ -256,10 +256,11 @@ namespace aspNetWhois {
 		/// <param name="server">Server to query</param>
 		/// <param name="domainName">Domain Name to query</param>
 		public static string QueryNow(string server, string domainName) {
-			// The instance created here is never disposed; its socket is closed inside Query on
-			// the normal path.
-			Whois w = new Whois(server, domainName);
-			return w.Query();
+			// The instance created here is disposed, which also closes its socket when Query
+			// fails.
+			using (Whois w = new Whois(server, domainName)) {
+				return w.Query();
+			}
 		}
 
 		/// <summary>
@@ -269,9 +270,10 @@ namespace aspNetWhois {
 		/// <param name="domainName">Domain Name to query</param>
 		/// <param name="timeout">Time in milliseconds of how long the query should take before timing out</param>
 		public static string QueryNow(string server, string domainName, int timeout) {
-			Whois w = new Whois(server, domainName);
-			w.Timeout = timeout;
-			return w.Query();
+			using (Whois w = new Whois(server, domainName)) {
+				w.Timeout = timeout;
+				return w.Query();
+			}
 		}
 		#endregion
 
