@@ -31,8 +31,7 @@ namespace DomainKeys
 
                 if (candidate!=string.Empty)
 				{
-                    buildEntry(candidate,checkMandatoryFields);
-					return(true);
+                    return(buildEntry(candidate,checkMandatoryFields));
 				}
 			}
 			catch(Exception e)
@@ -48,10 +47,12 @@ namespace DomainKeys
 
 			string[] res=dnsline.Split(';');
 			string param;
+			bool keyTagFound=false;
 
 			foreach (string s in res)
 			{
 				param=s.Trim();
+				if (param.StartsWith("p=")) keyTagFound=true; //an empty p= is a revoked key, not a missing one
 				if (param=="" || param.Length<3) continue;
 				switch(param[0])
 				{
@@ -83,7 +84,7 @@ namespace DomainKeys
 				}
             
 			}
-			if (checkMandatoryFields && public_key_data=="") return(false);
+			if (checkMandatoryFields && !keyTagFound) return(false);
 			return(true);
 		}
 

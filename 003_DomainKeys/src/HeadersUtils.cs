@@ -24,7 +24,7 @@ namespace DomainKeys
 			{
 				// take into account poorly formatted messages
 				if (pos2>0 && pos2<pos) {pos=pos2;pos2=2;}
-				else if (pos<=0) {pos=pos2;pos2=2;}
+				else if (pos<=0) {pos=pos2;pos2=(fullPart.IndexOf("\r\r\n\r\r\n")==pos?6:2);}
 				else pos2=4; //standard formatted message
 				
 				rawheaders=fullPart.Substring(0,pos);
@@ -75,7 +75,7 @@ namespace DomainKeys
 							{
 								continue;
 							}
-							if (entry.IndexOf("=")!=-1) return(entry.Substring(entry.IndexOf("=")).Trim());
+							if (entry.IndexOf("=")!=-1) return(entry.Substring(entry.IndexOf("=")+1).Trim().Trim('"'));
 						}
 				}
 			return(encoding);

@@ -144,7 +144,7 @@ namespace DomainKeys
 				if (header.build(ca.domainkeySignature))
 				{
 					//Check that the sending domain belongs to the signing domain, cannot sign an alien domain
-					if (ca.sendingDomain==null || !ca.sendingDomain.ToLower().EndsWith(header.domain_name.ToLower()))
+					if (ca.sendingDomain==null || !("."+ca.sendingDomain.ToLower()).EndsWith("."+header.domain_name.ToLower()))
 					{
 						Logger.LogEvent(Logger.DomainKeysLogFile,"Error: Sender domain does not match domain found in domainKeys header: "+ca.sendingDomain+" <> "+header.domain_name);
 						p_checkStatus=DomainKey_Status.badformat;

@@ -28,7 +28,7 @@ namespace DomainKeys
 				Logger.LogEvent(Logger.DomainKeysLogFile,"Skipping signing, DomainKey Signature already present !");
 				return(false);
 			}
-			if (canon.sendingDomain==null || !canon.sendingDomain.ToLower().EndsWith(Constants.domain_name))
+			if (canon.sendingDomain==null || !("."+canon.sendingDomain.ToLower()).EndsWith("."+Constants.domain_name))
 			{
 				//Skip emails of domains we do not handle
 				Logger.LogEvent(Logger.DomainKeysLogFile,"Skipping signing, Domain is not handled by us: "+(canon.sendingDomain!=null?canon.sendingDomain:"null"));
@@ -38,7 +38,7 @@ namespace DomainKeys
           string canon_data=canon.canonicalize(Constants.canonicalization_algorithm, list_of_header_fields);
           System.Collections.ArrayList activeHeader=canon.getPresentHeaders(list_of_header_fields);
           Signing sign=new Signing();
-          string sig=sign.createSignature(canon_data);
+          string sig=sign.createSignature(canon_data,headersUtils.GetEncoding());
 
           HeaderEntry signature=new HeaderEntry();
 		  signature.canonicalization_algorithm=Constants.canonicalization_algorithm;

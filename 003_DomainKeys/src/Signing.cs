@@ -49,6 +49,7 @@ namespace DomainKeys
 
 			RSACryptoServiceProvider rsadecrypt=new RSACryptoServiceProvider();
 			RSAParameters key=this.getKey(publicKey);
+			if (key.Modulus==null) return false; //undecodable key: the signature cannot be good
 			rsadecrypt.ImportParameters(key);
 
 			RSAPKCS1SignatureDeformatter deformat=new RSAPKCS1SignatureDeformatter(rsadecrypt);
@@ -92,7 +93,7 @@ namespace DomainKeys
 		/// Signs given email message. Key is loaded from certificate store.
 		/// Produces base64 signature that is ready to be put into message or DNS
 		/// </summary>
-		public string createSignature(string mail)
+		public string createSignature(string mail, string encodingString)
 		{
 			// Only the first call reads the certificate store. Later calls log and reuse the
 			// cached certificate.
@@ -103,7 +104,10 @@ namespace DomainKeys
 
 
 			SHA1Managed sha=new SHA1Managed();
-			byte [] hash=sha.ComputeHash(System.Text.Encoding.GetEncoding(Constants.default_email_encoding).GetBytes(mail));
+			//same encoding as verifySignature: the mail's charset if this system knows it, else iso-8859-1
+			System.Text.Encoding encoding=System.Text.Encoding.GetEncoding(Constants.default_email_encoding);
+			if(encodingString!=string.Empty) try{encoding=System.Text.Encoding.GetEncoding(encodingString);}catch{}
+			byte [] hash=sha.ComputeHash(encoding.GetBytes(mail));
 
 			RSACryptoServiceProvider rsacrypt=new RSACryptoServiceProvider();
 			// Passing true exports the private key, which is needed to create the signature.

@@ -66,6 +66,14 @@ public class DomainKeysTests
 	}
 
 	[Fact]
+	public void KeyRecordWithoutKeyTagIsNoKey()
+	{
+		Assert.False(new DNSEntry().buildFromDns("nokey._domainkey.mail.example"));
+		Verify("DomainKey-Signature: a=rsa-sha1; c=nofws; s=nokey; d=mail.example; q=dns; b=AAAA;\r\n"
+			+ Mail("alice@mail.example", "Hello"), "no key");
+	}
+
+	[Fact]
 	public void FailedMailIsReportedToThePolicyAddress()
 	{
 		string mail = Mail("alice@mail.example", "Hello");
@@ -83,6 +91,29 @@ public class DomainKeysTests
 		Verify(Sign(Mail("carol@other.example", "Hello", "Sender: alice@mail.example\r\n")), "good");
 		Assert.True(new MailSigner().signMail(Mail("carol@other.example", "Hello", "Reply-To: alice@mail.example\r\n")));
 		Assert.False(new MailSigner().signMail(Mail("alice@mail.example", "Hello", "Sender: carol@other.example\r\n")));
+	}
+
+	[Fact]
+	public void SignerSkipsDomainThatOnlyEndsInOurName()
+	{
+		Assert.False(new MailSigner().signMail(Mail("alice@xmail.example", "Hello")));
+		Verify(Sign(Mail("alice@sub.mail.example", "Hello")), "good");
+	}
+
+	[Fact]
+	public void SignatureOfAnotherDomainIsBadFormat()
+	{
+		string signed = Sign(Mail("alice@mail.example", "Hello")); // h= leaves out Sender, so the signature stays valid
+		Verify(signed.Replace("From: ", "Sender: list@xmail.example\r\nFrom: "), "bad format");
+	}
+
+	[Fact]
+	public void CharsetOfContentTypeIsTheMailEncoding()
+	{
+		HeadersUtils headers = new HeadersUtils();
+		headers.ExtractHeader("Content-Type: text/plain; charset=\"utf-8\"\r\n\r\nHello\r\n");
+		Assert.Equal("utf-8", headers.GetEncoding());
+		Verify(Sign(Mail("alice@mail.example", "Caf\u00e9", "Content-Type: text/plain; charset=utf-8\r\n")), "good");
 	}
 
 	[Fact]

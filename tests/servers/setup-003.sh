@@ -24,6 +24,7 @@ cat > "$SRV_STATE/zone.d/003.zone" <<ZONE
 beta._domainkey.mail.example. IN TXT "k=rsa; t=y; p=$p"
 prod._domainkey.mail.example. IN TXT "k=rsa; t=n; p=$p"
 revoked._domainkey.mail.example. IN TXT "k=rsa; t=y; p="
+nokey._domainkey.mail.example. IN TXT "k=rsa; t=y"
 _domainkey.mail.example. IN TXT "t=y; o=~; r=postmaster@mail.example"
 ZONE
 
