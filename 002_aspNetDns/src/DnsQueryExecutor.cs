@@ -30,17 +30,25 @@ internal class DnsQueryExecutor : IDisposable {
     private void Connect(string[] NameServer, int TimeOut, int Port) {
         bool flag = false;
         string str = string.Empty;
+        byte[] query = new byte[Port];
+        Array.Copy(this.recBytes, query, Port);
         for (int i = 0; i < NameServer.Length; i++) {
             try {
                 this.udpSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
                 this.udpSocket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReceiveTimeout, TimeOut);
                 this.udpSocket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.SendTimeout, TimeOut);
                 this.udpSocket.Connect(new IPEndPoint(IPAddress.Parse(NameServer[i]), 0x35));
-                this.udpSocket.Send(this.recBytes, 0, Port, SocketFlags.None);
-                this.udpSocket.Receive(this.recBytes, 0x2000, SocketFlags.None);
+                this.udpSocket.Send(query, 0, Port, SocketFlags.None);
+                // A datagram whose id is not the query's is no answer to it, so the next one is awaited.
+                do {
+                    this.udpSocket.Receive(this.recBytes, 0x2000, SocketFlags.None);
+                } while (this.recBytes[0] != query[0] || this.recBytes[1] != query[1]);
                 flag = true;
                 break;
             } catch (Exception exception) {
+                if (this.udpSocket != null) {
+                    this.udpSocket.Close();
+                }
                 str =
                     str
                     + "Try to connect NameServer : "
@@ -256,11 +264,11 @@ internal class DnsQueryExecutor : IDisposable {
             if (num7 > 0) {
                 for (num9 = 1; num9 <= num7; num9++) {
                     int num10 = DnsResponseReader.ReadIdentifier(executor.recBytes, num5);
-                    list2.Add(num10);
                     int num11 = DnsResponseReader.ReadSequenceNumber(executor.recBytes, num5);
-                    list3.Add(num11);
                     string str = executor.readRecord(executor.recBytes, ref num5, query, type);
                     if (str != "") {
+                        list2.Add(num10);
+                        list3.Add(num11);
                         executor.nsList.Add(num9, str);
                         list.Add(str);
                     }

@@ -46,9 +46,9 @@ internal class DnsWireFormat {
         byte[] labelBytes;
         int length = 0;
         if (name == StringDecoder.Decode("")) {
-            // An empty name encodes as a single zero byte. The terminator written below then adds
-            // a second zero byte.
-            buffer[length++] = 0;
+            // An empty name is the root, which encodes as a single zero byte: the terminator
+            // written below.
+            buffer[length] = 0;
         } else {
             string label = StringDecoder.Decode("");
             for (int i = 0; i < name.Length; i++) {
@@ -157,8 +157,9 @@ internal class DnsWireFormat {
         return name;
     }
     /// <summary>
-    /// Same as ReadDomainName except that it does not handle compression pointers. A length byte of
-    /// 0xC0 or more is read as an ordinary label.
+    /// Like ReadDomainName except that it does not handle compression pointers and joins the labels
+    /// with nothing between them, as the character-strings of a text record are joined. A length
+    /// byte of 0xC0 or more is read as an ordinary label.
     /// </summary>
     internal static string ReadUncompressedName(byte[] data, ref int offset, int length) {
         string name = StringDecoder.Decode("");

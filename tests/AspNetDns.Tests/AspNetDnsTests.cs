@@ -32,6 +32,7 @@ public class AspNetDnsTests
     [InlineData(DnsQueryType.MINFO, "user.mail.example", "RMailBox", "admin.mail.example")]
     [InlineData(DnsQueryType.MX, "host.mail.example", "Preference", "20")]
     [InlineData(DnsQueryType.TXT, "host.mail.example", "TextData", "v=test; text")]
+    [InlineData(DnsQueryType.TXT, "quote.mail.example", "TextData", "say \"hi\"")]  // quoted, shorter than the name
     [InlineData(DnsQueryType.RP, "host.mail.example", "MailBoxName", "admin.mail.example")]
     [InlineData(DnsQueryType.AFSDB, "host.mail.example", "ServerName", "afs.mail.example")]
     [InlineData(DnsQueryType.X25, "host.mail.example", "PsdnAddress", "311061700956")]
@@ -52,6 +53,13 @@ public class AspNetDnsTests
         Assert.Equal(11, all.RecordList.Count);
         Assert.Equal("Linux", ((HostInformationRecord)all.HINFORecords[0]).OS);
         Assert.Single(ALLRecord.GetALLRecord("www.mail.example", Server).CNAMERecords);
+    }
+
+    [Fact]
+    public void CompositeEqualsItsCopy()
+    {
+        ALLRecord all = ALLRecord.GetALLRecord("host.mail.example", Server);
+        Assert.True(new ALLRecord(all).Equals(all));
     }
 
     [Fact]

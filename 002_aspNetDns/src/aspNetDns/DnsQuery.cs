@@ -223,9 +223,9 @@ namespace aspNetDns
       // Close the registry key handle.
       rkey.Close();
 
-      // An empty first entry or the all-zero IPv4 address counts as no configured server, and an
-      // exception is thrown instead of returning an unusable list.
-      if (servers[0] != "" && servers[0] != "0.0.0.0")
+      // A missing or empty first entry or the all-zero IPv4 address counts as no configured server,
+      // and an exception is thrown instead of returning an unusable list.
+      if (servers[0] != null && servers[0] != "" && servers[0] != "0.0.0.0")
       {
         return servers;
       }
@@ -313,9 +313,7 @@ namespace aspNetDns
       // Always validate input to catch errors earlier.
       if (hostName == null)
       {
-        // The host name argument here is always null, so the exception carries no parameter name
-        // and only the decoded message.
-        throw new ArgumentNullException(hostName, StringDecoder.Decode("ᒽᓑᓎᒉᓑᓘᓜᓝᓗᓊᓖᓎᒉᓌᓊᓗᓗᓘᓝᒉᓋᓎᒉᓗᓞᓕᓕᒗ"));
+        throw new ArgumentNullException(nameof(hostName), StringDecoder.Decode("ᒽᓑᓎᒉᓑᓘᓜᓝᓗᓊᓖᓎᒉᓌᓊᓗᓗᓘᓝᒉᓋᓎᒉᓗᓞᓕᓕᒗ"));
       }
       // Always validate input to catch errors earlier.
       if (dnsIPAddresses == null || dnsIPAddresses.Length == 0)

@@ -57,15 +57,15 @@ namespace aspNetDns.Records {
 
 		
 		/// <summary>
-		/// Two composites are equal only when the base check passes and every typed list matches
-		/// pairwise through ObjectEquality.
+		/// Two composites are equal when every typed list matches pairwise through ObjectEquality, as
+		/// a composite and its copy (new ALLRecord(cr)) that hold the same lists do.
 		/// </summary>
 		public override bool Equals(object obj) {
 			CompositeRecord cr = obj as CompositeRecord;
 			if ( cr == null ) {
 				return false;
 			}
-			return base.Equals(cr) && ObjectEquality.AreEqual( this.AAAARecords, cr.AAAARecords ) && ObjectEquality.AreEqual( this.AFSDBRecords, cr.AFSDBRecords ) && ObjectEquality.AreEqual( this.ARecords, cr.ARecords ) && ObjectEquality.AreEqual( this.HINFORecords, cr.HINFORecords ) && ObjectEquality.AreEqual( this.ISDNRecords, cr.ISDNRecords ) && ObjectEquality.AreEqual( this.MBRecords, cr.MBRecords ) && ObjectEquality.AreEqual( this.MGRecords, cr.MGRecords ) && ObjectEquality.AreEqual( this.MINFORecords, cr.MINFORecords ) && ObjectEquality.AreEqual( this.MRRecords, cr.MRRecords ) && ObjectEquality.AreEqual( this.MXRecords, cr.MXRecords ) && ObjectEquality.AreEqual( this.RPRecords, cr.RPRecords ) && ObjectEquality.AreEqual( this.RTRecords, cr.RTRecords ) && ObjectEquality.AreEqual( this.TXTRecords, cr.TXTRecords ) && ObjectEquality.AreEqual( this.WKSRecords, cr.WKSRecords ) && ObjectEquality.AreEqual( this.X25Records, cr.X25Records ) && ObjectEquality.AreEqual( this.SOARecords, cr.SOARecords ) && ObjectEquality.AreEqual( this.NSRecords, cr.NSRecords ) && ObjectEquality.AreEqual( this.CNAMERecords, cr.CNAMERecords );
+			return ObjectEquality.AreEqual( this.AAAARecords, cr.AAAARecords ) && ObjectEquality.AreEqual( this.AFSDBRecords, cr.AFSDBRecords ) && ObjectEquality.AreEqual( this.ARecords, cr.ARecords ) && ObjectEquality.AreEqual( this.HINFORecords, cr.HINFORecords ) && ObjectEquality.AreEqual( this.ISDNRecords, cr.ISDNRecords ) && ObjectEquality.AreEqual( this.MBRecords, cr.MBRecords ) && ObjectEquality.AreEqual( this.MGRecords, cr.MGRecords ) && ObjectEquality.AreEqual( this.MINFORecords, cr.MINFORecords ) && ObjectEquality.AreEqual( this.MRRecords, cr.MRRecords ) && ObjectEquality.AreEqual( this.MXRecords, cr.MXRecords ) && ObjectEquality.AreEqual( this.RPRecords, cr.RPRecords ) && ObjectEquality.AreEqual( this.RTRecords, cr.RTRecords ) && ObjectEquality.AreEqual( this.TXTRecords, cr.TXTRecords ) && ObjectEquality.AreEqual( this.WKSRecords, cr.WKSRecords ) && ObjectEquality.AreEqual( this.X25Records, cr.X25Records ) && ObjectEquality.AreEqual( this.SOARecords, cr.SOARecords ) && ObjectEquality.AreEqual( this.NSRecords, cr.NSRecords ) && ObjectEquality.AreEqual( this.CNAMERecords, cr.CNAMERecords );
 		}
 		
 		/// <summary>

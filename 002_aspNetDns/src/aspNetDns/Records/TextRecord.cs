@@ -52,8 +52,8 @@ namespace aspNetDns.Records
 			string local			= answerString ;
 			int quotesIndex			= local.IndexOf("\"");
 
-			// An answer shorter than the name makes Substring throw ArgumentOutOfRangeException.
-			if((quotesIndex>-1) && (local.Substring(local.Length-rr.Name.Length) == rr.Name) )
+			// An answer no longer than the name is kept whole.
+			if((quotesIndex>-1) && (local.Length>rr.Name.Length) && (local.Substring(local.Length-rr.Name.Length) == rr.Name) )
 			{
 				answerString	= local.Substring(0, local.Length-rr.Name.Length-1);
 			}

@@ -55,7 +55,7 @@ namespace aspNetDns.Records
 		public override int GetHashCode()
 			{
 				return this.bitMap.GetHashCode() ^
-					this.ipAddress.GetHashCode() ^
+					(this.ipAddress == null ? 0 : this.ipAddress.GetHashCode()) ^
 					this.protocol.GetHashCode();
 			}
 		#endregion Public Methods
@@ -89,7 +89,8 @@ namespace aspNetDns.Records
 				bitMapLength = Math.Min(8138, rr.Data.Length - 54);
 			}
 			// When the data is 54 bytes or fewer, the copy length stays 0 and nothing is copied.
-			System.Array.Copy(rr.Data, 54,bitMap,0,bitMapLength);
+			if(bitMapLength > 0)
+				System.Array.Copy(rr.Data, 54,bitMap,0,bitMapLength);
 
 			colonIndex = local.IndexOf(StringDecoder.Decode("ᒕ"));
 			if(colonIndex>-1)
