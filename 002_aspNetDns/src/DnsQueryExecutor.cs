@@ -252,7 +252,7 @@ internal class DnsQueryExecutor : IDisposable {
             int num7 = DnsWireFormat.ReadUInt16(executor.recBytes, ref offset);
             DnsWireFormat.ReadUInt16(executor.recBytes, ref offset);
             DnsWireFormat.ReadUInt16(executor.recBytes, ref offset);
-            int num5 = 13;
+            int num5 = 12;
             if (num6 > 0) {
                 for (num9 = 1; num9 <= num6; num9++) {
                     while (((executor.recBytes[num5] != 0) && ((executor.recBytes[num5] & 0xc0) != 0xc0))) {
