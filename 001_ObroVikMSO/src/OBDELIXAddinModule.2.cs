@@ -1036,13 +1036,20 @@ namespace ObroVik.MSO {
 		private void AccessTick(object sender, System.EventArgs e)
 		{
 			// timerLocked keeps a tick from running again while a previous tick is still inside
-			// the COM calls below. It is cleared only at the end, so an exception thrown before
-			// that leaves every later tick skipped.
+			// the COM calls below. It is cleared only at the end, so the late-bound reads are
+			// guarded and a failed read skips just this tick.
 			if (!this.timerLocked)
 			{
 				this.timerLocked = true;
 
-				object currentProject = this.applicationObject.GetType().InvokeMember("CurrentProject", BindingFlags.GetProperty, null, this.applicationObject, null);
+				object currentProject = null;
+				try
+				{
+					currentProject = this.applicationObject.GetType().InvokeMember("CurrentProject", BindingFlags.GetProperty, null, this.applicationObject, null);
+				}
+				catch
+				{
+				}
 
 				if (currentProject != null)
 				{

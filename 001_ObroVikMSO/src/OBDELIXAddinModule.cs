@@ -113,8 +113,8 @@ public partial class OBDELIXAddinModule : Installer, IDTExtensibility2
   /// </summary>
   ~OBDELIXAddinModule()
   {
-    // Free resources
-    base.Dispose();
+    // Unmanaged resources only: Dispose releases the host objects and the components
+    Dispose(false);
   }
 
   /// <summary>

@@ -1116,7 +1116,7 @@ namespace ObroVik.MSO
 				if ((addinModule.DisconnectMode == OBDELIXDisconnectMode.obdelix_dm_UserClosed) && (!commandBar.BuiltIn))
 				{
 					addinModule.DeleteFromContainer(this);
-					if (IsCollectionExists) 
+					if (commandBar.Controls != null) 
 					{
 						ClearLostControls(commandBar.Controls);
 					}
@@ -1299,7 +1299,10 @@ namespace ObroVik.MSO
 			{
 				CommandBarObj = addinModule.FindCommandBarObj(commandBarName);
 			}
-			catch {}
+			catch
+			{
+				CommandBarObj = null;
+			}
 		}
 
 		/// <summary>

@@ -1272,13 +1272,15 @@ namespace ObroVik.MSO {
 		}
 
 		/// <summary>
-		/// Searches the host for a control of this type carrying officeTag. Failure is swallowed
-		/// and leaves the component as it was.
+		/// Searches the host for a control of this type carrying officeTag. A failed search
+		/// leaves the component disconnected.
 		/// </summary>
 		internal void TryReconnect() {
 			try {
 				this.ControlObj = this.addinModule.FindControlObj(GetSupportedTypeControl(),this.officeTag);
-			} catch {}
+			} catch {
+				this.ControlObj = null;
+			}
 		}
 	}
 }

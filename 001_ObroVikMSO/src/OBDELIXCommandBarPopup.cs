@@ -242,7 +242,7 @@ namespace ObroVik.MSO {
 				if (this.AddinModule.DisconnectMode == OBDELIXDisconnectMode.obdelix_dm_UserClosed) {
 					this.AddinModule.DeleteFromContainer(this);
 					if (this.popup.Id == 1) {										
-						if (this.IsCollectionExists) {
+						if (this.popup.Controls != null) {
 							this.ClearLostControls(this.popup.Controls);
 						}
 						this.popup.Delete(temp);

@@ -709,8 +709,8 @@ namespace ObroVik.MSO
 			}
 			/// <summary>
 			/// The disposed flag makes repeated calls harmless: only the first call clears the
-			/// owner and releases the connection point. SuppressFinalize runs on every call, so
-			/// once disposed, the finalizer never runs again.
+			/// owner, unadvises the sink and releases the connection point. SuppressFinalize runs
+			/// on every call, so once disposed, the finalizer never runs again.
 			/// </summary>
 			public void Dispose()
 			{
@@ -718,6 +718,7 @@ namespace ObroVik.MSO
 				{	
 					this.disposed = true;
 					this.owner = null;
+					RemoveConnection();
 		
 					if (m_oConnectionPoint != null) 
 					{
@@ -865,6 +866,7 @@ namespace ObroVik.MSO
 				{	
 					this.disposed = true;
 					this.owner = null;
+					RemoveConnection();
 		
 					if (m_oConnectionPoint != null) 
 					{
@@ -1098,6 +1100,7 @@ namespace ObroVik.MSO
 				{	
 					this.disposed = true;
 					this.owner = null;
+					RemoveConnection();
 		
 					if (m_oConnectionPoint != null) 
 					{

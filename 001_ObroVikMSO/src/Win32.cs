@@ -200,9 +200,9 @@ namespace ObroVik.MSO
 		#region bitmaps
 
 		/// <summary>
-		/// Creates a OLE IPictureDisp object.
+		/// Creates a OLE IPictureDisp object. A failed HRESULT is thrown as an exception.
 		/// </summary>
-		[DllImport("olepro32.dll", CallingConvention=CallingConvention.StdCall, CharSet=CharSet.Auto)]
+		[DllImport("olepro32.dll", CallingConvention=CallingConvention.StdCall, CharSet=CharSet.Auto, PreserveSig=false)]
 		public static extern void OleCreatePictureIndirect([MarshalAsAttribute(UnmanagedType.Struct)] ref PICTDESC pPictDesc, ref Guid riid, bool fOwn, ref stdole.IPictureDisp ppvObj); 
 		
 		/// <summary>
@@ -428,8 +428,14 @@ namespace ObroVik.MSO
 			int maskY, 
 			int dwRop);
 
-		[DllImport("gdi32.dll")]
-		public static extern int MakeRop4(int fore, TernaryRasterOperations back);
+		/// <summary>
+		/// MAKEROP4 is a header macro, not a gdi32 export: the operation byte of the background
+		/// code (bits 16-23) moved into the top byte, over the foreground code.
+		/// </summary>
+		public static int MakeRop4(int fore, TernaryRasterOperations back)
+		{
+			return (((int)back << 8) & unchecked((int)0xFF000000)) | fore;
+		}
 		#endregion
 
 		#region UI
@@ -538,8 +544,8 @@ namespace ObroVik.MSO
 		/// pointer is used.
 		/// </summary>
 		[DllImport ("Kernel32.dll", CharSet= CharSet.Auto, SetLastError=true)] 
-		public static extern IntPtr LoadLibraryEx(string strFileName, IntPtr hFile, UInt64 ulFlags);
-		public static readonly ulong LOAD_LIBRARY_AS_DATAFILE = 0x00000002;
+		public static extern IntPtr LoadLibraryEx(string strFileName, IntPtr hFile, UInt32 ulFlags);
+		public static readonly uint LOAD_LIBRARY_AS_DATAFILE = 0x00000002;
 
 		[DllImport ("Kernel32.dll", SetLastError=true)] 
 		public static extern bool FreeLibrary(IntPtr hModule);

@@ -185,6 +185,39 @@ namespace ObroVikMSO.Tests
 			Disconnect(module);
 		}
 
+		// A tick whose late-bound read fails (the host is busy) leaves the polling running.
+		[Fact]
+		public void AccessIsPolledAgainAfterATickWhoseReadFailed()
+		{
+			BusyAccess app = new BusyAccess();
+			HostsTestModule module = Connect(app);
+			app.Busy = true;
+			DateTime end = DateTime.Now.AddSeconds(10);
+			while (app.Refused == 0 && DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(10); }
+			app.Busy = false;
+			app.OpenDatabase("/tmp/Sales.mdb");
+			WaitFor(module, "OpenDatabase");
+			Disconnect(module);
+		}
+
+		class BusyAccess : HostApplicationImpl
+		{
+			public bool Busy;
+			public int Refused;
+
+			public BusyAccess() : base("Microsoft Access", Guid.Empty) { }
+
+			public new HostObject CurrentProject
+			{
+				get
+				{
+					if (!Busy) return base.CurrentProject;
+					Refused++;
+					throw new COMException("The application is busy.", unchecked((int)0x8001010A));
+				}
+			}
+		}
+
 		static void WaitFor(HostsTestModule module, string entry)
 		{
 			DateTime end = DateTime.Now.AddSeconds(10);

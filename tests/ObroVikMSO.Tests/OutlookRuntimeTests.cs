@@ -173,6 +173,36 @@ namespace ObroVikMSO.Tests
 		}
 
 		[Fact]
+		public void AControlWhoseHostControlIsGoneIsNoLongerConnected()
+		{
+			CommandBar hostBar = inbox.CommandBars.Add("Loose", Missing.Value, Missing.Value, true);
+			CommandBarControl hostButton = hostBar.Controls.Add(MsoControlType.msoControlButton, Missing.Value, Missing.Value, Missing.Value, true);
+			OBDELIXCommandBarButton button = new OBDELIXCommandBarButton();
+			button.Caption = "Loose";
+			button.ControlObj = hostButton;
+			hostButton.Delete(true);   // no module: the reconnect has nothing to look in
+			Assert.False(button.IsConnected);
+			Assert.Equal("Loose", button.Caption);
+		}
+
+		// The finalizer of a module nobody disposed releases nothing of the host or the components.
+		[Fact]
+		public void AModuleLeftToTheCollectorIsNotDisposedOnTheFinalizerThread()
+		{
+			bool[] disposed = { false };
+			LeaveModule(disposed);
+			GC.Collect();
+			GC.WaitForPendingFinalizers();
+			Assert.False(disposed[0]);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static void LeaveModule(bool[] disposed)
+		{
+			new OutlookTestAddin().Disposed += (s, e) => disposed[0] = true;
+		}
+
+		[Fact]
 		public void AfterABarIsDeletedTheIndexListHasNoGap()
 		{
 			OutlookTestAddin module = Start();
