@@ -451,8 +451,8 @@ public partial class OBDELIXAddinModule : System.Configuration.Install.Installer
 
 		#region dtor
 		/// <summary>
-		/// The finalizer releases the connection point without Unadvise, so the advise is not
-		/// undone from the finalizer.
+		/// The finalizer runs Dispose, which unadvises the sink before the connection point is
+		/// released.
 		/// </summary>
 		~WordApplicationEvents_SinkHelper()	{
 			Dispose();
@@ -465,8 +465,9 @@ public partial class OBDELIXAddinModule : System.Configuration.Install.Installer
       if (!disposed)       {
         disposed = true;
 				owner = null;
-				// The reference is released but the field is not cleared; after Dispose it must
-				// not be used through RemoveConnection.
+				RemoveConnection();
+				// RemoveConnection clears the field after releasing it, so a sink that was still
+				// connected is not released twice.
 				if (null != m_oConnectionPoint) {
 					Globals.ReleaseComObject(m_oConnectionPoint);
 				}
@@ -724,6 +725,7 @@ public partial class OBDELIXAddinModule : System.Configuration.Install.Installer
 			if (!disposed) {
 				disposed = true;
 				owner = null;
+				RemoveConnection();
 				if (null != m_oConnectionPoint) {
 					Globals.ReleaseComObject(m_oConnectionPoint);
 				}
@@ -840,6 +842,7 @@ public partial class OBDELIXAddinModule : System.Configuration.Install.Installer
 			if (!disposed) {
 				disposed = true;
 				owner = null;
+				RemoveConnection();
 				if (null != m_oConnectionPoint) {
 					Globals.ReleaseComObject(m_oConnectionPoint);
 				}
@@ -986,6 +989,7 @@ public partial class OBDELIXAddinModule : System.Configuration.Install.Installer
 			if (!disposed) {
 				disposed = true;
 				owner = null;
+				RemoveConnection();
 				// _explorers is released along with the connection point when the sink is
 				// disposed.
 				if (null != _explorers) {

@@ -153,8 +153,8 @@ namespace ObroVik.MSO
 				this.owner = owner;
 			}
 			/// <summary>
-			/// The finalizer runs the same Dispose. Dispose does not unadvise, so RemoveConnection
-			/// is expected to run before this.
+			/// The finalizer runs the same Dispose, which unadvises the sink through RemoveConnection
+			/// if that has not run yet.
 			/// </summary>
 			~ExcelApplicationEvents_SinkHelper()
 			{
@@ -168,6 +168,7 @@ namespace ObroVik.MSO
 				{
 					disposed = true;
 					owner = null;
+					RemoveConnection();
 					// RemoveConnection sets this field to null after releasing it, so there is no
 					// second release after a normal disconnect.
 					if(m_oConnectionPoint != null)
@@ -400,6 +401,7 @@ namespace ObroVik.MSO
 				{
 					disposed = true;
 					owner = null;
+					RemoveConnection();
 					if(m_oConnectionPoint != null) Globals.ReleaseComObject(m_oConnectionPoint);
 				}				
 				GC.SuppressFinalize(this);
@@ -566,6 +568,7 @@ namespace ObroVik.MSO
 				{
 					disposed = true;
 					owner = null;
+					RemoveConnection();
 					if(m_oConnectionPoint != null) Globals.ReleaseComObject(m_oConnectionPoint);
 				}				
 				GC.SuppressFinalize(this);
@@ -783,6 +786,7 @@ namespace ObroVik.MSO
 				{
 					disposed = true;
 					owner = null;
+					RemoveConnection();
 					if(m_oConnectionPoint != null) Globals.ReleaseComObject(m_oConnectionPoint);
 				}				
 				GC.SuppressFinalize(this);

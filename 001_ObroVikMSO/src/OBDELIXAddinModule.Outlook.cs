@@ -324,6 +324,7 @@ namespace ObroVik.MSO
 				{
 					disposed = true;
 					owner = null;
+					RemoveConnection();
 					Globals.ReleaseComObject(_inspectors);
 					Globals.ReleaseComObject(m_oConnectionPoint);
 				}
@@ -476,6 +477,7 @@ namespace ObroVik.MSO
 				{
 					disposed = true;
 					owner = null;
+					RemoveConnection();
 					Globals.ReleaseComObject(_namespace);
 					Globals.ReleaseComObject(m_oConnectionPoint);
 				}
