@@ -321,7 +321,7 @@ namespace DorsaNix
 		for( int i = 1; i <= mailItem.Attachments.Count; i++)
 		{
 		    string path = DortalixSDK.Utility.GetAttachmentPath ( mailItem.Attachments.Item( i ) );
-		    if( path.EndsWith(".ecc" ) )
+		    if( path.EndsWith(".ecc", StringComparison.OrdinalIgnoreCase ) )
 		    {
 			eccAttachmentExists = true;
 		    }
@@ -385,7 +385,7 @@ namespace DorsaNix
 		{
 		    string path = DortalixSDK.Utility.GetAttachmentPath ( mailItem.Attachments.Item( i ) );
 
-		    if( true == path.EndsWith(".ecc" ) )
+		    if( true == path.EndsWith(".ecc", StringComparison.OrdinalIgnoreCase ) )
 		    {
 			continue;
 		    }
@@ -531,7 +531,7 @@ namespace DorsaNix
 		for( int i = 1; i <= mailItem.Attachments.Count; i++ )
 		{
 			string attachedPath = DortalixSDK.Utility.GetAttachmentPath ( mailItem.Attachments.Item( i ) );
-			if( attachedPath.EndsWith(".ecc" ) ) // add any .ecc-type attachments to output
+			if( attachedPath.EndsWith(".ecc", StringComparison.OrdinalIgnoreCase ) ) // add any .ecc-type attachments to output
 			{
 				DortalixSDK.DebugLog.WriteLine( "    Attaching add'l RMC: {0}", attachedPath );
 				newItem.Attachments.Add( attachedPath, missing, missing, missing );
@@ -546,6 +546,15 @@ namespace DorsaNix
 
 		DortalixSDK.DebugLog.WriteLine( "Sending mail." );
 		newItem.Send();
+
+		// The package was copied into the sent mail, so its temp file can go (best-effort).
+		try
+		{
+		    System.IO.File.Delete( eccPath );
+		}
+		catch
+		{
+		}
 
 		// mailItem.Close() crashes if we embed the editor,
 		// so we call Close on the inspector window instead
