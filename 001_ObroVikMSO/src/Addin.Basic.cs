@@ -45,7 +45,7 @@ namespace ObroVik.MSO
 				// is removed.
 				if (control._ControlType == null)
 				{
-					Microsoft.Office.Core.CommandBarControl control1 = null;
+					Microsoft.Office.Core.CommandBarControl controlObj = null;
 					try
 					{
 						if (control._Id > 1)
@@ -54,20 +54,20 @@ namespace ObroVik.MSO
 							Microsoft.Office.Core.CommandBar parentCommandBar = null;
 							// Searches by tag with no type filter, because the built-in control's
 							// Office type is not known in advance.
-							control1 = FindControlObj(commandBarObj, Type.Missing, control._ControlTag) as Microsoft.Office.Core.CommandBarControl;
-							if (control1 == null)
+							controlObj = FindControlObj(commandBarObj, Type.Missing, control._ControlTag) as Microsoft.Office.Core.CommandBarControl;
+							if (controlObj == null)
 							{
-								control1 = FindControlObj(Type.Missing, control._ControlTag) as Microsoft.Office.Core.CommandBarControl;
+								controlObj = FindControlObj(Type.Missing, control._ControlTag) as Microsoft.Office.Core.CommandBarControl;
 							}
 							
-							if (control1 != null)
+							if (controlObj != null)
 							{
 								RegistryKey rk = null;
 								// The tagged control on the bar is a different built-in from the
 								// one now configured. Its registry record and the Office control
 								// are removed. Its parent and Index are kept so the new built-in
 								// takes the same slot.
-								if (control._Id != control1.Id)
+								if (control._Id != controlObj.Id)
 								{
 									try
 									{
@@ -85,10 +85,10 @@ namespace ObroVik.MSO
 									}
 									// The parent and index must be read before Delete, because the
 									// COM object cannot be used afterwards.
-									parentCommandBar = control1.Parent;
-									zOrder = control1.Index;
-									control1.Delete(false);
-									control1 = null;
+									parentCommandBar = controlObj.Parent;
+									zOrder = controlObj.Index;
+									controlObj.Delete(false);
+									controlObj = null;
 								}
 								else
 								{
@@ -107,8 +107,8 @@ namespace ObroVik.MSO
 												// control in place.
 												if ((int) rk.GetValue("InPublisherPresent", 1) == 0)
 												{
-													control1.Delete(false);
-													control1 = null;
+													controlObj.Delete(false);
+													controlObj = null;
 												}		
 												rk.Close();
 											}
@@ -122,7 +122,7 @@ namespace ObroVik.MSO
 								}
 							}
 							
-							if (control1 == null)
+							if (controlObj == null)
 							{
 								bool bFound = false;
 								// A tag key counts as found only outside Publisher, or in
@@ -179,7 +179,7 @@ namespace ObroVik.MSO
 													// The zOrder == 0 test is always false here because
 													// of the guard above. It only mirrors the other Add
 													// calls.
-													control1 = parentCommandBar.Controls.Add(Type.Missing, control._Id, control._Parameter, (zOrder == 0) ? Type.Missing : zOrder, control.Temporary);
+													controlObj = parentCommandBar.Controls.Add(Type.Missing, control._Id, control._Parameter, (zOrder == 0) ? Type.Missing : zOrder, control.Temporary);
 												}
 												catch (Exception ex)
 												{
@@ -213,7 +213,7 @@ namespace ObroVik.MSO
 												try
 												{
 													pos = GetControlPosition(popup.CommandBar, control);
-													control1 = popup.Controls.Add(Type.Missing, control._Id, control._Parameter, (pos != 0) ? pos : Type.Missing, control.Temporary);
+													controlObj = popup.Controls.Add(Type.Missing, control._Id, control._Parameter, (pos != 0) ? pos : Type.Missing, control.Temporary);
 												}
 												catch (Exception ex)
 												{
@@ -238,7 +238,7 @@ namespace ObroVik.MSO
 											try
 											{
 												pos = GetControlPosition(commandBarObj, control);
-												control1 = commandBarObj.Controls.Add(Type.Missing, control._Id, control._Parameter, (pos != 0) ? pos : Type.Missing, control.Temporary);
+												controlObj = commandBarObj.Controls.Add(Type.Missing, control._Id, control._Parameter, (pos != 0) ? pos : Type.Missing, control.Temporary);
 											}
 											catch (Exception ex)
 											{
@@ -256,10 +256,10 @@ namespace ObroVik.MSO
 							// SetProperties receives the add-in's registry root and may write the
 							// control's state there.
 							skip:
-							if (control1 != null)
+							if (controlObj != null)
 							{
 								control.AddinModule = this;
-								control.ControlObj = control1;
+								control.ControlObj = controlObj;
 								control.SetProperties(GetRegKey(applicationType, progID), forceUpdate);
 							}
 						}
@@ -268,8 +268,8 @@ namespace ObroVik.MSO
 							// Id 1 or less on a generic control is not supported as a built-in.
 							// Any existing control with this tag is deleted together with its
 							// registry record, and nothing is created.
-							control1 = FindControlObj(Type.Missing, control._ControlTag) as Microsoft.Office.Core.CommandBarControl;
-							if (control1 != null)
+							controlObj = FindControlObj(Type.Missing, control._ControlTag) as Microsoft.Office.Core.CommandBarControl;
+							if (controlObj != null)
 							{
 								RegistryKey rk = null;
 								try
@@ -286,8 +286,8 @@ namespace ObroVik.MSO
 									if (rk != null)
 										rk.Close();
 								}
-								control1.Delete(false);
-								control1 = null;
+								controlObj.Delete(false);
+								controlObj = null;
 							}
 						}
 					}
@@ -295,7 +295,7 @@ namespace ObroVik.MSO
 					{
 						// This drops the COM reference on every exit, including when an exception
 						// leaves the block.
-						control1 = null;
+						controlObj = null;
 					}
 					goto exit;
 				}
@@ -321,7 +321,7 @@ namespace ObroVik.MSO
 						break;
 					case Microsoft.Office.Core.MsoControlType.msoControlButton:
 						{
-							Microsoft.Office.Core.CommandBarControl commandBarControl1 = null;
+							Microsoft.Office.Core.CommandBarControl controlObj = null;
 							try
 							{
 								int zOrder = 0;
@@ -329,20 +329,20 @@ namespace ObroVik.MSO
 								// Custom buttons (Id 1 or less) are matched by type and tag.
 								// Built-in ones use the same search, so a reconfigured Id is
 								// detected by comparing Id below.
-								commandBarControl1 = FindControlObj(commandBarObj, control._ControlType, control._ControlTag) as Microsoft.Office.Core.CommandBarControl;
-								if (commandBarControl1 == null)
+								controlObj = FindControlObj(commandBarObj, control._ControlType, control._ControlTag) as Microsoft.Office.Core.CommandBarControl;
+								if (controlObj == null)
 								{
-									commandBarControl1 = FindControlObj(control._ControlType, control._ControlTag) as Microsoft.Office.Core.CommandBarControl;
+									controlObj = FindControlObj(control._ControlType, control._ControlTag) as Microsoft.Office.Core.CommandBarControl;
 								}
 						
-								if (commandBarControl1 != null)
+								if (controlObj != null)
 								{
 									RegistryKey rk = null;
 						
 									// Same rule as the generic path: an Id mismatch deletes the
 									// old control and registry entry, and keeps its slot for
 									// re-creation.
-									if (control._Id != commandBarControl1.Id)
+									if (control._Id != controlObj.Id)
 									{
 										try
 										{
@@ -358,10 +358,10 @@ namespace ObroVik.MSO
 											if (rk != null)
 												rk.Close();
 										}
-										parentCommandBar = commandBarControl1.Parent;
-										zOrder = commandBarControl1.Index;
-										commandBarControl1.Delete(false);
-										commandBarControl1 = null;
+										parentCommandBar = controlObj.Parent;
+										zOrder = controlObj.Index;
+										controlObj.Delete(false);
+										controlObj = null;
 									}
 									else
 									{
@@ -374,8 +374,8 @@ namespace ObroVik.MSO
 												{
 													if ((int) rk.GetValue("InPublisherPresent", 1) == 0)
 													{
-														commandBarControl1.Delete(false);
-														commandBarControl1 = null;
+														controlObj.Delete(false);
+														controlObj = null;
 													}
 													rk.Close();
 												}
@@ -389,7 +389,7 @@ namespace ObroVik.MSO
 									}
 								}
 							
-								if (commandBarControl1 == null)
+								if (controlObj == null)
 								{
 									bool bFound = false;
 									if (checkRegistry)
@@ -439,7 +439,7 @@ namespace ObroVik.MSO
 														// A built-in (Id above 1) is added by Id with no
 														// type. A custom control is added by type with no
 														// Id. Office accepts only one of the two.
-														commandBarControl1 = parentCommandBar.Controls.Add((control._Id > 1) ? Type.Missing : control._ControlType, (control._Id > 1) ? (object) control._Id : Type.Missing, control._Parameter, (zOrder == 0) ? Type.Missing : zOrder, control.Temporary);
+														controlObj = parentCommandBar.Controls.Add((control._Id > 1) ? Type.Missing : control._ControlType, (control._Id > 1) ? (object) control._Id : Type.Missing, control._Parameter, (zOrder == 0) ? Type.Missing : zOrder, control.Temporary);
 													}
 													catch (Exception ex)
 													{
@@ -468,7 +468,7 @@ namespace ObroVik.MSO
 													try
 													{
 														pos = GetControlPosition(popup.CommandBar, control);
-														commandBarControl1 = popup.Controls.Add((control._Id > 1) ? Type.Missing : control._ControlType, (control._Id > 1) ? (object) control._Id : Type.Missing, control._Parameter, (pos != 0) ? pos : Type.Missing, control.Temporary);
+														controlObj = popup.Controls.Add((control._Id > 1) ? Type.Missing : control._ControlType, (control._Id > 1) ? (object) control._Id : Type.Missing, control._Parameter, (pos != 0) ? pos : Type.Missing, control.Temporary);
 													}
 													catch (Exception ex)
 													{
@@ -493,7 +493,7 @@ namespace ObroVik.MSO
 												try
 												{
 													pos = GetControlPosition(commandBarObj, control);
-													commandBarControl1 = commandBarObj.Controls.Add((control._Id > 1) ? Type.Missing : control._ControlType, (control._Id > 1) ? (object) control._Id : Type.Missing, control._Parameter, (pos != 0) ? pos : Type.Missing, control.Temporary);
+													controlObj = commandBarObj.Controls.Add((control._Id > 1) ? Type.Missing : control._ControlType, (control._Id > 1) ? (object) control._Id : Type.Missing, control._Parameter, (pos != 0) ? pos : Type.Missing, control.Temporary);
 												}
 												catch (Exception ex)
 												{
@@ -511,26 +511,26 @@ namespace ObroVik.MSO
 								}
 							
 								skip:
-								if (commandBarControl1 != null)
+								if (controlObj != null)
 								{
 									// A built-in Id may refer to a non-button. Such a control is
 									// deleted at once and reported, because it cannot back an
 									// OBDELIXCommandBarButton. This throw is outside the placement try
 									// blocks, so it reaches DoError.
-									if (!(commandBarControl1 is Microsoft.Office.Core.CommandBarButton))
+									if (!(controlObj is Microsoft.Office.Core.CommandBarButton))
 									{
-										commandBarControl1.Delete(false);
+										controlObj.Delete(false);
 										throw new Exception("The control with Id=" + control._Id + " is not a CommandBarButton object. Use the OBDELIXCommandBarControl component to add this control to a command bar.");
 									}
 							
 									control.AddinModule = this;
-									control.ControlObj = commandBarControl1;
+									control.ControlObj = controlObj;
 									control.SetProperties(GetRegKey(applicationType, progID), forceUpdate);
 								}
 							}
 							finally
 							{
-								commandBarControl1 = null;
+								controlObj = null;
 							}
 						}
 						break;
@@ -540,22 +540,22 @@ namespace ObroVik.MSO
 					case Microsoft.Office.Core.MsoControlType.msoControlEdit:
 					case Microsoft.Office.Core.MsoControlType.msoControlDropdown:
 						{
-							Microsoft.Office.Core.CommandBarControl commandBarControl1 = null;
+							Microsoft.Office.Core.CommandBarControl controlObj = null;
 							try
 							{
 								int zOrder = 0;
 								Microsoft.Office.Core.CommandBar parentCommandBar = null;
-								commandBarControl1 = FindControlObj(commandBarObj, control._ControlType, control._ControlTag) as Microsoft.Office.Core.CommandBarControl;
-								if (commandBarControl1 == null)
+								controlObj = FindControlObj(commandBarObj, control._ControlType, control._ControlTag) as Microsoft.Office.Core.CommandBarControl;
+								if (controlObj == null)
 								{
-									commandBarControl1 = FindControlObj(control._ControlType, control._ControlTag) as Microsoft.Office.Core.CommandBarControl;
+									controlObj = FindControlObj(control._ControlType, control._ControlTag) as Microsoft.Office.Core.CommandBarControl;
 								}
 						
-								if (commandBarControl1 != null)
+								if (controlObj != null)
 								{
 									RegistryKey rk = null;
 						
-									if (control._Id != commandBarControl1.Id)
+									if (control._Id != controlObj.Id)
 									{
 										try
 										{
@@ -571,10 +571,10 @@ namespace ObroVik.MSO
 											if (rk != null)
 												rk.Close();
 										}
-										parentCommandBar = commandBarControl1.Parent;
-										zOrder = commandBarControl1.Index;
-										commandBarControl1.Delete(false);
-										commandBarControl1 = null;
+										parentCommandBar = controlObj.Parent;
+										zOrder = controlObj.Index;
+										controlObj.Delete(false);
+										controlObj = null;
 									}
 									else
 									{
@@ -587,8 +587,8 @@ namespace ObroVik.MSO
 												{
 													if ((int) rk.GetValue("InPublisherPresent", 1) == 0)
 													{
-														commandBarControl1.Delete(false);
-														commandBarControl1 = null;
+														controlObj.Delete(false);
+														controlObj = null;
 													}
 													rk.Close();
 												}
@@ -602,7 +602,7 @@ namespace ObroVik.MSO
 									}
 								}
 							
-								if (commandBarControl1 == null)
+								if (controlObj == null)
 								{
 									bool bFound = false;
 									if (checkRegistry)
@@ -649,7 +649,7 @@ namespace ObroVik.MSO
 												{
 													try
 													{
-														commandBarControl1 = parentCommandBar.Controls.Add((control._Id > 1) ? Type.Missing : control._ControlType, (control._Id > 1) ? (object) control._Id : Type.Missing, control._Parameter, (zOrder == 0) ? Type.Missing : zOrder, control.Temporary);
+														controlObj = parentCommandBar.Controls.Add((control._Id > 1) ? Type.Missing : control._ControlType, (control._Id > 1) ? (object) control._Id : Type.Missing, control._Parameter, (zOrder == 0) ? Type.Missing : zOrder, control.Temporary);
 													}
 													catch (Exception ex)
 													{
@@ -678,7 +678,7 @@ namespace ObroVik.MSO
 													try
 													{
 														pos = GetControlPosition(popup.CommandBar, control);
-														commandBarControl1 = popup.Controls.Add((control._Id > 1) ? Type.Missing : control._ControlType, (control._Id > 1) ? (object) control._Id : Type.Missing, control._Parameter, (pos != 0) ? pos : Type.Missing, control.Temporary);
+														controlObj = popup.Controls.Add((control._Id > 1) ? Type.Missing : control._ControlType, (control._Id > 1) ? (object) control._Id : Type.Missing, control._Parameter, (pos != 0) ? pos : Type.Missing, control.Temporary);
 													}
 													catch (Exception ex)
 													{
@@ -703,7 +703,7 @@ namespace ObroVik.MSO
 												try
 												{
 													pos = GetControlPosition(commandBarObj, control);
-													commandBarControl1 = commandBarObj.Controls.Add((control._Id > 1) ? Type.Missing : control._ControlType, (control._Id > 1) ? (object) control._Id : Type.Missing, control._Parameter, (pos != 0) ? pos : Type.Missing, control.Temporary);
+													controlObj = commandBarObj.Controls.Add((control._Id > 1) ? Type.Missing : control._ControlType, (control._Id > 1) ? (object) control._Id : Type.Missing, control._Parameter, (pos != 0) ? pos : Type.Missing, control.Temporary);
 												}
 												catch (Exception ex)
 												{
@@ -721,24 +721,24 @@ namespace ObroVik.MSO
 								}
 							
 								skip:
-								if (commandBarControl1 != null)
+								if (controlObj != null)
 								{
 									// Rejects a built-in Id whose Office control is not a combo
 									// box, in the same way as the button check above.
-									if (!(commandBarControl1 is Microsoft.Office.Core.CommandBarComboBox))
+									if (!(controlObj is Microsoft.Office.Core.CommandBarComboBox))
 									{
-										commandBarControl1.Delete(false);
+										controlObj.Delete(false);
 										throw new Exception("The control with Id=" + control._Id + " is not a CommandBarComboBox object. Use the OBDELIXCommandBarControl component to add this control to a command bar.");
 									}
 							
 									control.AddinModule = this;
-									control.ControlObj = commandBarControl1;
+									control.ControlObj = controlObj;
 									control.SetProperties(GetRegKey(applicationType, progID), forceUpdate);
 								}
 							}
 							finally
 							{
-								commandBarControl1 = null;
+								controlObj = null;
 							}
 						}
 						break;
@@ -746,7 +746,7 @@ namespace ObroVik.MSO
 					// popup (Id other than 1) is looked up by Id, and a custom popup by tag.
 					case Microsoft.Office.Core.MsoControlType.msoControlPopup:
 						{
-							Microsoft.Office.Core.CommandBarPopup commandBarControl1 = null;
+							Microsoft.Office.Core.CommandBarPopup controlObj = null;
 							try
 							{
 								OBDELIXCommandBarPopup obdelixPopupControl = control as OBDELIXCommandBarPopup;
@@ -756,10 +756,10 @@ namespace ObroVik.MSO
 								// skip2 without creating anything.
 								if (obdelixPopupControl._Id != 1)
 								{
-									commandBarControl1 = FindControlObj(commandBarObj, Microsoft.Office.Core.MsoControlType.msoControlPopup, obdelixPopupControl._Id) as Microsoft.Office.Core.CommandBarPopup;
-									if (commandBarControl1 == null)
+									controlObj = FindControlObj(commandBarObj, Microsoft.Office.Core.MsoControlType.msoControlPopup, obdelixPopupControl._Id) as Microsoft.Office.Core.CommandBarPopup;
+									if (controlObj == null)
 									{
-										commandBarControl1 = FindControlObj(Microsoft.Office.Core.MsoControlType.msoControlPopup, obdelixPopupControl._Id) as Microsoft.Office.Core.CommandBarPopup;
+										controlObj = FindControlObj(Microsoft.Office.Core.MsoControlType.msoControlPopup, obdelixPopupControl._Id) as Microsoft.Office.Core.CommandBarPopup;
 									}
 	
 									RegistryKey rk = null;
@@ -889,11 +889,11 @@ namespace ObroVik.MSO
 								}
 								else
 								{
-									commandBarControl1 = FindControlObj(Microsoft.Office.Core.MsoControlType.msoControlPopup, obdelixPopupControl._ControlTag) as Microsoft.Office.Core.CommandBarPopup;
+									controlObj = FindControlObj(Microsoft.Office.Core.MsoControlType.msoControlPopup, obdelixPopupControl._ControlTag) as Microsoft.Office.Core.CommandBarPopup;
 									// In Publisher a popup flagged InPublisherPresent = 0 has its
 									// children removed by DeletePopupInPublisher before the popup
 									// itself is deleted.
-									if (commandBarControl1 != null && applicationType == OBDELIXOfficeHostApp.ohaPublisher)
+									if (controlObj != null && applicationType == OBDELIXOfficeHostApp.ohaPublisher)
 									{
 										RegistryKey rk = null;
 										try
@@ -903,9 +903,9 @@ namespace ObroVik.MSO
 											{
 												if ((int) rk.GetValue("InPublisherPresent", 1) == 0)
 												{
-													this.DeletePopupInPublisher(obdelixPopupControl, commandBarControl1);
-													commandBarControl1.Delete(false);
-													commandBarControl1 = null;
+													this.DeletePopupInPublisher(obdelixPopupControl, controlObj);
+													controlObj.Delete(false);
+													controlObj = null;
 												}
 												rk.Close();
 											}
@@ -918,7 +918,7 @@ namespace ObroVik.MSO
 									}
 								}
 						
-								if (commandBarControl1 == null)
+								if (controlObj == null)
 								{
 									bool bFound = false;
 									if (checkRegistry)
@@ -979,7 +979,7 @@ namespace ObroVik.MSO
 														// Custom popups are always added by type, never by
 														// Id. The result is null if Office returns a control
 														// that is not a CommandBarPopup.
-														commandBarControl1 = popup.Controls.Add(Microsoft.Office.Core.MsoControlType.msoControlPopup, Type.Missing, obdelixPopupControl._Parameter, (pos != 0) ? pos : Type.Missing, obdelixPopupControl.Temporary) as Microsoft.Office.Core.CommandBarPopup;
+														controlObj = popup.Controls.Add(Microsoft.Office.Core.MsoControlType.msoControlPopup, Type.Missing, obdelixPopupControl._Parameter, (pos != 0) ? pos : Type.Missing, obdelixPopupControl.Temporary) as Microsoft.Office.Core.CommandBarPopup;
 														
 													}
 													catch (Exception ex)
@@ -1002,7 +1002,7 @@ namespace ObroVik.MSO
 												try
 												{
 													pos = GetControlPosition(commandBarObj, obdelixPopupControl);
-													commandBarControl1 = commandBarObj.Controls.Add(Microsoft.Office.Core.MsoControlType.msoControlPopup, Type.Missing, obdelixPopupControl._Parameter, (pos != 0) ? pos : Type.Missing, obdelixPopupControl.Temporary) as Microsoft.Office.Core.CommandBarPopup;
+													controlObj = commandBarObj.Controls.Add(Microsoft.Office.Core.MsoControlType.msoControlPopup, Type.Missing, obdelixPopupControl._Parameter, (pos != 0) ? pos : Type.Missing, obdelixPopupControl.Temporary) as Microsoft.Office.Core.CommandBarPopup;
 													
 												}
 												catch (Exception ex)
@@ -1018,10 +1018,10 @@ namespace ObroVik.MSO
 								}
 							
 								skip2:
-								if (commandBarControl1 != null)
+								if (controlObj != null)
 								{
 									obdelixPopupControl.AddinModule = this;
-									obdelixPopupControl.ControlObj = commandBarControl1;
+									obdelixPopupControl.ControlObj = controlObj;
 									RegistryKey rk = null;
 									RegistryKey rk1 = null;	
 									try
@@ -1119,7 +1119,7 @@ namespace ObroVik.MSO
 							}
 							finally
 							{
-								commandBarControl1 = null;
+								controlObj = null;
 							}
 						}
 						break;

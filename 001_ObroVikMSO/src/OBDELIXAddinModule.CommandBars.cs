@@ -1140,9 +1140,7 @@ namespace ObroVik.MSO {
 								// stays acObjStateDefault.
 								if (objectName != null && objectName != string.Empty)
 								{
-									// objectName is passed as an explicit string so the late-bound
-									// call receives a string argument.
-									objectState = (OBDELIXAcObjectState) System.Convert.ToInt32(applicationObject.GetType().InvokeMember("SysCmd", BindingFlags.InvokeMethod, null, applicationObject, new object[] {10, objectType, (string) objectName}));
+									objectState = (OBDELIXAcObjectState) System.Convert.ToInt32(applicationObject.GetType().InvokeMember("SysCmd", BindingFlags.InvokeMethod, null, applicationObject, new object[] {10, objectType, objectName}));
 								}
 							}
 							catch
@@ -1228,11 +1226,11 @@ namespace ObroVik.MSO {
 		#region installation
 		private void SetHostApplication()
 		{
-			object tmpApp = null;
+			object appName = null;
 
 			try
 			{
-				tmpApp = applicationObject.GetType().InvokeMember("Name", BindingFlags.GetProperty, null, applicationObject, null);
+				appName = applicationObject.GetType().InvokeMember("Name", BindingFlags.GetProperty, null, applicationObject, null);
 			}
 			catch
 			{
@@ -1240,22 +1238,22 @@ namespace ObroVik.MSO {
 
 			// Some hosts expose ProductName rather than Name, so it is tried only when Name failed
 			// or returned null.
-			if (tmpApp == null)
+			if (appName == null)
 			{
 				try
 				{
-					tmpApp = applicationObject.GetType().InvokeMember("ProductName", BindingFlags.GetProperty, null, applicationObject, null);
+					appName = applicationObject.GetType().InvokeMember("ProductName", BindingFlags.GetProperty, null, applicationObject, null);
 				}
 				catch
 				{
 				}
 			}
 
-			if (tmpApp != null)
+			if (appName != null)
 			{
                 // A non-string Name or ProductName value throws an InvalidCastException here,
                 // because this cast is not inside a try block.
-                this.applicationName = (string)tmpApp;
+                this.applicationName = (string)appName;
 
                 int pos;
                 FieldInfo[] aryFieldInfo;
@@ -1291,13 +1289,13 @@ namespace ObroVik.MSO {
                 // with the raw host name.
                 if (this.applicationType == OBDELIXOfficeHostApp.ohaUnknown)
                 {
-                    MessageBox.Show("Unknown application (" + tmpApp + ").", "ObroVik .NET", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show("Unknown application (" + appName + ").", "ObroVik .NET", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return;
                 }
 			}
 			else
 			{
-				MessageBox.Show("Unknown application (" + tmpApp + ").", "ObroVik .NET", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				MessageBox.Show("Unknown application (" + appName + ").", "ObroVik .NET", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 			}
 		}
 		#endregion

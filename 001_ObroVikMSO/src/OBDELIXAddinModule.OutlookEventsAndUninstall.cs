@@ -255,7 +255,7 @@ namespace ObroVik.MSO {
         /// </summary>
         internal string GetFullFolderName(object folder) {
             string folderName = string.Empty;
-            object tmpFolder = folder;
+            object parentFolder = folder;
             System.IntPtr pUnk = new System.IntPtr();
             // Keeps walking up through Parent while the object still answers QueryInterface for
             // this interface ID; the first parent that does not stops the loop, so the path covers
@@ -275,19 +275,19 @@ namespace ObroVik.MSO {
                 folderName = ("\\" 
                             + (nameOfFolder + folderName));
                 try {
-                    tmpFolder = folder.GetType().InvokeMember("Parent", (System.Reflection.BindingFlags.GetProperty | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance), null, folder, null);
+                    parentFolder = folder.GetType().InvokeMember("Parent", (System.Reflection.BindingFlags.GetProperty | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance), null, folder, null);
                 }
                 catch {
-                    tmpFolder = null;
+                    parentFolder = null;
                 }
                 // The current folder is released once its name and parent have been read; the
                 // caller's folder object is released here as well.
                 Globals.ReleaseComObject(folder);
-                if ((tmpFolder != null)) {
-                    ptr = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(tmpFolder);
+                if ((parentFolder != null)) {
+                    ptr = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(parentFolder);
                     System.Runtime.InteropServices.Marshal.QueryInterface(ptr, ref iidMapiFolder, out pUnk);
                     System.Runtime.InteropServices.Marshal.Release(ptr);
-                    folder = tmpFolder;
+                    folder = parentFolder;
                 }
             }
             // Strips the leading separator, for example "\Mailbox\Inbox" becomes "Mailbox\Inbox";

@@ -305,26 +305,26 @@ namespace ObroVik.MSO
         [ComRegisterFunction()]
         public static void OlPropertyPageRegister(string key)
         {
-            RegistryKey k = null, k1 = null;
+            RegistryKey rk = null, controlKey = null;
             try
             {
                 // Registration passes a full key path; removing the root prefix turns it into a
                 // path relative to HKEY_CLASSES_ROOT.
                 StringBuilder s = new StringBuilder(key);
                 s.Replace(@"HKEY_CLASSES_ROOT\", "");
-                k = Registry.ClassesRoot.OpenSubKey(s.ToString(), true);
-                if (k != null)
+                rk = Registry.ClassesRoot.OpenSubKey(s.ToString(), true);
+                if (rk != null)
                 {
                     // A "Control" subkey under the class key marks this class as a control for the
                     // host; an existing key is just opened.
-                    k1 = k.CreateSubKey("Control");
-                    if (k1 != null)
+                    controlKey = rk.CreateSubKey("Control");
+                    if (controlKey != null)
                     {
-                        k1.Close();
+                        controlKey.Close();
                     }
-                    if (k != null)
+                    if (rk != null)
                     {
-                        k.Close();
+                        rk.Close();
                     }
                 }
             }
@@ -332,13 +332,13 @@ namespace ObroVik.MSO
             {
                 // On failure both keys are closed, whichever of them was opened, and the error is
                 // swallowed so registration goes on.
-                if (k != null)
+                if (rk != null)
                 {
-                    k.Close();
+                    rk.Close();
                 }
-                if (k1 != null)
+                if (controlKey != null)
                 {
-                    k1.Close();
+                    controlKey.Close();
                 }
             }
         }
