@@ -1,13 +1,13 @@
 internal class DnsResponseReader
 {
-    internal static int ReadIdentifier(byte[] data, int offset)
+    internal static int ReadRecordClass(byte[] data, int offset)
     {
         // Reads the 16-bit field four bytes past offset.
         int position = offset + 4;
         return DnsWireFormat.ReadUInt16(data, ref position);
     }
 
-    internal static int ReadSequenceNumber(byte[] data, int offset)
+    internal static int ReadTimeToLive(byte[] data, int offset)
     {
         return DnsWireFormat.ReadUInt32(data, offset + 6);
     }
