@@ -1,3 +1,5 @@
+using aspNetDns;
+
 internal class RecordDispatcher
 {
     /// <summary>
@@ -17,105 +19,104 @@ internal class RecordDispatcher
             recordType = System.Convert.ToInt32(recordData.Substring(0, separatorIndex));
             recordData = recordData.Remove(0, separatorIndex + 1);
 
-            int type = recordType;
             // Types listed with a bare break, and any unlisted type, fall out of the switch and
             // add nothing. Only the types with a constructor call are stored.
-            switch (type)
+            switch ((DnsQueryType)recordType)
             {
-                case 3:
+                case DnsQueryType.MD:
                     break;
-                case 4:
+                case DnsQueryType.MF:
                     break;
-                case 10:
+                case DnsQueryType.NULL:
                     break;
-                case 12:
+                case DnsQueryType.PTR:
                     break;
-                case 22:
+                case DnsQueryType.NSAP:
                     break;
-                case 23:
+                case DnsQueryType.NSAPPTR:
                     break;
-                case 24:
+                case (DnsQueryType)24:
                     break;
-                case 25:
+                case (DnsQueryType)25:
                     break;
-                case 26:
+                case DnsQueryType.PX:
                     break;
-                case 27:
+                case DnsQueryType.GPOS:
                     break;
                 default:
                     return;
-                case 6:
+                case DnsQueryType.SOA:
                     // Each handled type builds two separate record objects, one for RecordList and
                     // one for the typed list, so the payload is parsed twice and the two lists
                     // never share an instance.
                     composite.RecordList.Add(new aspNetDns.Records.SOARecord(recordData, resource));
                     composite.SOARecords.Add(new aspNetDns.Records.SOARecord(recordData, resource));
                     return;
-                case 2:
+                case DnsQueryType.NS:
                     composite.RecordList.Add(new aspNetDns.Records.NameServerRecord(recordData, resource));
                     composite.NSRecords.Add(new aspNetDns.Records.NameServerRecord(recordData, resource));
                     return;
-                case 5:
+                case DnsQueryType.CNAME:
                     composite.RecordList.Add(new aspNetDns.Records.CanonicalNameRecord(recordData, resource));
                     composite.CNAMERecords.Add(new aspNetDns.Records.CanonicalNameRecord(recordData, resource));
                     return;
-                case 1:
+                case DnsQueryType.A:
                     composite.RecordList.Add(new aspNetDns.Records.AddressRecord(recordData, resource));
                     composite.ARecords.Add(new aspNetDns.Records.AddressRecord(recordData, resource));
                     return;
-                case 7:
+                case DnsQueryType.MB:
                     composite.MBRecords.Add(new aspNetDns.Records.MailBoxRecord(recordData, resource));
                     composite.RecordList.Add(new aspNetDns.Records.MailBoxRecord(recordData, resource));
                     return;
-                case 8:
+                case DnsQueryType.MG:
                     composite.MGRecords.Add(new aspNetDns.Records.MailGroupRecord(recordData, resource));
                     composite.RecordList.Add(new aspNetDns.Records.MailGroupRecord(recordData, resource));
                     return;
-                case 9:
+                case DnsQueryType.MR:
                     composite.MRRecords.Add(new aspNetDns.Records.MailBoxRenameRecord(recordData, resource));
                     composite.RecordList.Add(new aspNetDns.Records.MailBoxRenameRecord(recordData, resource));
                     return;
-                case 11:
+                case DnsQueryType.WKS:
                     composite.WKSRecords.Add(new aspNetDns.Records.WellKnownServicesRecord(recordData, resource));
                     composite.RecordList.Add(new aspNetDns.Records.WellKnownServicesRecord(recordData, resource));
                     return;
-                case 13:
+                case DnsQueryType.HINFO:
                     composite.HINFORecords.Add(new aspNetDns.Records.HostInformationRecord(recordData, resource));
                     composite.RecordList.Add(new aspNetDns.Records.HostInformationRecord(recordData, resource));
                     return;
-                case 14:
+                case DnsQueryType.MINFO:
                     composite.MINFORecords.Add(new aspNetDns.Records.MailInfoRecord(recordData, resource));
                     composite.RecordList.Add(new aspNetDns.Records.MailInfoRecord(recordData, resource));
                     return;
-                case 15:
+                case DnsQueryType.MX:
                     composite.MXRecords.Add(new aspNetDns.Records.MailExchangeRecord(recordData, resource));
                     composite.RecordList.Add(new aspNetDns.Records.MailExchangeRecord(recordData, resource));
                     return;
-                case 16:
+                case DnsQueryType.TXT:
                     composite.TXTRecords.Add(new aspNetDns.Records.TextRecord(recordData, resource));
                     composite.RecordList.Add(new aspNetDns.Records.TextRecord(recordData, resource));
                     return;
-                case 17:
+                case DnsQueryType.RP:
                     composite.RPRecords.Add(new aspNetDns.Records.RPRecord(recordData, resource));
                     composite.RecordList.Add(new aspNetDns.Records.RPRecord(recordData, resource));
                     return;
-                case 18:
+                case DnsQueryType.AFSDB:
                     composite.AFSDBRecords.Add(new aspNetDns.Records.AFSDBRecord(recordData, resource));
                     composite.RecordList.Add(new aspNetDns.Records.AFSDBRecord(recordData, resource));
                     return;
-                case 19:
+                case DnsQueryType.X25:
                     composite.X25Records.Add(new aspNetDns.Records.X25Record(recordData, resource));
                     composite.RecordList.Add(new aspNetDns.Records.X25Record(recordData, resource));
                     return;
-                case 20:
+                case DnsQueryType.ISDN:
                     composite.ISDNRecords.Add(new aspNetDns.Records.ISDNRecord(recordData, resource));
                     composite.RecordList.Add(new aspNetDns.Records.ISDNRecord(recordData, resource));
                     return;
-                case 21:
+                case DnsQueryType.RT:
                     composite.RTRecords.Add(new aspNetDns.Records.RTRecord(recordData, resource));
                     composite.RecordList.Add(new aspNetDns.Records.RTRecord(recordData, resource));
                     return;
-                case 28:
+                case DnsQueryType.AAAA:
                     composite.AAAARecords.Add(new aspNetDns.Records.AAAARecord(recordData, resource));
                     composite.RecordList.Add(new aspNetDns.Records.AAAARecord(recordData, resource));
                     return;
