@@ -16,15 +16,15 @@ internal class DnsQueryBuilder
         DnsWireFormat.EncodeUInt16(System.BitConverter.ToUInt16(identifier, 0)).CopyTo(header, 0);
         offset += 2;
         // 256 is 0x0100, which sets only the recursion-desired bit.
-        DnsWireFormat.EncodeUInt16((ushort)256).CopyTo(header, offset);
+        DnsWireFormat.EncodeUInt16(256).CopyTo(header, offset);
         offset += 2;
-        DnsWireFormat.EncodeUInt16((ushort)1).CopyTo(header, offset);
+        DnsWireFormat.EncodeUInt16(1).CopyTo(header, offset);
         offset += 2;
-        DnsWireFormat.EncodeUInt16((ushort)0).CopyTo(header, offset);
+        DnsWireFormat.EncodeUInt16(0).CopyTo(header, offset);
         offset += 2;
-        DnsWireFormat.EncodeUInt16((ushort)0).CopyTo(header, offset);
+        DnsWireFormat.EncodeUInt16(0).CopyTo(header, offset);
         offset += 2;
-        DnsWireFormat.EncodeUInt16((ushort)0).CopyTo(header, offset);
+        DnsWireFormat.EncodeUInt16(0).CopyTo(header, offset);
 
         return header;
     }
@@ -42,7 +42,7 @@ internal class DnsQueryBuilder
         // four spare bytes after the name.
         DnsWireFormat.EncodeUInt16((ushort)queryType).CopyTo(buffer, length);
         length += 2;
-        DnsWireFormat.EncodeUInt16((ushort)1).CopyTo(buffer, length);
+        DnsWireFormat.EncodeUInt16(1).CopyTo(buffer, length);
         length += 2;
         question = buffer;
 

@@ -111,8 +111,8 @@ namespace aspNetPing
 
         public IcmpPacket()
         {
-            this.identifier = (ushort)1;
-            this.sequenceNumber = (ushort)1;
+            this.identifier = 1;
+            this.sequenceNumber = 1;
             this.type = IcmpType.EchoRequest;
             this.code = IcmpCode.NetworkUnreachable;
         }
@@ -126,9 +126,8 @@ namespace aspNetPing
             this.type = (IcmpType)data[PacketLayout.TypeOffset];
             this.code = (IcmpCode)data[PacketLayout.CodeOffset];
             this.checksum = System.BitConverter.ToUInt16(data, PacketLayout.ChecksumOffset);
-            int offset = 24;
-            IcmpType packetType = this.type;
-            switch (packetType)
+            int offset = PacketLayout.EchoDataOffset;
+            switch (this.type)
             {
                 case IcmpType.EchoRequest:
                     // Echo requests carry identifier and sequence at 24, as echo replies do.
@@ -187,12 +186,12 @@ namespace aspNetPing
         internal void ComputeChecksum()
         {
             // Checksum must be zero while summing so its own old value is not included.
-            this.checksum = (ushort)0;
+            this.checksum = 0;
             uint sum = 0u;
             byte[] bytes = this.ToBytes();
             for (int length = this.Message.Length + PacketLayout.IcmpHeaderLength, index = 0; index < length; index += 2)
             {
-                sum += (uint)System.Convert.ToUInt32(System.BitConverter.ToUInt16(bytes, index));
+                sum += System.Convert.ToUInt32(System.BitConverter.ToUInt16(bytes, index));
             }
             // Folds carries twice: 0x1FFFE becomes 0xFFFF after one fold.
             sum = (sum >> 16) + (sum & 65535u);

@@ -343,7 +343,7 @@ namespace aspNetTraceRoute
 			// does not resolve leaves no socket open
 			this.WriteLog("TraceRouteClient: resolving host ip address: " + host);
 			IPEndPoint endPoint = ResolveIPEndPoint(host);
-			EndPoint referenceEndPoint = (EndPoint)endPoint;
+			EndPoint referenceEndPoint = endPoint;
 
 			// create a socket for sending Ping requests 
 			Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Raw, ProtocolType.Icmp);
@@ -437,7 +437,7 @@ namespace aspNetTraceRoute
 						// Only an echo reply from the target ends the trace. Replies from routers
 						// along the way are other ICMP types, so they leave responded false and
 						// the trace moves on to the next TTL.
-						if( (byte)reply.Type == (byte)IcmpType.EchoReply )
+						if( reply.Type == IcmpType.EchoReply )
 						{
 							responded = true;
 						}
