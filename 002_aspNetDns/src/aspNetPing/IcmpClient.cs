@@ -186,12 +186,7 @@ namespace aspNetPing
             {
                 if (this.synchronizingObject != null)
                 {
-                    System.ComponentModel.ISynchronizeInvoke invoker = this.synchronizingObject;
-                    BeforeSendEventHandler handler = this.beforeSendHandler;
-                    object[] args = new object[2];
-                    args[0] = this;
-                    args[1] = e;
-                    invoker.Invoke(handler, args);
+                    this.synchronizingObject.Invoke(this.beforeSendHandler, new object[] {this, e});
                 }
                 else
                 {
@@ -210,12 +205,7 @@ namespace aspNetPing
             {
                 if (this.synchronizingObject != null)
                 {
-                    System.ComponentModel.ISynchronizeInvoke invoker = this.synchronizingObject;
-                    ReceivedEventHandler handler = this.receivedHandler;
-                    object[] args = new object[2];
-                    args[0] = this;
-                    args[1] = e;
-                    invoker.Invoke(handler, args);
+                    this.synchronizingObject.Invoke(this.receivedHandler, new object[] {this, e});
                 }
                 else
                 {
@@ -234,11 +224,9 @@ namespace aspNetPing
             this.receivedLength = -1;
             this.count = 4;
             string text = StringDecoder.Decode("ᒭᓊᓝᓊᒉᓏᓛᓘᓖᒉ") + System.Net.Dns.GetHostName();
-            string padding;
             if (text.Length < PacketLayout.DefaultPayloadLength)
             {
-                padding = new string('.', PacketLayout.DefaultPayloadLength - text.Length);
-                text += padding;
+                text += new string('.', PacketLayout.DefaultPayloadLength - text.Length);
             }
             this.message = text;
             this.timeout = 3000;
