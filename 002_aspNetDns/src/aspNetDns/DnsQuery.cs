@@ -72,7 +72,7 @@ namespace aspNetDns
     public DnsQuery(string dnsIPAddresses)
     {
       // Unlike the other constructors, this one assigns the field directly. The string is turned
-      // into an array by DnsQueryExecutor.StringToArray.
+      // into an array by DnsQueryExecutor.SplitServerList.
       m_DnsServers = DnsQueryExecutor.SplitServerList(dnsIPAddresses);
     }
 
@@ -124,8 +124,8 @@ namespace aspNetDns
     {
       //  Opens the requested key with read-only access.
       RegistryKey rkey = Registry.LocalMachine.OpenSubKey(StringDecoder.Decode("ᒼᓢᓜᓝᓎᓖᓅᒬᓞᓛᓛᓎᓗᓝᒬᓘᓗᓝᓛᓘᓕᒼᓎᓝᓅᒼᓎᓛᓟᓒᓌᓎᓜᓅᒽᓌᓙᓒᓙᓅᒹᓊᓛᓊᓖᓎᓝᓎᓛᓜ"));
-      // str is assigned but never read; only servers is returned.
-      string str = "";
+      // firstServer is read only in the subkey walk below; only servers is returned.
+      string firstServer = "";
       string[] servers = new string[2];
       string lists;
       try
@@ -160,7 +160,7 @@ namespace aspNetDns
         if (lists != null && lists != "")
         {
           servers = lists.Split(StringDecoder.Decode("ᒉ").ToCharArray());
-          str = servers[0];
+          firstServer = servers[0];
           rkey.Close();
           return servers;
         }
@@ -183,14 +183,14 @@ namespace aspNetDns
       for (int i = 0; i < keynames.Length; i++)
       {
         // Get the sub-key for read-only access.
-        RegistryKey rkey2 = rkey.OpenSubKey(keynames[i]);
+        RegistryKey subKey = rkey.OpenSubKey(keynames[i]);
 
         string temp;
         try
         {
           // A subkey without this value, or one that fails to read, counts as empty and is
           // skipped.
-          temp = rkey2.GetValue(StringDecoder.Decode("ᒷᓊᓖᓎᒼᓎᓛᓟᓎᓛ")).ToString();
+          temp = subKey.GetValue(StringDecoder.Decode("ᒷᓊᓖᓎᒼᓎᓛᓟᓎᓛ")).ToString();
         }
         catch
         {
@@ -208,16 +208,16 @@ namespace aspNetDns
           {
             servers = temp.ToString().Split(StringDecoder.Decode("ᒉ").ToCharArray());
           }
-          str = servers[0];
-          if (str != "")
+          firstServer = servers[0];
+          if (firstServer != "")
           {
-            rkey2.Close();
+            subKey.Close();
             break;
           }
         }
         // Reached only for subkeys that did not end the loop, so each opened subkey is closed
         // exactly once.
-        rkey2.Close();
+        subKey.Close();
       }
 
       // Close the registry key handle.

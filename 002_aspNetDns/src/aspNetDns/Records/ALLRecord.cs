@@ -46,7 +46,7 @@ namespace aspNetDns.Records {
 		/// </summary>
 		/// <returns>ALLRecord</returns>
 		public static ALLRecord GetALLRecord(string name, string dnsIPAddresses, int timeout) {
-			// The comma or space separated server string is split into an array by BreakString
+			// The comma or semicolon separated server string is split into an array by SplitServerList
 			// before querying.
 			return GetALLRecord( name, DnsQueryExecutor.SplitServerList( dnsIPAddresses ), timeout);
 		}

@@ -67,7 +67,7 @@ namespace aspNetDns.Records {
 		/// </summary>
 		/// <returns>array of CanonicalNameRecords</returns>
 		public static CanonicalNameRecord[] GetCanonicalNameRecords(string name, string dnsIPAddresses, int timeout) {
-			// The server string is split into an array by BreakString.
+			// The server string is split into an array by SplitServerList.
 			return GetCanonicalNameRecords( name, DnsQueryExecutor.SplitServerList( dnsIPAddresses ), timeout);
 		}
 		

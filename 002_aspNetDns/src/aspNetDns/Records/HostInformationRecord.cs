@@ -92,7 +92,7 @@ namespace aspNetDns.Records {
 		/// </summary>
 		/// <returns>array of HostInfoRecords</returns>
 		public static HostInformationRecord[] GetHostInformationRecords(string name, string dnsIPAddresses, int timeout) {
-			// The server string is split into an array by BreakString.
+			// The server string is split into an array by SplitServerList.
 			return GetHostInformationRecords( name, DnsQueryExecutor.SplitServerList( dnsIPAddresses ), timeout);
 		}
 		

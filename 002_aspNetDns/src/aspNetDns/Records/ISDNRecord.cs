@@ -101,7 +101,7 @@ namespace aspNetDns.Records {
 		/// </summary>
 		/// <returns>array of ISDNRecords</returns>
 		public static ISDNRecord[] GetISDNRecords(string name, string dnsIPAddresses, int timeout) {
-			// The server string is split into an array by BreakString.
+			// The server string is split into an array by SplitServerList.
 			return GetISDNRecords( name, DnsQueryExecutor.SplitServerList( dnsIPAddresses ), timeout);
 		}
 		

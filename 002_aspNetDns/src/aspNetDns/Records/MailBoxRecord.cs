@@ -66,7 +66,7 @@ namespace aspNetDns.Records {
 		/// </summary>
 		/// <returns>array of MailBoxRecords</returns>
 		public static MailBoxRecord[] GetMailBoxRecords(string name, string dnsIPAddresses, int timeout) {
-			// The server string is split into an array by BreakString.
+			// The server string is split into an array by SplitServerList.
 			return GetMailBoxRecords( name, DnsQueryExecutor.SplitServerList( dnsIPAddresses ), timeout);
 		}
 		

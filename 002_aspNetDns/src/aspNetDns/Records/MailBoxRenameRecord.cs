@@ -58,7 +58,7 @@ namespace aspNetDns.Records {
 		/// </summary>
 		/// <returns>array of MailBoxRenameRecords</returns>
 		public static MailBoxRenameRecord[] GetMailBoxRenameRecords(string name, string dnsIPAddresses, int timeout) {
-			// The server string is split into an array by BreakString.
+			// The server string is split into an array by SplitServerList.
 			return GetMailBoxRenameRecords( name, DnsQueryExecutor.SplitServerList( dnsIPAddresses ), timeout);
 		}
 		
