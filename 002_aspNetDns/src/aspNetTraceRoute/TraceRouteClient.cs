@@ -544,19 +544,19 @@ namespace aspNetTraceRoute
 
 				// next up, perform logic to enable stopping the trace if X responses
 				// in a row do not give us a result.
-				bool cont = true;
+				bool silent = true;
 				// A hop counts as silent only if every packet in it timed out; one reply resets
 				// the run of silent hops to zero.
 				for( int z = 0; z < times.Length; z++ )
 				{
 					if( times[z] > -1 )
 					{
-						cont = false;
+						silent = false;
 						break;
 					}
 				}
 
-				if( cont )
+				if( silent )
 				{
 					zeroHops++;
 				}
