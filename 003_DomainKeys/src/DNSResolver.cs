@@ -16,10 +16,10 @@ namespace DomainKeys
 			{
                 aspNetDns.DnsQuery dns=new aspNetDns.DnsQuery();
                 dns.HostName=domain;
-                aspNetDns.Records.TextRecord[] aSOAs = (aspNetDns.Records.TextRecord[])dns.GetDnsRecords(aspNetDns.DnsQueryType.TXT);
-                if (aSOAs.Length>0)
+                aspNetDns.Records.TextRecord[] textRecords = (aspNetDns.Records.TextRecord[])dns.GetDnsRecords(aspNetDns.DnsQueryType.TXT);
+                if (textRecords.Length>0)
                 {
-                    foreach(aspNetDns.Records.TextRecord record in aSOAs)
+                    foreach(aspNetDns.Records.TextRecord record in textRecords)
                         result.Add(record.AnswerString);
                 }
 			}

@@ -29,7 +29,7 @@ namespace DomainKeys
 			SHA1Managed sha=new SHA1Managed();
 			
 			//DNS specifies that canonicalized mail message is always in iso-8859-1 encoding.
-			System.Text.Encoding iso88591=System.Text.Encoding.GetEncoding("iso-8859-1");
+			System.Text.Encoding encoding=System.Text.Encoding.GetEncoding(Constants.default_email_encoding);
 
 			//But DomainKeys recommendation tells us to use 'c' tag to specify different encoding.
 			if(encodingString!=string.Empty)
@@ -38,14 +38,14 @@ namespace DomainKeys
 				{
 					// If the 'c' tag names an encoding this system does not know, GetEncoding
 					// throws, the exception is swallowed and iso-8859-1 stays in effect.
-					iso88591=System.Text.Encoding.GetEncoding(encodingString);
+					encoding=System.Text.Encoding.GetEncoding(encodingString);
 				}
 				catch{}
 			}
 
 			// The hash covers the mail bytes in the encoding chosen above, so the text must be
 			// encoded exactly as it was when signed.
-			byte [] hash=sha.ComputeHash(iso88591.GetBytes(mail));
+			byte [] hash=sha.ComputeHash(encoding.GetBytes(mail));
 
 			RSACryptoServiceProvider rsadecrypt=new RSACryptoServiceProvider();
 			RSAParameters key=this.getKey(publicKey);
