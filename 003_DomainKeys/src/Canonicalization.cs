@@ -65,7 +65,7 @@ namespace DomainKeys
 			if (fromMatch.Groups.Count==0) return(null);
 			string fromAddress=fromMatch.Groups[0].ToString();
 
-			Logger.LogEvent("c:\\syslog\\DomainKeys.log","From: "+fromAddress);
+			Logger.LogEvent(Logger.DomainKeysLogFile,"From: "+fromAddress);
 			
 			System.Text.RegularExpressions.Regex rdomain=new System.Text.RegularExpressions.Regex(@"^*@(?<domain>\S+)");
 			if (rdomain.IsMatch(fromAddress))

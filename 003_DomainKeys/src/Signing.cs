@@ -80,7 +80,7 @@ namespace DomainKeys
 			// On decode failure only a warning is logged, and the returned RSAParameters has no
 			// exponent or modulus set.
 			if(!x509key.DecodeSubjectPublicKeyInfo(keybytes))
-				Logger.LogEvent(Logger.LogLevel.WARNING,@"c:\syslog\DomainKeys.log","FAILED to decode as X.509 SubjectPublicKeyInfo: " + strKey);
+				Logger.LogEvent(Logger.LogLevel.WARNING,Logger.DomainKeysLogFile,"FAILED to decode as X.509 SubjectPublicKeyInfo: " + strKey);
 			else {
 				//transfer key into RSAParameters format
 				keyparams.Exponent = x509key.keyexponent;
@@ -100,7 +100,7 @@ namespace DomainKeys
 			if(x509cert==null)           // if in a static cache of the key, dont reload again.
 				x509cert=certLoader.loadCertFromStore();
 			else
-                Logger.LogEvent(@"c:\syslog\DomainKeys.log","Using Cert in static cache: "+x509cert.GetName());
+                Logger.LogEvent(Logger.DomainKeysLogFile,"Using Cert in static cache: "+x509cert.GetName());
 
 
 			SHA1Managed sha=new SHA1Managed();

@@ -14,7 +14,7 @@ namespace DomainKeys
                 Microsoft.Web.Services.Security.X509.X509Certificate x509cert = Microsoft.Web.Services.Security.X509.X509Certificate.CreateCertFromFile(filename);
                 return(x509cert);
             }
-            catch (Exception e) {Logger.LogEvent("c:\\syslog\\DomainKeys.log","Not valid binary DER or Base64 X509 certificate format: "+e.Message);}
+            catch (Exception e) {Logger.LogEvent(Logger.DomainKeysLogFile,"Not valid binary DER or Base64 X509 certificate format: "+e.Message);}
     	    return(null);
 
 		}
