@@ -4,12 +4,12 @@ namespace DomainKeys
 {
 	public class HeaderEntry
 	{
-        public string algorithm="rsa-sha1";
+        public string algorithm=Constants.algorithm;
         public string signature_data="";
-        public string canonicalization_algorithm="simple";
+        public string canonicalization_algorithm=Constants.canonicalization_algorithm_default_if_not_specified;
         public string domain_name="";
         public System.Collections.ArrayList list_of_header_fields=null;
-        public string query_method="dns";
+        public string query_method=Constants.query_method;
         public string selector="";
 
 		public string domainKey_Domain
