@@ -70,8 +70,7 @@ namespace DomainKeys
 			System.Text.RegularExpressions.Regex rdomain=new System.Text.RegularExpressions.Regex(@"^*@(?<domain>\S+)");
 			if (rdomain.IsMatch(fromAddress))
 			{	
-				string domain=rdomain.Match(fromAddress).Result("${domain}").ToString();
-				return(domain);
+				return(rdomain.Match(fromAddress).Result("${domain}"));
 			}
 			else return(null);
 		}

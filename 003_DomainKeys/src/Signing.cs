@@ -116,8 +116,7 @@ namespace DomainKeys
 			format.SetHashAlgorithm("SHA1");
 			
 			byte[] signature_data=format.CreateSignature(hash);
-			string signature_base64=System.Convert.ToBase64String(signature_data);
-			return signature_base64;
+			return System.Convert.ToBase64String(signature_data);
 		}
 	}
 }

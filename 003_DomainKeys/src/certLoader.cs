@@ -11,8 +11,7 @@ namespace DomainKeys
             if (filename=="") return(null);
             try 
             { 
-                Microsoft.Web.Services.Security.X509.X509Certificate x509cert = Microsoft.Web.Services.Security.X509.X509Certificate.CreateCertFromFile(filename);
-                return(x509cert);
+                return(Microsoft.Web.Services.Security.X509.X509Certificate.CreateCertFromFile(filename));
             }
             catch (Exception e) {Logger.LogEvent(Logger.DomainKeysLogFile,"Not valid binary DER or Base64 X509 certificate format: "+e.Message);}
     	    return(null);
@@ -22,10 +21,9 @@ namespace DomainKeys
 		static public Microsoft.Web.Services.Security.X509.X509Certificate loadCertFromStore()
 		{
 
-			X509CertificateStore machinestore=X509CertificateStore.LocalMachineStore("My".ToString());
+			X509CertificateStore machinestore=X509CertificateStore.LocalMachineStore("My");
 			machinestore.OpenRead();
-			string name=Constants.certificateSubjectName;
-			X509CertificateCollection collection =machinestore.FindCertificateBySubjectName(name);
+			X509CertificateCollection collection =machinestore.FindCertificateBySubjectName(Constants.certificateSubjectName);
 			if (collection.Count>0) 
 			{
 				Logger.LogEvent(Logger.DomainKeysLogFile,"Loading: "+collection[0].GetName());	
