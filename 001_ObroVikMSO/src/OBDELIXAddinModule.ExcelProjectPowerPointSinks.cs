@@ -36,11 +36,11 @@ namespace ObroVik.MSO
 						// This interface ID must match the event interface this class implements.
 						// Otherwise FindConnectionPoint finds nothing or Advise fails.
 						Guid g = new Guid("0006308C-0000-0000-C000-000000000046");
-						System.Runtime.InteropServices.UCOMIConnectionPointContainer _ns = (System.Runtime.InteropServices.UCOMIConnectionPointContainer)this._namespace;
-						_ns.FindConnectionPoint(ref g, out m_oConnectionPoint);
+						System.Runtime.InteropServices.UCOMIConnectionPointContainer oConnectionPointContainer = (System.Runtime.InteropServices.UCOMIConnectionPointContainer)this._namespace;
+						oConnectionPointContainer.FindConnectionPoint(ref g, out m_oConnectionPoint);
 						if(m_oConnectionPoint != null)
 							m_oConnectionPoint.Advise(this, out m_Cookie);
-						_ns = null;
+						oConnectionPointContainer = null;
 					}
 				}
 				catch
@@ -200,11 +200,11 @@ namespace ObroVik.MSO
 				{
 					// This interface ID must match the event interface this class implements.
 					Guid g = new Guid("00024413-0000-0000-C000-000000000046");
-					System.Runtime.InteropServices.UCOMIConnectionPointContainer _ns = (System.Runtime.InteropServices.UCOMIConnectionPointContainer)app;
-					_ns.FindConnectionPoint(ref g, out m_oConnectionPoint);
+					System.Runtime.InteropServices.UCOMIConnectionPointContainer oConnectionPointContainer = (System.Runtime.InteropServices.UCOMIConnectionPointContainer)app;
+					oConnectionPointContainer.FindConnectionPoint(ref g, out m_oConnectionPoint);
 					if(m_oConnectionPoint != null)
 						m_oConnectionPoint.Advise(this, out m_Cookie);
-					_ns = null;
+					oConnectionPointContainer = null;
 				}
 				catch
 				{
@@ -424,11 +424,11 @@ namespace ObroVik.MSO
 				{
 					// This interface ID must match the event interface this class implements.
 					Guid g = new Guid("7B7597D0-0C9F-11D0-8C43-00A0C904DCD4");
-					System.Runtime.InteropServices.UCOMIConnectionPointContainer _ns = (System.Runtime.InteropServices.UCOMIConnectionPointContainer)app;
-					_ns.FindConnectionPoint(ref g, out m_oConnectionPoint);
+					System.Runtime.InteropServices.UCOMIConnectionPointContainer oConnectionPointContainer = (System.Runtime.InteropServices.UCOMIConnectionPointContainer)app;
+					oConnectionPointContainer.FindConnectionPoint(ref g, out m_oConnectionPoint);
 					if(m_oConnectionPoint != null)
 						m_oConnectionPoint.Advise(this, out m_Cookie);
-					_ns = null;
+					oConnectionPointContainer = null;
 				}
 				catch
 				{
@@ -591,11 +591,11 @@ namespace ObroVik.MSO
 				{
 					// This interface ID must match the event interface this class implements.
 					Guid g = new Guid("914934C2-5A91-11CF-8700-00AA0060263B");
-					System.Runtime.InteropServices.UCOMIConnectionPointContainer _ns = (System.Runtime.InteropServices.UCOMIConnectionPointContainer)app;
-					_ns.FindConnectionPoint(ref g, out m_oConnectionPoint);
+					System.Runtime.InteropServices.UCOMIConnectionPointContainer oConnectionPointContainer = (System.Runtime.InteropServices.UCOMIConnectionPointContainer)app;
+					oConnectionPointContainer.FindConnectionPoint(ref g, out m_oConnectionPoint);
 					if(m_oConnectionPoint != null)
 						m_oConnectionPoint.Advise(this, out m_Cookie);
-					_ns = null;
+					oConnectionPointContainer = null;
 				}
 				catch
 				{
@@ -809,11 +809,11 @@ namespace ObroVik.MSO
 				{
 					// This interface ID must match the event interface this class implements.
 					Guid g = new Guid("000D0B00-0000-0000-C000-000000000046");
-					System.Runtime.InteropServices.UCOMIConnectionPointContainer _ns = (System.Runtime.InteropServices.UCOMIConnectionPointContainer)app;
-					_ns.FindConnectionPoint(ref g, out m_oConnectionPoint);
+					System.Runtime.InteropServices.UCOMIConnectionPointContainer oConnectionPointContainer = (System.Runtime.InteropServices.UCOMIConnectionPointContainer)app;
+					oConnectionPointContainer.FindConnectionPoint(ref g, out m_oConnectionPoint);
 					if(m_oConnectionPoint != null)
 						m_oConnectionPoint.Advise(this, out m_Cookie);
-					_ns = null;
+					oConnectionPointContainer = null;
 				}
 				catch
 				{

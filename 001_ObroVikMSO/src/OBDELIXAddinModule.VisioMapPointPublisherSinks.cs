@@ -750,8 +750,8 @@ namespace ObroVik.MSO
 				try
 				{
 					System.Guid uuid = new System.Guid("91848759-5033-4956-8E9C-B840F11C6045");
-					System.Runtime.InteropServices.UCOMIConnectionPointContainer ccc = (System.Runtime.InteropServices.UCOMIConnectionPointContainer)app;
-					ccc.FindConnectionPoint(ref uuid,out m_oConnectionPoint);
+					System.Runtime.InteropServices.UCOMIConnectionPointContainer oConnectionPointContainer = (System.Runtime.InteropServices.UCOMIConnectionPointContainer)app;
+					oConnectionPointContainer.FindConnectionPoint(ref uuid,out m_oConnectionPoint);
 					if (m_oConnectionPoint != null)
 					{
 						// Advise hands this object to the host as the sink. That is why the class
@@ -759,7 +759,7 @@ namespace ObroVik.MSO
 						// implements.
 						m_oConnectionPoint.Advise(this,out m_Cookie);
 					}
-					ccc = null;
+					oConnectionPointContainer = null;
 				}
 				catch{return false;}
 				// Success is judged by the cookie alone. A zero cookie means the host did not
@@ -891,13 +891,13 @@ namespace ObroVik.MSO
 				try
 				{
 					System.Guid uuid = new System.Guid("00021240-0000-0000-C000-000000000046");
-					System.Runtime.InteropServices.UCOMIConnectionPointContainer ccc = (System.Runtime.InteropServices.UCOMIConnectionPointContainer)app;
-					ccc.FindConnectionPoint(ref uuid,out m_oConnectionPoint);
+					System.Runtime.InteropServices.UCOMIConnectionPointContainer oConnectionPointContainer = (System.Runtime.InteropServices.UCOMIConnectionPointContainer)app;
+					oConnectionPointContainer.FindConnectionPoint(ref uuid,out m_oConnectionPoint);
 					if (m_oConnectionPoint != null)
 					{
 						m_oConnectionPoint.Advise(this,out m_Cookie);
 					}
-					ccc = null;
+					oConnectionPointContainer = null;
 				}
 				catch{return false;}
 				return m_Cookie > 0;
@@ -1125,13 +1125,13 @@ namespace ObroVik.MSO
 				try
 				{
 					System.Guid uuid = new System.Guid("F5D15700-E9D8-11D1-B0DF-00C04FA30A8B");
-					System.Runtime.InteropServices.UCOMIConnectionPointContainer ccc = (System.Runtime.InteropServices.UCOMIConnectionPointContainer)app;
-					ccc.FindConnectionPoint(ref uuid,out m_oConnectionPoint);
+					System.Runtime.InteropServices.UCOMIConnectionPointContainer oConnectionPointContainer = (System.Runtime.InteropServices.UCOMIConnectionPointContainer)app;
+					oConnectionPointContainer.FindConnectionPoint(ref uuid,out m_oConnectionPoint);
 					if (m_oConnectionPoint != null)
 					{
 						m_oConnectionPoint.Advise(this,out m_Cookie);
 					}
-					ccc = null;
+					oConnectionPointContainer = null;
 				}
 				catch{return false;}
 				return m_Cookie > 0;
