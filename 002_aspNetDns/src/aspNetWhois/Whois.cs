@@ -199,17 +199,11 @@ namespace aspNetWhois {
 		/// </summary>
 		public string Query() {
 			if (this._server == null) {
-				#pragma warning disable 219
-				ArgumentNullException ane = new ArgumentNullException(StringDecoder.Decode("ᒼᓎᓛᓟᓎᓛ"), StringDecoder.Decode("ᒼᓎᓛᓟᓎᓛᒉᓌᓊᓗᓗᓘᓝᒉᓋᓎᒉᓗᓞᓕᓕᒗ"));
-				#pragma warning restore 219
-				throw(ane);
+				throw new ArgumentNullException(StringDecoder.Decode("ᒼᓎᓛᓟᓎᓛ"), StringDecoder.Decode("ᒼᓎᓛᓟᓎᓛᒉᓌᓊᓗᓗᓘᓝᒉᓋᓎᒉᓗᓞᓕᓕᒗ"));
 			}
 
 			if (this._domainName == null) {
-				#pragma warning disable 219
-				ArgumentNullException ane = new ArgumentNullException(StringDecoder.Decode("ᒭᓘᓖᓊᓒᓗᒷᓊᓖᓎ"), StringDecoder.Decode("ᒭᓘᓖᓊᓒᓗᒷᓊᓖᓎᒉᓌᓊᓗᓗᓘᓝᒉᓋᓎᒉᓗᓞᓕᓕᒗ"));
-				#pragma warning restore 219
-				throw(ane);
+				throw new ArgumentNullException(StringDecoder.Decode("ᒭᓘᓖᓊᓒᓗᒷᓊᓖᓎ"), StringDecoder.Decode("ᒭᓘᓖᓊᓒᓗᒷᓊᓖᓎᒉᓌᓊᓗᓗᓘᓝᒉᓋᓎᒉᓗᓞᓕᓕᒗ"));
 			}
 
 			this.OpenSocket(this._server, this._port);
